@@ -1,0 +1,4 @@
+enum ClaymoreCondition {
+	UNDEAD_DETECTED,
+	DONE_EXPLODING
+}

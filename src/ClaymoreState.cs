@@ -1,0 +1,5 @@
+enum ClaymoreState {
+	PLACED,
+	EXPLODING,
+	GONE
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(SpriteText))]
+[AddComponentMenu("Fenmerex/Endless/CountupTimer")]
+public class CountupTimer : MonoBehaviour {
+	private SpriteText text;
+	
+	private void Start() {
+		text = GetComponent<SpriteText>();
+		StartCoroutine(count());
+	}
+	
+	/// <summary>
+	/// Advances by whole seconds of WaitForSeconds, which follows Time.timeScale, so time spent
+	/// paused or in the shop is not counted.
+	/// </summary>
+	private IEnumerator count() {
+		WaitForSeconds waiter = new WaitForSeconds(1f);
+
+		int count = 0;
+		
+		while (true) {
+			yield return waiter;
+			count++;
+
+			int minutes = count / 60;
+			int seconds = count % 60;
+			
+			// Minutes are not wrapped into hours: 3725 seconds shows as 62:05.
+			text.Text = string.Format("{0:00}:{1:00}", minutes, seconds);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Discards every analytics log call, so it can fill any IGALogger slot.
+/// </summary>
+public class GAEmptyLogger : IGALogger {
+    public GAEmptyLogger() { }
+
+    public void log(string data) { }
+    public void logStartRequest(string url) { }
+    public void logSuccessfulRequest(string url) { }
+    public void logFailedRequest(string url, string error) { }
+}

@@ -1,0 +1,13 @@
+namespace Game {
+	public enum Achievement {
+		KILLS_1,
+		KILLS_100,
+		KILLS_250,
+		KILLS_500,
+		KILLS_1000,
+		KILLS_10000,
+		FULLY_UPGRADED_WEAPON,
+		FULLY_COMPLETED_LEVEL,
+		HELD_25000_DOLLARS
+	}
+}

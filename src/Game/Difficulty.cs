@@ -1,0 +1,7 @@
+namespace Game {
+	public enum Difficulty {
+		BRONZE,
+		SILVER,
+		GOLD
+	}
+}

@@ -1,0 +1,5 @@
+namespace Game {
+	public enum EventCategory {
+		gameplay, financial, research, install, achievement, strategy, clicks, referrals
+	}
+}

@@ -1,0 +1,5 @@
+namespace Game {
+	public interface ICallable<T> {
+		void call(T param);
+	}
+}

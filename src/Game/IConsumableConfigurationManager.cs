@@ -1,0 +1,10 @@
+namespace Game {
+	/// <summary>
+	/// Looks up cost and stock rules for a consumable type.
+	/// </summary>
+	public interface IConsumableConfigurationManager {
+		
+		IConsumableDetails getDetails (ConsumableType consumable);
+	}
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Game {
+	public interface IFireable {
+		bool fire(Vector3 origin, Vector3 direction);
+	}
+}

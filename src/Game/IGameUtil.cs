@@ -1,0 +1,5 @@
+namespace Game {
+	public interface IGameUtil {
+		Difficulty getCurrentDifficulty();
+	}
+}

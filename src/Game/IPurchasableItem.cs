@@ -1,0 +1,9 @@
+namespace Game {
+	interface IPurchasableItem {
+		int getCost();
+		
+		bool canPurchase();
+		
+		void onPurchase();
+	}
+}

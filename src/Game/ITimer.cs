@@ -1,0 +1,11 @@
+namespace Game {
+
+	/// <summary>
+	/// Frame time source, replaceable in tests.
+	/// </summary>
+	public interface ITimer {
+		
+		float getDeltaTime ();
+	}
+
+}

@@ -1,0 +1,5 @@
+namespace Game {
+	public interface ITrigger {
+		bool triggered();
+	}
+}

@@ -1,0 +1,5 @@
+namespace Game {
+	public interface IValidator<T> {
+		bool validate(T condition);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Game {
+	public interface IZombieManager {
+		bool zombiesAlive();
+		
+		void spawn(float health, float speedMultiplier);
+	}
+}

@@ -1,0 +1,5 @@
+namespace Game {
+	public enum LevelProgress {
+		NONE, BRONZE, SILVER, GOLD
+	}
+}

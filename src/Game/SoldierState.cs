@@ -1,0 +1,13 @@
+namespace Game {
+	public enum SoldierState {
+		STANDING,
+		RUNNING,
+		REPAIRING,
+		DRAWING_WEAPON,
+		WEAPON_DRAWN,
+		HOLSTERING_WEAPON,
+		ITEM_DROP_BENDING,
+		ITEM_DROP_STRAIGHTENING,
+		DEAD
+	}
+}

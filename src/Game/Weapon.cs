@@ -1,0 +1,19 @@
+namespace Game {
+	public enum Weapon {
+		M1911,
+		MP5,
+		SHOTGUN,
+		MAGNUM,
+		JACKHAMMER,
+		ASSAULT_RIFLE,
+		SPRINGFIELD,
+		RPG,
+		MACHINE_GUN_TURRET,
+		SHOTGUN_TURRET,
+		RPG_TURRET,
+		CLAYMORE_SHRAPNEL,
+		UMP,
+		DEAGLE,
+		_DOES_NOT_EXIST
+	}
+}

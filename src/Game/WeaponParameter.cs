@@ -1,0 +1,11 @@
+namespace Game {
+	
+	public enum WeaponParameter {
+		ROF,
+		ACCURACY,
+		DAMAGE,
+		STRENGTH,
+		SKILL,
+		SPEED
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game {
+	public enum ZombieCondition {
+		CAN_START_ATTACKING,
+		CAN_STOP_ATTACKING,
+		MORTALLY_WOUNDED,
+		GIBBED,
+		CORPSE_HANG_TIMEOUT,
+		ANIMATION_COMPLETE
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game {
+	public enum ZombieState {
+		SHUFFLING,
+		LUNGING,
+		DYING,
+		GIBBING,
+		CORPSE,
+		GONE
+	}
+}

@@ -1,0 +1,113 @@
+using Game;
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+internal class MapLevelController : MonoBehaviour
+{
+	public static event MapLevelController.LevelSummoned OnLevelSummoned;
+
+	/// <summary>
+	/// Raises the event only for a non-null controller; throws if nothing is subscribed.
+	/// </summary>
+	public static void FireOnlevelSummoned(MapLevelController controller)
+	{
+		if (null != controller)
+		{
+			OnLevelSummoned(controller);
+		}
+	}
+
+	public void Start()
+	{
+		LevelMetadataManager levelMetadataManager = UnityUtil.findInstanceOfType<LevelMetadataManager>();
+		GameObject gameObject = new GameObject();
+		label = gameObject.AddComponent<SpriteText>();
+		label.transform.position = base.transform.position;
+		label.SetCharacterSize(0.02f);
+		label.Text = levelMetadataManager.lookupLevel(base.gameObject.name).displayTitle;
+		label.SetAnchor(SpriteText.Anchor_Pos.Middle_Center);
+		label.transform.Translate(new Vector3(0f, -0.035f, 0f));
+		label.transform.LookAt(base.transform.position - base.transform.up);
+		label.Hide(true);
+		LevelProgress progress = getProgress();
+		if (progress != LevelProgress.NONE)
+		{
+			// Progress values after NONE map to animation indices starting at 0.
+			base.GetComponent<PackedSprite>().PlayAnim((int)(progress - 1));
+		}
+		// These named levels override the progress animation with a fixed look.
+		if (base.gameObject.name == "endless1")
+		{
+			base.GetComponent<PackedSprite>().PlayAnim("endless");
+		}
+		else if (base.gameObject.name == "tutorial")
+		{
+			base.GetComponent<PackedSprite>().PlayAnim("gold");
+		}
+		else if (base.gameObject.name == "gauntlet1")
+		{
+			base.GetComponent<PackedSprite>().PlayAnim("gauntlet");
+		}
+		base.GetComponent<UIPanel>().Dismiss();
+		DeskCameraController.OnDeskLeft += onDeskLeft;
+		DeskCameraController.OnDeskJoined += onActive;
+	}
+
+	public void OnDestroy()
+	{
+		DeskCameraController.OnDeskLeft -= onDeskLeft;
+		DeskCameraController.OnDeskJoined -= onActive;
+	}
+
+	private void onDeskLeft()
+	{
+		base.GetComponent<Animation>().enabled = false;
+		base.GetComponent<UIPanel>().Dismiss();
+		label.Hide(true);
+	}
+
+	private void onActive()
+	{
+		// A level is shown only if it has no prerequisite or the prerequisite has any progress.
+		bool flag = this.dependentUpon == null || (this.dependentUpon != null && this.dependentUpon.getProgress() != LevelProgress.NONE);
+		if (flag)
+		{
+			base.GetComponent<UIPanel>().BringIn();
+		}
+		base.GetComponent<Animation>().enabled = flag;
+		base.gameObject.active = flag;
+		label.Hide(!flag);
+	}
+
+	public void Update()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			if (Camera.main == null)
+			{
+				return;
+			}
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			RaycastHit raycastHit = default(RaycastHit);
+			if (Physics.Raycast(ray, out raycastHit) && raycastHit.collider.gameObject == base.gameObject)
+			{
+				FireOnlevelSummoned(this);
+			}
+		}
+	}
+
+	public LevelProgress getProgress()
+	{
+		return LevelProgressionTracker.getProgress(base.gameObject.name);
+	}
+
+	public MapLevelController dependentUpon;
+
+	private LevelProgress levelProgress;
+
+	private SpriteText label;
+
+	private bool playable;
+
+	public delegate void LevelSummoned(MapLevelController controller);
+}

@@ -1,0 +1,3 @@
+namespace Testable {
+	public delegate void FrameDelegate(int frame);
+}
