@@ -1,4 +1,5 @@
 using Testable;
+using Game;
 using UnityEngine;
 using System;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Game;
+using Ninject;
 
 /// <summary>
 /// Fires once when an undead crosses its laser, then removes itself after the explosion state runs.
@@ -63,8 +64,8 @@ class Claymore : MonoBehaviour, IValidator<ClaymoreCondition>, ICallable<Claymor
                 if (null != maybeZ) {
                     UnityGameObjectBridge bridge = maybeZ.GetComponent<UnityGameObjectBridge>();
                     if (bridge != null) {
-                        Testable.IKineticDamage detectedType = bridge.wrapping.getComponent<Testable.IKineticDamage>();
-                        if (detectedType.getType() == Testable.EntityType.UNDEAD) {
+                        IKineticDamage detectedType = bridge.wrapping.getComponent<IKineticDamage>();
+                        if (detectedType.getType() == EntityType.UNDEAD) {
                             return true;
                         }
                     }

@@ -106,7 +106,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 		foreach(Collider i in Physics.OverlapSphere(location, maxRange)) {
 			IKineticDamage tempo = i.gameObject.GetComponent(typeof(UnityKineticDamageComponent)) as IKineticDamage;
 			// Bullets are skipped so explosions do not act on projectiles in flight.
-			if(tempo != null && tempo.getType() != Testable.EntityType.BULLET) {
+			if(tempo != null && tempo.getType() != EntityType.BULLET) {
 				// Direction is measured from this manager's position, not from the explosion
 				// location.
 				Vector3 normal = i.transform.position - transform.position;
@@ -123,7 +123,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 			UnityGameObjectBridge bridge = i.GetComponent<UnityGameObjectBridge>() as UnityGameObjectBridge;
 			if(null != bridge) {
 				tempo = bridge.wrapping.getComponent<IKineticDamage>() as IKineticDamage;
-				if(tempo != null && tempo.getType() != Testable.EntityType.BULLET) {
+				if(tempo != null && tempo.getType() != EntityType.BULLET) {
 					Vector3 normal = i.transform.position - transform.position;
 					normal.Normalize();
 

@@ -1,18 +1,6 @@
 using System;
 using System.Runtime.Remoting;
 using UnityEngine;
-using R = Rewired;
-using Assets.Scripts.UI;
-using Assets.Scripts.Gameplay.UI;
-using Assets.Scripts.UI.Combat;
-using Assets.Scripts.Utils;
-using Assets.Scripts;
-using Assets.Scripts.Gameplay;
-using Thrive.Port.Sound;
-using I2.Loc;
-using Thrive;
-using Thrive.Port.UI;
-using TransmissionMod;
 
 internal class LevelLoadListener : MonoBehaviour
 {

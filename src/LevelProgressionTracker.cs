@@ -71,8 +71,8 @@ public class LevelProgressionTracker : MonoBehaviour {
 
   public static LevelProgress getProgress(string levelName)
   {
-    // Levels never won read back as INCOMPLETE.
-    return (LevelProgress)getPrefs().GetInt(getKey(levelName), (int)LevelProgress.INCOMPLETE);
+    // Levels never won read back as NONE.
+    return (LevelProgress)getPrefs().GetInt(getKey(levelName), (int)LevelProgress.NONE);
   }
 
   public static LevelProgress getCurrentTarget()
@@ -89,8 +89,8 @@ public class LevelProgressionTracker : MonoBehaviour {
           typeof(LevelProgress),
           getPrefs().GetString(LoadingController.difficultyKey, LevelProgress.BRONZE.ToString()));
 
-    // INCOMPLETE is not a playable target, so it is promoted to BRONZE.
-    if (target == LevelProgress.INCOMPLETE)
+    // NONE is not a playable target, so it is promoted to BRONZE.
+    if (target == LevelProgress.NONE)
     {
       return LevelProgress.BRONZE;
     }

@@ -1,4 +1,5 @@
 using Game;
+using Ninject;
 using UnityEngine;
 
 /// <summary>

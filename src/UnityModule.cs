@@ -83,7 +83,7 @@ public class UnityModule : NinjectModule {
 		Bind<IReferralsAdapter>().To<ReferralsHttpAdapter>().InSingletonScope();
 	}
 
-	private class DecalProvider : IProvider<IDecalManager>
+	private class DecalProvider : Ninject.Activation.IProvider<IDecalManager>
 	{
 		public object Create (IContext context)
 		{
@@ -102,7 +102,7 @@ public class UnityModule : NinjectModule {
 		}
 	}
 
-	private class AnalyticsProvider : IProvider<IAnalytics>
+	private class AnalyticsProvider : Ninject.Activation.IProvider<IAnalytics>
 	{
 		public object Create (IContext context)
 		{

@@ -65,4 +65,12 @@ class UnityParticleEmitter : IParticleEmitter {
         public void setLocation(Vector3 location) {
             this.system.transform.position = location;
         }
+
+        public void spawnBloodCloud(Vector3 location, Vector3 incidentDirection, int count) {
+            this.emit(location, incidentDirection, Vector3.zero, count);
+        }
+
+        public void spawnBloodBulletTrail(Vector3 location, Vector3 direction) {
+            this.emit(location, direction, Vector3.zero, 1);
+        }
     }

@@ -17,4 +17,9 @@ class UnityRepairableComponent : MonoBehaviour, Game.IRepairable
 	{
 		return wrap.isRepairable();
 	}
+
+	public Game.RepairableType getRepairableType()
+	{
+		return wrap.getRepairableType();
+	}
 }

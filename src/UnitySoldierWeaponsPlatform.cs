@@ -2,14 +2,6 @@ using UnityEngine;
 
 
 using Game;
-using Extensions;
-using Animation;
-using Movement;
-
-using Testable.PathFinding;
-using Testable.PathFinding.RectMap;
-
-using soldiers.action;
 
 using Ninject;
 

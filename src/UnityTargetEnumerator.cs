@@ -49,7 +49,7 @@ public class UnityTargetEnumerator : MonoBehaviour, IEnumerable<Collider>
         return enumerator.Current;
     }
 
-    public Testable.IKineticDamage firstDamageableTarget()
+    public Game.IKineticDamage firstDamageableTarget()
     {
         if (this.hasTarget())
         {

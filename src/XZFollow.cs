@@ -1,5 +1,6 @@
 using UnityEngine;
 using Game;
+using Ninject;
 
 	public class XZFollow : MonoBehaviour {
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Game;
+using Ninject;
 using System.Linq;
 /// <summary>
 /// Lists the currency packs in sortOrder and handles promotional product ids containing "test" that

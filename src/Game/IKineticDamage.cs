@@ -9,6 +9,13 @@ namespace Game {
 		ALIVE,
 		UNDEAD,
 		NEUTRAL,
+		ATTACKABLE,
+		ZOMBIE,
+		PLAYER,
+		ENEMY,
+		INERT,
+		WALL,
+		BULLET,
 	}
 	
 	/// <summary>

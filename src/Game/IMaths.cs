@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Game {
 
 	/// <summary>
@@ -9,5 +11,10 @@ namespace Game {
 		
 		float randomNormalised ();
 		
+		float randomNormalisedNeg1to1 ();
+
+		int randZeroToNMinusOne (int n);
+
+		Quaternion LookRotation (Vector3 forward, Vector3 up);
 	}
 }

@@ -8,6 +8,8 @@ namespace Game {
 		void repair (float amount);
 		
 		bool isRepairable ();
+
+		RepairableType getRepairableType ();
 	}
 
 }

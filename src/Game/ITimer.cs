@@ -6,6 +6,10 @@ namespace Game {
 	public interface ITimer {
 		
 		float getDeltaTime ();
+
+		float DeltaTime { get; }
+
+		float realtimeSinceStartup { get; }
 	}
 
 }

@@ -1,5 +1,5 @@
 namespace Game {
 	public enum LevelProgress {
-		NONE, BRONZE, SILVER, GOLD
+		NONE, BRONZE, SILVER, GOLD, ABANDON
 	}
 }

@@ -61,7 +61,7 @@ namespace Game
 	}
     }
 
-    public class MyMath
+    public static class MyMath
     {
         // rotates transform about the y axis towards target's position,
         // at a rate given by swivelSpeed
@@ -132,7 +132,7 @@ namespace Game
         /// Sums squared segment lengths, which is not the square of the path length: segments 3 and
         /// 4 give 25, not 49. Paths of zero or one point give 0.
         /// </summary>
-        public static float getSquaredLength(Vector3[] path)
+        public static float getSquaredLength(this Vector3[] path)
         {
             float length = 0;
             for (int i = 0; i < path.Length; ++i)

@@ -51,13 +51,14 @@ namespace Game
 			notifier.TapPointsLoaded += this.onTapPointsLoaded;
 			notifier.TapPointsLoadError += this.onTapPointsLoadError;
 
+			// Loading must come before the pump, or stored requests from a past session would be
+			// overwritten by empty queues and lost; a plugin may answer getTapPoints at once.
+			deserialiseQueues ();
+
 			if (tapjoy.ready) {
 				tapjoy.getTapPoints ();
 			}
 
-			// Loading must come before the pump, or stored requests from a past session would be
-			// overwritten by empty queues and lost.
-			deserialiseQueues ();
 			serialiseQueuesAndPump ();
 		}
 			

@@ -20,5 +20,17 @@ namespace Game
         {
             return UnityEngine.Random.Range(0.0f, 1.0f);
         }
+        public float randomNormalisedNeg1to1()
+        {
+            return MyMath.randomNormalisedNeg1to1();
+        }
+        public int randZeroToNMinusOne(int n)
+        {
+            return MyMath.randomInExclusiveRange(0, n);
+        }
+        public Quaternion LookRotation(Vector3 forward, Vector3 up)
+        {
+            return Quaternion.LookRotation(forward, up);
+        }
     }
 }

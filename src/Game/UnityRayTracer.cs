@@ -70,7 +70,7 @@ namespace Game {
         /// Prefers a UnityKineticDamageComponent, then the IKineticDamage of the object wrapped by
         /// a UnityGameObjectBridge. Null if neither exists.
         /// </summary>
-        private static IKineticDamage extractKinetic(GameObject obj) {
+        internal static IKineticDamage extractKinetic(GameObject obj) {
             if (null != obj) {
                 var damageable = obj.GetComponent<UnityKineticDamageComponent>();
                 if (damageable != null) {

@@ -16,6 +16,10 @@ namespace Game
 			{
 				return Time.deltaTime;
 			}
+
+		public float DeltaTime { get { return Time.deltaTime; } }
+
+		public float realtimeSinceStartup { get { return Time.realtimeSinceStartup; } }
 	}
 	
 }

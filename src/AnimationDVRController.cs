@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds an animation still at a chosen point, like a paused recording: the clip is wound toward
+/// targetNormalisedFrame (0 is its start, 1 its end) at windSpeed per second.
+/// </summary>
+[RequireComponent(typeof(Animation))]
+public class AnimationDVRController : MonoBehaviour
+{
+	public string clipName;
+	public float windSpeed = 1.0f;
+
+	private float normalisedFrame;
+
+	public float targetNormalisedFrame { private get; set; }
+
+	public void Update()
+	{
+		float step = windSpeed * Time.deltaTime;
+		if (normalisedFrame < targetNormalisedFrame)
+		{
+			normalisedFrame = Mathf.Min(targetNormalisedFrame, normalisedFrame + step);
+		}
+		else
+		{
+			normalisedFrame = Mathf.Max(targetNormalisedFrame, normalisedFrame - step);
+		}
+		AnimationState state = animation[clipName];
+		state.normalizedSpeed = 0;
+		state.normalizedTime = normalisedFrame;
+		if (!animation.isPlaying)
+		{
+			animation.Play(clipName);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using Testable;
+
+namespace Game {
+    public class AndroidPlatformUtil : IPlatformUtil {
+        public AndroidPlatformUtil() { }
+    }
+}

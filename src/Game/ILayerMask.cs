@@ -1,0 +1,5 @@
+namespace Game {
+	public interface ILayerMask {
+		int NameToLayer(string layerName);
+	}
+}

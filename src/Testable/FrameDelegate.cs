@@ -1,3 +1,0 @@
-namespace Testable {
-	public delegate void FrameDelegate(int frame);
-}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Testable {
+	public interface IAudioSource {
+		void playOneShot(AudioClip clip);
+	}
+}

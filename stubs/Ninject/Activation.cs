@@ -1,0 +1,32 @@
+// Stands in for Ninject.Activation: the activation context and providers.
+using System;
+using Ninject.Planning.Bindings;
+
+namespace Ninject.Activation {
+	public interface IContext {
+		Request Request { get; }
+	}
+
+	public interface IProvider<T> {
+		object Create(IContext context);
+		Type Type { get; }
+	}
+
+	public class Request {
+		internal Request(Target target, IContext parentContext) { Target = target; ParentContext = parentContext; }
+		public Target Target { get; private set; }
+		public IContext ParentContext { get; private set; }
+	}
+
+	public class Target {
+		internal Target(Type type) { Type = type; }
+		public Type Type { get; private set; }
+	}
+
+	internal class Context : IContext {
+		internal Context(Binding binding, Request request) { Binding = binding; Request = request; }
+		public Request Request { get; private set; }
+		internal Binding Binding { get; private set; }
+		internal Context Parent { get { return (Context)Request.ParentContext; } }
+	}
+}

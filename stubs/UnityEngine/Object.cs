@@ -1,0 +1,283 @@
+// Stand-in for UnityEngine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform, coroutines, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		string objName;
+		internal bool destroyed;
+		public virtual string name { get { return objName; } set { objName = value; } }
+
+		static bool IsNull(Object o) => (object)o == null || o.destroyed;
+		public static bool operator ==(Object a, Object b)
+		{
+			if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b) && ((object)a == null || (object)b == null || ReferenceEquals(a, b));
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public override bool Equals(object o) => o == null ? destroyed : ReferenceEquals(this, o);
+		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		public static implicit operator bool(Object o) => !IsNull(o);
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
+		public static void Destroy(Object obj) => Destroy(obj, 0f);
+		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			var go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.keep = true;
+		}
+		public static Object FindObjectOfType(Type type) => Engine.Find(type).FirstOrDefault();
+		public static Object[] FindObjectsOfType(Type type) => Engine.Find(type).ToArray();
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfFlag = true, keep, isAsset;
+		readonly Transform tr;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			this.name = name;
+			isAsset = Engine.buildingPrefab > 0;
+			tr = new Transform();
+			Attach(tr);
+			Engine.Register(this);
+		}
+		internal GameObject(string name, bool asset)
+		{
+			this.name = name; isAsset = asset;
+			tr = new Transform();
+			Attach(tr);
+		}
+
+		internal void Attach(Component c) { c.go = this; components.Add(c); }
+
+		public Transform transform => tr;
+		public GameObject gameObject => this;
+		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
+		public bool activeInHierarchy => activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value)
+		{
+			if (activeSelfFlag == value) return;
+			activeSelfFlag = value;
+			if (value) Engine.AwakeTree(this);
+		}
+		public void SetActiveRecursively(bool state)
+		{
+			activeSelfFlag = state;
+			foreach (Transform c in tr) c.gameObject.SetActiveRecursively(state);
+			if (state) Engine.AwakeTree(this);
+		}
+
+		public Renderer renderer => GetComponent<Renderer>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Animation animation => GetComponent<Animation>();
+		public Collider collider => GetComponent<Collider>();
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var t in new[] { r.m_Type0, r.m_Type1 })
+					if (t != null && GetComponent(t) == null) AddComponent(t);
+			var c = (Component)Activator.CreateInstance(type, true);
+			Attach(c);
+			Engine.Added(c);
+			return c;
+		}
+
+		public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
+		public Component GetComponentInChildren(Type type) => InTree(false).FirstOrDefault(c => type.IsInstanceOfType(c));
+		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => InTree(includeInactive).OfType<T>().ToArray();
+		internal IEnumerable<Component> InTree(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) yield break;
+			foreach (var c in components.ToArray()) if (!c.destroyed) yield return c;
+			foreach (Transform ch in tr)
+				foreach (var c in ch.gameObject.InTree(includeInactive)) yield return c;
+		}
+
+		public void SendMessage(string methodName) => SendMessage(methodName, null);
+		public void SendMessage(string methodName, object value)
+		{
+			bool found = false;
+			if (activeInHierarchy)
+				foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
+					if (!mb.destroyed) found |= Engine.Call(mb, methodName, value);
+			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/")) return Engine.SceneObjects().Where(g => g.transform.parent == null && g.activeInHierarchy)
+				.Select(g => name.StartsWith(g.name + "/") ? g.transform.Find(name.Substring(g.name.Length + 1)) : null).FirstOrDefault(t => t != null)?.gameObject;
+			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+		public GameObject gameObject => go;
+		public Transform transform => go?.transform;
+		public override string name { get { return go?.name; } set { go.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public Renderer renderer => go.renderer;
+		public Rigidbody rigidbody => go.rigidbody;
+		public Animation animation => go.animation;
+		public Collider collider => go.collider;
+		public Component GetComponent(Type type) => go.GetComponent(type);
+		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
+		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
+		public void SendMessage(string methodName) => go.SendMessage(methodName, null);
+		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
+	}
+
+	public class Behaviour : Component
+	{
+		bool isEnabled = true;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+	}
+
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal object waitFor;
+		internal float resumeAt;
+		internal int frame;
+		internal bool done;
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Vector3 localPos, localScl = Vector3.one;
+		internal Quaternion localRot = Quaternion.identity;
+		internal Transform parentTr;
+		internal readonly List<Transform> children = new List<Transform>();
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value.Normalised(); } }
+		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 position
+		{
+			get { return parentTr == null ? localPos : parentTr.TransformPoint(localPos); }
+			set { localPos = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentTr == null ? localRot : parentTr.rotation * localRot; }
+			set { localRot = (parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value).Normalised(); }
+		}
+		public Vector3 lossyScale => parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl);
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = FromToRotation(Vector3.up, value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = FromToRotation(Vector3.right, value); } }
+		static Quaternion FromToRotation(Vector3 from, Vector3 to)
+		{
+			Vector3 axis = Vector3.Cross(from, to);
+			float angle = Vector3.Angle(from, to);
+			if (axis.sqrMagnitude < 1e-9f) axis = Math.Abs(from.x) < 0.9f ? Vector3.Cross(from, Vector3.right) : Vector3.Cross(from, Vector3.up);
+			return Quaternion.AngleAxis(angle, axis);
+		}
+
+		public Transform parent
+		{
+			get { return parentTr; }
+			set
+			{
+				if (value == this) return;
+				Vector3 p = position, s = lossyScale; Quaternion r = rotation;
+				parentTr?.children.Remove(this);
+				parentTr = value;
+				value?.children.Add(this);
+				if (value != null && go.isAsset != value.go.isAsset) Engine.Register(go, value.go.isAsset);
+				position = p; rotation = r;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScl = new Vector3(ps.x == 0 ? s.x : s.x / ps.x, ps.y == 0 ? s.y : s.y / ps.y, ps.z == 0 ? s.z : s.z / ps.z);
+				if (value != null && go.activeInHierarchy) Engine.AwakeTree(go);
+			}
+		}
+		public Transform root => parentTr == null ? this : parentTr.root;
+		public int childCount => children.Count;
+		public Transform GetChild(int index) => children[index];
+		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (var part in name.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+
+		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
+			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
+		}
+		public Vector3 TransformDirection(Vector3 d) => rotation * d;
+		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+		public void Translate(Vector3 t) => position += TransformDirection(t);
+		public void Rotate(Vector3 axis, float angle) => localRot = (localRot * Quaternion.AngleAxis(angle, axis)).Normalised();
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void RotateAroundLocal(Vector3 axis, float angle) => Rotate(axis, angle);
+		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+	}
+
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	public sealed class ExecuteInEditMode : Attribute { }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the host does: a new install gets a fresh data folder; a restart keeps it and
+/// begins again with a new engine and a new container, as a new process would.
+/// </summary>
+static class TestGame
+{
+	public static readonly List<string> Log = new List<string>();
+
+	static TestGame()
+	{
+		Engine.Echo = false;
+		Engine.Logged += Log.Add;
+	}
+
+	public static void NewInstall()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+		Restart();
+	}
+
+	public static void Restart()
+	{
+		Engine.Reset();
+		Log.Clear();
+		typeof(UnityInjector).GetField("kernel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		UnityInjector.levelScope = new object();
+		Scenes.RegisterAll();
+	}
+
+	/// <summary>Loads a scene as the host's start command does and runs a frame.</summary>
+	public static void Start(string scene)
+	{
+		Engine.LoadScene(scene);
+		Engine.RunFrames(1);
+	}
+}
