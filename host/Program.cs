@@ -35,6 +35,7 @@ static class Program
 			case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); Engine.Step(); break;
 			case "axis": Input.SetAxis(w[1], float.Parse(w[2])); break;
 			case "mouse": Input.SetMouseButton(int.Parse(w[1]), w[2] == "down"); Engine.Step(); break;
+			case "move": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0); Engine.Step(); break;
 			case "click": Click(Named(w[1])); break;
 			case "tap": Named(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); Engine.Step(); break;
 			case "screen": Screen(); break;

@@ -8,8 +8,9 @@ static partial class Scenes
 		Engine.RegisterScene("boot", () => Make<BootStrapper>("BootStrapper"));
 		Engine.RegisterScene("loader", Loader);
 		Engine.RegisterScene("intro", () => { });
-		Engine.RegisterScene("map", () => { });
+		Engine.RegisterScene("map", Map);
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });
+		Engine.RegisterPrefab("prefab/LevelMetadataManager", Metadata);
 		Engine.RegisterPrefab("prefab/DecalManager", () => Make<DecalManager>("DecalManager").gameObject);
 	}
 

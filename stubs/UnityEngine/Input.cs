@@ -33,7 +33,8 @@ namespace UnityEngine
 		static Touch[] touchList = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
+		/// <summary>False on a desktop player, where the mouse stands in for a finger.</summary>
+		public static bool multiTouchEnabled { get; set; }
 		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
 
@@ -63,7 +64,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			held.Clear(); pendingDown.Clear(); pendingUp.Clear(); down.Clear(); up.Clear(); axes.Clear();
-			touchList = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = true;
+			touchList = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = false;
 		}
 	}
 }
