@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Starts the game as the host does: a new install gets a fresh data folder; a restart keeps it and
-/// begins again with a new engine and a new container, as a new process would.
+/// begins again with a new engine, container and prefs key, as a new process would.
 /// </summary>
 static class TestGame
 {
@@ -32,6 +32,7 @@ static class TestGame
 		Engine.Reset();
 		Log.Clear();
 		typeof(UnityInjector).GetField("kernel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(Game.UnityUserPrefs).GetField("s_rijAlg", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		UnityInjector.levelScope = new object();
 		Scenes.RegisterAll();
 	}
