@@ -18,8 +18,9 @@ class LaboratoryItemController : MonoBehaviour
     public void Initialise(ListItemController listItem, string item)
     {
         this.listItem = listItem;
-        // Selecting the row sends this name to the lab.
+        // Selecting the row sends this name to the lab; the row is named after it too.
         listItem.item = item;
+        listItem.name = item;
 
         UnityInventoryEntry entry = UnityInventoryDatabase.getInstance().get(item);
         listItem.title.Text = entry.displayName;

@@ -3,8 +3,8 @@ using Game;
 using UnityEngine;
 
 /// <summary>
-/// The map scene: the desk with its camera, camera points and hit boxes; the campaign map with its
-/// level markers, route lines and path; the level dossier. The map lies flat at y = 0 and is seen
+/// The map scene: the desk with its camera, camera points and hit boxes; the lab terminal (MapLab.cs);
+/// the campaign map with its level markers, route lines and path; the level dossier. The map lies flat at y = 0 and is seen
 /// from above at the campaign map point; the desk point looks down at it from behind.
 /// </summary>
 static partial class Scenes
@@ -12,13 +12,14 @@ static partial class Scenes
 	static void Map()
 	{
 		var desk = Desk();
+		Lab(desk);
 		CampaignMap();
 		desk.dossier = Dossier(desk.tinterSprite.GetComponent<CameraTintController>());
 		// Last, so that `click level1` finds the marker before the metadata object of that name.
 		Object.Instantiate(Resources.Load("prefab/LevelMetadataManager"));
 	}
 
-	/// <summary>The desk camera and what DeskCameraController reads. The lab (desk.lab) is not here.</summary>
+	/// <summary>The desk camera and what DeskCameraController reads. The lab terminal (desk.lab) is built by Lab.</summary>
 	static DeskCameraController Desk()
 	{
 		var desk = Make<DeskCameraController>("Desk");

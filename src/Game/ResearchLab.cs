@@ -57,8 +57,8 @@ namespace Game {
 
 		void checkWeaponForMaxAchievement(InventoryItem weapon) {
 			WeaponResearchDetails research = getWeaponResearch(weapon);
-			// The achievement fires only when every parameter is at max.
-			foreach(WeaponParameter parameter in Enum.GetValues(typeof(WeaponParameter))) {
+			// The achievement fires only when every parameter the weapon has is at max.
+			foreach(WeaponParameter parameter in db.get(weapon).weaponParameters) {
 				if(research.getParameter(parameter) < WeaponResearchDetails.MAX_RESEARCH_LEVEL) {
 					return;
 				}

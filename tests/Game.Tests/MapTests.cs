@@ -20,7 +20,7 @@ public class MapTests
 		Engine.RunFrames(30);
 	}
 
-	static void Click(string name)
+	internal static void Click(string name)
 	{
 		Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
 		Input.SetMouseButton(0, true);
@@ -32,9 +32,9 @@ public class MapTests
 	static string Markers() => string.Join(" ", UnityEngine.Object.FindObjectsOfType(typeof(MapLevelController)).Cast<MapLevelController>()
 		.Select(m => m.name + ":" + m.GetComponent<PackedSprite>().GetCurAnim()?.name));
 
-	static string Anim(string name) => GameObject.Find(name).GetComponent<PackedSprite>().GetCurAnim().name;
+	internal static string Anim(string name) => GameObject.Find(name).GetComponent<PackedSprite>().GetCurAnim().name;
 
-	static string Text(string name) => GameObject.Find(name).GetComponent<SpriteText>().Text;
+	internal static string Text(string name) => GameObject.Find(name).GetComponent<SpriteText>().Text;
 
 	static string Labels() => string.Join(",", Enumerable.Range(1, 3).Select(i => GameObject.Find("label" + i).GetComponent<SpriteText>())
 		.Where(l => !l.IsHidden()).Select(l => l.Text));
