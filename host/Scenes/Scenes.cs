@@ -7,6 +7,8 @@ static partial class Scenes
 	{
 		Engine.RegisterScene("boot", () => Make<BootStrapper>("BootStrapper"));
 		Engine.RegisterScene("loader", Loader);
+		foreach (var art in new[] { "Hints/hintsUpgrades", "Hints/hintsDifficulty", "final/1", "final/2", "final/3", "final/4", "final/5", "final/6", "final/7", "final/8", "final/9" })
+			Engine.RegisterAsset(art, new Texture2D { name = art });
 		Engine.RegisterScene("intro", () => { });
 		Engine.RegisterScene("map", () => { });
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });

@@ -40,7 +40,7 @@ namespace Game {
             Bind<ConfigManager>().ToSelf().InSingletonScope();
             Bind<DailyRewardService>().ToSelf().InSingletonScope();
             Bind<CorpusConfig>().ToSelf().InSingletonScope();
-            Bind<string>().ToConstant<string>("http://referrals-service.example").Named("referralsServiceUrl");
+            Bind<string>().ToConstant<string>(Environment.GetEnvironmentVariable("REFERRALS_SERVICE_URL") ?? "http://referrals-service.example").Named("referralsServiceUrl");
             
         }
     }

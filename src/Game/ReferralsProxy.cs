@@ -77,7 +77,12 @@ namespace Game {
 			}
 
 			if (registrationCode != null) {
-				referralCount += adapter.pollForReferals(registrationCode);
+				// Unity logs an exception that ends a thread; on .NET it would end the process.
+				try {
+					referralCount += adapter.pollForReferals(registrationCode);
+				} catch (System.Exception e) {
+					UnityUtil.DebugLog(e.Message);
+				}
 			}
 		}
 

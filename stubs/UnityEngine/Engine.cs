@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour mb, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
 		static readonly List<(Object obj, double due)> destroys = new List<(Object, double)>();
@@ -33,6 +34,8 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
+		/// <summary>A placeholder for art the game loads by path (a blank texture, say), so the choice can be seen.</summary>
+		public static void RegisterAsset(string path, Object asset) => assets[path] = asset;
 		public static void LoadScene(string name) => DoLoad(LevelIndex(name));
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 		public static void RunSeconds(float t) { for (double end = realTime + t - 1e-6; realTime < end;) Step(); }
@@ -40,7 +43,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in scene.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-			scene.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
+			scene.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); assets.Clear();
 			coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			buildingPrefab = deferAwake = frame = 0; time = fixedTime = realTime = levelStart = 0;
 			timeScale = 1f; pendingLoad = -1; pendingOp = null; loadedLevel = -1;
@@ -427,6 +430,7 @@ namespace UnityEngine
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static Object Load(string path, Type type)
 		{
+			if (Engine.assets.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
 			if (type.IsAssignableFrom(typeof(GameObject)))
 			{
 				var p = Engine.Prefab(path);

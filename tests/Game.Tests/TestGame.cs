@@ -17,7 +17,7 @@ static class TestGame
 	static TestGame()
 	{
 		Engine.Echo = false;
-		Engine.Logged += Log.Add;
+		Engine.Logged += line => { lock (Log) Log.Add(line); };
 	}
 
 	public static void NewInstall()
