@@ -57,6 +57,8 @@ class AnalyticsCollector : MonoBehaviour, IAnalytics
 
     public void OnLevelWasLoaded(int level)
     {
+        // Each level has its own event manager, so its game over is subscribed to afresh.
+        EventManager.scopedInstance().OnGameOver += onGameOver;
         // The comparison ignores case, so "Tutorial" also counts.
         if( Application.loadedLevelName.ToLower() == "tutorial" ){
 			google.logEvent(Application.loadedLevelName, EventCategory.gameplay.ToString(), "started");

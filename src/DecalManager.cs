@@ -107,9 +107,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 			IKineticDamage tempo = i.gameObject.GetComponent(typeof(UnityKineticDamageComponent)) as IKineticDamage;
 			// Bullets are skipped so explosions do not act on projectiles in flight.
 			if(tempo != null && tempo.getType() != EntityType.BULLET) {
-				// Direction is measured from this manager's position, not from the explosion
-				// location.
-				Vector3 normal = i.transform.position - transform.position;
+				Vector3 normal = i.transform.position - location;
 				normal.Normalize();
 
 				Vector3 incident = normal;
@@ -124,7 +122,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 			if(null != bridge) {
 				tempo = bridge.wrapping.getComponent<IKineticDamage>() as IKineticDamage;
 				if(tempo != null && tempo.getType() != EntityType.BULLET) {
-					Vector3 normal = i.transform.position - transform.position;
+					Vector3 normal = i.transform.position - location;
 					normal.Normalize();
 
 					Vector3 incident = normal;

@@ -42,7 +42,7 @@ public class HUDController : MonoBehaviour {
 
     private Player player;
 
-    public GameOverGauntletController gameOverController;
+    public GameOverMenuController gameOverController;
 
     private Soldier soldier;
 

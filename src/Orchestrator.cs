@@ -180,7 +180,7 @@ public class Orchestrator : TestableComponent, IValidator<OrchestratorCondition>
     zombiesLeftToSpawn--;
 
     float speed = difficulty.zombieSpeedPerRound[currentRound];
-    float health = difficulty.zombieSpeedPerRound[currentRound];
+    float health = difficulty.zombieHealthPerRound[currentRound];
 
     speed = peterbFloatByPercentage(speed, zombieSpeedVariancePercentageZeroToOne);
     health = peterbFloatByPercentage(health, zombieHealthVariancePercentageZeroToOne);

@@ -16,7 +16,7 @@ namespace Testable
 			line = new VectorLine(name, points, color, material, width);
 		}
 
-		public bool active { set { line.active = value; } }
+		public bool active { set { if (line != null) line.active = value; } }
 		public Vector3[] points3 { get { return line.points3; } }
 
 		public void draw()

@@ -10,7 +10,9 @@ static partial class Scenes
 		Engine.RegisterScene("intro", () => { });
 		Engine.RegisterScene("map", () => { });
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });
-		Engine.RegisterPrefab("prefab/DecalManager", () => Make<DecalManager>("DecalManager").gameObject);
+		Engine.RegisterPrefab("prefab/DecalManager", () => DecalManagerPrefab().gameObject);
+		Engine.RegisterPrefab("prefab/LevelMetadataManager", LevelMetadataPrefab);
+		RegisterLevels();
 	}
 
 	internal static T Make<T>(string name, GameObject parent = null) where T : Component

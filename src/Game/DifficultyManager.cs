@@ -6,7 +6,7 @@ using System.Xml.XPath;
 namespace Game {
 	/// <summary>
 	/// Reads level settings from config/levels: levels/level[@id] holds one difficulty[@id] per
-	/// Difficulty, whose zombiesPerRound and zombieSpeedPerRound list one round element per round.
+	/// Difficulty, whose zombiesPerRound, zombieSpeedPerRound and zombieHealthPerRound list one round element per round.
 	/// </summary>
 	public class DifficultyManager {
 		private XDocument doc;
@@ -29,7 +29,8 @@ namespace Game {
 				(float)node.XPathSelectElement("roundInterval"),
 				(int)node.XPathSelectElement("startingFunds"),
 				node.XPathSelectElements("zombiesPerRound/round").Select(e => (int)e).ToArray(),
-				node.XPathSelectElements("zombieSpeedPerRound/round").Select(e => (float)e).ToArray());
+				node.XPathSelectElements("zombieSpeedPerRound/round").Select(e => (float)e).ToArray(),
+				node.XPathSelectElements("zombieHealthPerRound/round").Select(e => (float)e).ToArray());
 		}
 	}
 }

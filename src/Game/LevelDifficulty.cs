@@ -4,13 +4,14 @@ namespace Game {
 	/// </summary>
 	public class LevelDifficulty {
 		public LevelDifficulty(float minZombieSpawnDelay, float maxZombieSpawnDelay, float roundInterval, int startingFunds,
-			int[] numberOfZombiesPerRound, float[] zombieSpeedPerRound) {
+			int[] numberOfZombiesPerRound, float[] zombieSpeedPerRound, float[] zombieHealthPerRound) {
 			this.MinZombieSpawnDelay = minZombieSpawnDelay;
 			this.MaxZombieSpawnDelay = maxZombieSpawnDelay;
 			this.RoundInterval = roundInterval;
 			this.startingFunds = startingFunds;
 			this.numberOfZombiesPerRound = numberOfZombiesPerRound;
 			this.zombieSpeedPerRound = zombieSpeedPerRound;
+			this.zombieHealthPerRound = zombieHealthPerRound;
 			this.numberOfRounds = numberOfZombiesPerRound.Length;
 		}
 
@@ -21,5 +22,6 @@ namespace Game {
 		public int startingFunds { get; private set; }
 		public int[] numberOfZombiesPerRound { get; private set; }
 		public float[] zombieSpeedPerRound { get; private set; }
+		public float[] zombieHealthPerRound { get; private set; }
 	}
 }

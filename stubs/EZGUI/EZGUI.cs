@@ -58,6 +58,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 
 	public void PlayAnim(int index)
 	{
+		if (index == -1) return; // CurAnimIndex with no animation
 		if (index < 0 || index >= animations.Length) { Debug.LogError("PackedSprite " + name + ": animation index " + index + " is out of range"); return; }
 		PlayAnim(animations[index]);
 	}
