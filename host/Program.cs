@@ -35,7 +35,7 @@ static class Program
 			case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); Engine.Step(); break;
 			case "axis": Input.SetAxis(w[1], float.Parse(w[2])); break;
 			case "mouse": Input.SetMouseButton(int.Parse(w[1]), w[2] == "down"); Engine.Step(); break;
-			case "click": Click(Clickable(w[1])); break;
+			case "click": Click(Named(w[1])); break;
 			case "tap": Named(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); Engine.Step(); break;
 			case "screen": Screen(); break;
 			default: Console.WriteLine("host: unknown command " + w[0]); break;
@@ -47,15 +47,14 @@ static class Program
 		return GameObject.Find(name) ?? throw new ArgumentException("no object named " + name);
 	}
 
-	/// <summary>Of the objects with that name, the first a click can hit (an enabled collider), else any.</summary>
-	static GameObject Clickable(string name)
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && c.name == name).Select(c => c.gameObject).FirstOrDefault() ?? Named(name);
-	}
-
-	/// <summary>Presses mouse button 0 for one frame at the object's screen point.</summary>
+	/// <summary>
+	/// Presses mouse button 0 for one frame at the object's screen point; of objects with that name,
+	/// at one a click can hit (an enabled collider) if there is one.
+	/// </summary>
 	static void Click(GameObject target)
 	{
+		target = UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
+			.Where(c => c.enabled && c.name == target.name).Select(c => c.gameObject).FirstOrDefault() ?? target;
 		Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 		Input.SetMouseButton(0, true);
 		Engine.Step();

@@ -24,6 +24,9 @@ static partial class Scenes
 		foreach (string gib in new[] { "Arm", "Head", "Leg" })
 			Engine.RegisterPrefab("Gibs/" + gib, () => Make<Rigidbody>(gib).gameObject);
 		Engine.RegisterPrefab("hud/ListItem", ListItem);
+		// The effects a level plays need the manager's emitters.
+		Engine.RegisterPrefab("prefab/DecalManager", () => DecalManagerPrefab().gameObject);
+		Engine.RegisterPrefab("prefab/LevelMetadataManager", LevelMetadataPrefab);
 	}
 
 	static DecalManager DecalManagerPrefab()

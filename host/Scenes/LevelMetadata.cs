@@ -7,11 +7,11 @@ static partial class Scenes
 	static GameObject LevelMetadataPrefab()
 	{
 		var manager = Make<LevelMetadataManager>("LevelMetadataManager");
-		Metadata(manager, "tutorial", "Boot camp", 250, 250, 250, new[] { InventoryItem.DEAGLE }, new InventoryItem[0], new InventoryItem[0]);
-		Metadata(manager, "level1", "Outbreak", 500, 1000, 2000, new[] { InventoryItem.MP5, InventoryItem.CLAYMORE },
-			new[] { InventoryItem.SHOTGUN, InventoryItem.MACHINE_GUN_TURRET }, new[] { InventoryItem.ASSAULT_RIFLE });
-		Metadata(manager, "endless1", "Last stand", 750, 750, 750, new[] { InventoryItem.UMP }, new InventoryItem[0], new InventoryItem[0]);
-		Metadata(manager, "gauntlet1", "The gauntlet", 1000, 1000, 1000, new[] { InventoryItem.EXPLOSIVE_MINE }, new InventoryItem[0], new InventoryItem[0]);
+		Metadata(manager, "tutorial", "Boot Camp", 50, 50, 50, new[] { InventoryItem.MP5 }, new InventoryItem[0], new InventoryItem[0]);
+		Metadata(manager, "level1", "Farmhouse", 100, 200, 400, new[] { InventoryItem.SHOTGUN },
+			new[] { InventoryItem.CLAYMORE, InventoryItem.MAGNUM }, new[] { InventoryItem.ASSAULT_RIFLE });
+		Metadata(manager, "endless1", "Survival", 0, 0, 0, new InventoryItem[0], new InventoryItem[0], new InventoryItem[0]);
+		Metadata(manager, "gauntlet1", "Decontamination", 150, 150, 150, new InventoryItem[0], new InventoryItem[0], new InventoryItem[0]);
 		return manager.gameObject;
 	}
 

@@ -10,8 +10,7 @@ static partial class Scenes
 		Engine.RegisterScene("intro", () => { });
 		Engine.RegisterScene("map", () => { });
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });
-		Engine.RegisterPrefab("prefab/DecalManager", () => DecalManagerPrefab().gameObject);
-		Engine.RegisterPrefab("prefab/LevelMetadataManager", LevelMetadataPrefab);
+		Engine.RegisterPrefab("prefab/DecalManager", () => Make<DecalManager>("DecalManager").gameObject);
 		RegisterLevels();
 	}
 

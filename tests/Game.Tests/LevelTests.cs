@@ -12,6 +12,7 @@ public class LevelTests
 	{
 		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "5");
 		TestGame.NewInstall();
+		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 		TestGame.Start("boot");
 		LoadingController.loadLevel("level1", LevelProgress.BRONZE);
 		Engine.RunSeconds(5);
@@ -79,9 +80,9 @@ public class LevelTests
 		Assert.Equal(5 + 8 + 12, Stat("LIFETIME_KILLS"));
 		Assert.Equal(400 + 75 * 25, player.Funds);
 		Assert.Equal(LevelProgress.BRONZE, LevelProgressionTracker.getProgress("level1"));
-		Assert.Equal(500, ZombucksAccount.unityInstance().Balance);
-		Assert.True(ResearchLab.unityInstance().getWeaponResearch(InventoryItem.MP5).AvailableToResearch);
-		Assert.True(ResearchLab.unityInstance().getWeaponResearch(InventoryItem.CLAYMORE).AvailableToResearch);
+		Assert.Equal(100, ZombucksAccount.unityInstance().Balance);
+		Assert.True(ResearchLab.unityInstance().getWeaponResearch(InventoryItem.SHOTGUN).AvailableToResearch);
+		Assert.False(ResearchLab.unityInstance().getWeaponResearch(InventoryItem.CLAYMORE).AvailableToResearch);
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_won BRONZE"));
 	}
 
@@ -114,7 +115,7 @@ public class LevelTests
 		Tap("Pause");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("PausePanel"));
-		Assert.Equal("OUTBREAK", GameObject.Find("PauseMenu/PausePanel/Title").GetComponent<SpriteText>().Text);
+		Assert.Equal("FARMHOUSE", GameObject.Find("PauseMenu/PausePanel/Title").GetComponent<SpriteText>().Text);
 		Tap("Resume");
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("PausePanel"));
