@@ -48,9 +48,14 @@ static class Program
 		return GameObject.Find(name) ?? throw new ArgumentException("no object named " + name);
 	}
 
-	/// <summary>Presses mouse button 0 for one frame at the object's screen point.</summary>
+	/// <summary>
+	/// Presses mouse button 0 for one frame at the object's screen point; of objects with that name,
+	/// at one a click can hit (an enabled collider) if there is one.
+	/// </summary>
 	static void Click(GameObject target)
 	{
+		target = UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
+			.Where(c => c.enabled && c.name == target.name).Select(c => c.gameObject).FirstOrDefault() ?? target;
 		Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 		Input.SetMouseButton(0, true);
 		Engine.Step();

@@ -150,20 +150,6 @@ static partial class Scenes
 		return stat;
 	}
 
-	static GameObject ListItem()
-	{
-		var row = Make<ListItemController>("listItem");
-		var g = row.gameObject;
-		row.background = Make<PackedSprite>("rowBG", g);
-		row.icon = Make<PackedSprite>("rowIcon", g);
-		row.padlock = Make<PackedSprite>("rowPadlock", g);
-		row.tinter = Make<PackedSprite>("rowTint", g);
-		row.title = Text("rowTitle", g);
-		row.price = Text("rowPrice", g);
-		row.ammoGauge = Make<UIProgressBar>("rowAmmo", g);
-		return g;
-	}
-
 	static GameObject AchievementRow()
 	{
 		var row = Make<AchievementListItem>("achievement");
@@ -177,13 +163,6 @@ static partial class Scenes
 	{
 		Engine.RegisterPrefab(path, build);
 		return (GameObject)Resources.Load(path);
-	}
-
-	static UIPanel Panel(string name, GameObject parent)
-	{
-		var panel = Make<UIPanel>(name, parent);
-		panel.deactivateAllOnDismiss = true;
-		return panel;
 	}
 
 	static UIPanelSynchroniser Sync(GameObject on, UIPanel[] toBringIn, params UIPanel[] toDismiss)
