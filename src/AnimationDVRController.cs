@@ -25,12 +25,13 @@ public class AnimationDVRController : MonoBehaviour
 		{
 			normalisedFrame = Mathf.Max(targetNormalisedFrame, normalisedFrame - step);
 		}
-		AnimationState state = animation[clipName];
-		state.normalizedSpeed = 0;
-		state.normalizedTime = normalisedFrame;
+		// Played first, since starting a stopped clip rewinds it.
 		if (!animation.isPlaying)
 		{
 			animation.Play(clipName);
 		}
+		AnimationState state = animation[clipName];
+		state.normalizedSpeed = 0;
+		state.normalizedTime = normalisedFrame;
 	}
 }

@@ -59,13 +59,13 @@ class Claymore : MonoBehaviour, IValidator<ClaymoreCondition>, ICallable<Claymor
 		switch(condition) {
 			case ClaymoreCondition.UNDEAD_DETECTED:
                 // Detection requires a hit object that has a bridge component and whose wrapped
-                // kinetic-damage component reports UNDEAD. Any other hit leaves the mine armed.
+                // kinetic-damage component reports ZOMBIE. Any other hit leaves the mine armed.
                 UnityEngine.GameObject maybeZ = laser.getObjectHit();
                 if (null != maybeZ) {
                     UnityGameObjectBridge bridge = maybeZ.GetComponent<UnityGameObjectBridge>();
                     if (bridge != null) {
                         IKineticDamage detectedType = bridge.wrapping.getComponent<IKineticDamage>();
-                        if (detectedType.getType() == EntityType.UNDEAD) {
+                        if (detectedType.getType() == EntityType.ZOMBIE) {
                             return true;
                         }
                     }

@@ -124,7 +124,7 @@ public class TurretBehaviour : MonoBehaviour, IKineticDamage
 		// Fires only if the first damageable hit along the barrel lies within detection range.
 		if (null != target2 && hit.distance < targetDetector.radius)
 		{
-			if (target2.getType() == EntityType.PLAYER)
+			if (target2.getType() == EntityType.ZOMBIE)
 			{
 				if(weapon == Weapon.RPG && alternate)
 				{

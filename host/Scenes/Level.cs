@@ -26,6 +26,7 @@ static partial class Scenes
 		Engine.RegisterPrefab("hud/ListItem", ListItem);
 		// The effects a level plays need the manager's emitters.
 		Engine.RegisterPrefab("prefab/DecalManager", () => DecalManagerPrefab().gameObject);
+		RegisterLevelItems();
 	}
 
 	static DecalManager DecalManagerPrefab()
@@ -40,7 +41,7 @@ static partial class Scenes
 		return decals;
 	}
 
-	/// <summary>A campaign level: the arena, four spawners, a shop trigger, the rounds and the HUD, which it returns.</summary>
+	/// <summary>A campaign level: the arena, four spawners, a shop trigger, its items, the rounds and the HUD, which it returns.</summary>
 	internal static HUDController Level()
 	{
 		GameObject tinter = Arena();
@@ -55,6 +56,7 @@ static partial class Scenes
 		shop.size = new Vector3(3, 3, 3);
 		shop.transform.position = new Vector3(5, 1, 1);
 		shop.gameObject.layer = LayerMask.NameToLayer("ShopTrigger");
+		LevelItems();
 		Make<OrchestratorSelector>("Orchestrator");
 		HUDController hud = Hud(tinter);
 		Rounds(hud);

@@ -239,6 +239,12 @@ namespace UnityEngine
 			}
 			accel = dv = angAccel = dw = Vector3.zero;
 		}
+		internal void Rest(float depth)
+		{
+			if (!useGravity || isKinematic) return;
+			transform.position += Vector3.up * depth;
+			if (velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
+		}
 	}
 
 	public class ConstantForce : Behaviour
@@ -276,7 +282,10 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
 			Colliders(layerMask).Where(c => (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
-		internal static void Reset() { contacts = new HashSet<(Collider, Collider)>(); }
+		static bool[,] ignored = new bool[32, 32];
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+
+		internal static void Reset() { contacts = new HashSet<(Collider, Collider)>(); ignored = new bool[32, 32]; }
 
 		internal static void Simulate(float dt)
 		{
@@ -288,11 +297,12 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Length; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					if (!(a.isTrigger || b.isTrigger)) continue;
 					Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-					if (ra == null && rbb == null || ra == rbb) continue;
-					if (!bounds[i].Intersects(bounds[j]) || Collider.Distance(a, b) > 1e-4f) continue;
-					now.Add((a, b));
+					if (ra == null && rbb == null || ra == rbb || ignored[a.gameObject.layer, b.gameObject.layer] || !bounds[i].Intersects(bounds[j])) continue;
+					float d = Collider.Distance(a, b);
+					if (a.isTrigger || b.isTrigger) { if (d <= 1e-4f) now.Add((a, b)); }
+					// A falling body comes to rest on a still solid beneath it.
+					else if (d < 0 && (ra == null || rbb == null)) (ra ?? rbb).Rest(-d);
 				}
 			foreach (var p in now) Send(p, contacts.Contains(p) ? null : "OnTriggerEnter");
 			foreach (var p in now) Send(p, "OnTriggerStay");
