@@ -45,7 +45,10 @@ static class Program
 
 	static GameObject Named(string name)
 	{
-		return GameObject.Find(name) ?? throw new ArgumentException("no object named " + name);
+		// NAME[N]: the N-th active object of that name (rows of a list share their template's name).
+		var m = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+		return (m.Success ? UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == m.Groups[1].Value).ElementAtOrDefault(int.Parse(m.Groups[2].Value) - 1)
+			: GameObject.Find(name)) ?? throw new ArgumentException("no object named " + name);
 	}
 
 	/// <summary>Presses mouse button 0 for one frame at the object's screen point.</summary>

@@ -14,6 +14,7 @@ static partial class Scenes
 		var desk = Desk();
 		CampaignMap();
 		desk.dossier = Dossier(desk.tinterSprite.GetComponent<CameraTintController>());
+		Zombucks();
 		// Last, so that `click level1` finds the marker before the metadata object of that name.
 		Object.Instantiate(Resources.Load("prefab/LevelMetadataManager"));
 	}

@@ -5,7 +5,7 @@ static partial class Scenes
 {
 	public static void RegisterAll()
 	{
-		Engine.RegisterScene("boot", () => Make<BootStrapper>("BootStrapper"));
+		Engine.RegisterScene("boot", () => { Make<BootStrapper>("BootStrapper"); Make<TapjoyCallbackHandler>("Tapjoy"); });
 		Engine.RegisterScene("loader", Loader);
 		foreach (var art in new[] { "Hints/hintsUpgrades", "Hints/hintsDifficulty", "final/1", "final/2", "final/3", "final/4", "final/5", "final/6", "final/7", "final/8", "final/9" })
 			Engine.RegisterAsset(art, new Texture2D { name = art });
