@@ -13,7 +13,7 @@ static partial class Scenes
 		Engine.RegisterScene("map", Map);
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });
 		Engine.RegisterPrefab("prefab/LevelMetadataManager", Metadata);
-		Engine.RegisterPrefab("prefab/DecalManager", () => Make<DecalManager>("DecalManager").gameObject);
+		RegisterLevels();
 	}
 
 	internal static T Make<T>(string name, GameObject parent = null) where T : Component
