@@ -70,9 +70,9 @@ class ZombucksPurchaseListController : MonoBehaviour {
 
     void addEntry(string label, string productId) {
         GameObject go = (GameObject)Instantiate(this.purchaseTemplate);
-        list.AddItem(go);
         go.GetComponentInChildren<SpriteText>().Text=label;
         go.GetComponentInChildren<ProductPurchaseListItemController>().productId=productId;
+        list.AddItem(go);
     }
 
     Game.ITapJoyPlugin tapjoy;

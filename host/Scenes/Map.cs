@@ -12,10 +12,10 @@ static partial class Scenes
 	static void Map()
 	{
 		var desk = Desk();
+		Zombucks();
 		Lab(desk);
 		CampaignMap();
 		desk.dossier = Dossier(desk.tinterSprite.GetComponent<CameraTintController>());
-		Zombucks();
 		// Last, so that `click level1` finds the marker before the metadata object of that name.
 		Object.Instantiate(Resources.Load("prefab/LevelMetadataManager"));
 	}

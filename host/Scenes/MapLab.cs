@@ -83,27 +83,6 @@ static partial class Scenes
 	}
 
 	/// <summary>
-	/// The zombucks purchase screen and the referrals screens as plain panels and fields, enough for
-	/// LabController to run (issue 9 builds them for real).
-	/// </summary>
-	static void LabZombucksAndReferrals(LabController lab)
-	{
-		var root = lab.gameObject;
-		lab.summonZombucks = Sync(root, new[] { Panel("zombucksScreen", root) });
-		lab.loginToReferrals = Sync(root, new[] { Panel("referrals", root) });
-		lab.referralsReferFriendsPanel = Sync(root, new[] { Panel("referFriends", root) });
-		lab.referralsEnterCodePanel = Sync(root, new[] { Panel("enterCode", root) });
-		lab.referralsRootButton = Panel("referralsButton", root);
-		lab.referralsEnterCodeButton = Panel("enterCodeButton", root);
-		lab.launchTwitterButton = Panel("twitterButton", root);
-		lab.enterCodeCaret = Panel("enterCodeCaret", root);
-		lab.codeLabel = Text("referralCode", root);
-		lab.referralCodeField = Make<UITextField>("referralCodeField", root);
-		lab.zombucksBalance = new GameObject("zombucksBalance");
-		lab.zombucksBalance.transform.parent = root.transform;
-	}
-
-	/// <summary>
 	/// The item details beside the lists: title, image, description, the locked panel with the
 	/// price, and three stat rows. Its controller stays active, so it starts with the scene.
 	/// </summary>

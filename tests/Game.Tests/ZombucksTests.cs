@@ -65,24 +65,46 @@ public class ZombucksTests : IDisposable
 		Environment.SetEnvironmentVariable("REFERRALS_SERVICE_URL", null);
 	}
 
-	/// <summary>Boots as a later start does (the first one goes to the intro) and runs into the map.</summary>
-	static void ToMap()
+	static ReferralsProxy Referrals() => UnityInjector.get().Get<ReferralsProxy>();
+
+	/// <summary>A later start (the first ends in the intro), into the map and logged in to the lab's main menu.</summary>
+	static void ToLab()
 	{
 		TestGame.Start("boot");
-		UnityInjector.get().Get<ReferralsProxy>().waitForPoll();
+		Referrals().waitForPoll();
 		Engine.RunFrames(30);
+		MapTests.Click("monitor");
+		Engine.RunSeconds(2);
+		Tap("Lab", "onDismissedDailyReward");
 	}
 
-	static void NewPlayerInMap(string group = "G_0")
+	static void NewPlayerInLab(string group = "G_0")
 	{
 		TestGame.NewInstall();
-		ToMap();
+		TestGame.Start("boot");
+		Engine.RunFrames(5);
 		new UnityUserPrefs().SetString("com.fenmerexgames.state.ab", group);
 		TestGame.Restart();
-		ToMap();
+		ToLab();
 	}
 
-	static List<GameObject> Rows() => UnityEngine.Object.FindObjectsOfType(typeof(ProductPurchaseListItemController)).Select(c => ((Component)c).gameObject).ToList();
+	/// <summary>From the main menu to an item's details, where the balance shows, and its zombucks button.</summary>
+	static void ToZombucks()
+	{
+		Tap("Lab", "onViewLab");
+		Tap("M1911", "OnSelected");
+		Tap("Lab", "onZombucksTapped");
+	}
+
+	static void Tap(string name, string method, object arg = null)
+	{
+		GameObject.Find(name).SendMessage(method, arg);
+		Engine.Step();
+	}
+
+	static bool In(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
+
+	static GameObject[] Rows() => GameObject.Find("zombucksList").GetComponentsInChildren<ProductPurchaseListItemController>().Select(r => r.gameObject).ToArray();
 
 	static string Labels() => string.Join("|", Rows().Select(r => r.GetComponent<SpriteText>().Text));
 
@@ -92,66 +114,132 @@ public class ZombucksTests : IDisposable
 		Engine.Step();
 	}
 
-	static string Balance() => GameObject.Find("balance").GetComponent<SpriteText>().Text;
+	static string Balance() => MapTests.Text("zombucksBalance");
 
 	[Fact]
 	public void TheListShowsTheGroupsPacksInSortOrderWithRateUsShareAndFreeOffers()
 	{
 		Serve();
-		NewPlayerInMap("G_1");
+		NewPlayerInLab("G_1");
+		ToZombucks();
+		Assert.True(In("zombucksScreen"));
 		Assert.Equal("100 - RATE US!|100 - SHARE!|EARN FREE ZB!|6,000 - $0.99|14,000 - $1.49|25,000 - $2.49", Labels());
-		Assert.Equal("$0", Balance());
+		Assert.Equal("$50", Balance()); // the first day's reward
 	}
 
 	[Fact]
 	public void APaidPackFailsUnpaidAndOnlyAnApprovedPurchaseCreditsAndCountsIt()
 	{
-		NewPlayerInMap();
+		NewPlayerInLab();
+		ToZombucks();
 		Buy("3,000 - $0.99");
 		string id = "com.fenmerexgames.corpus.zombucks.tranche.1";
 		Assert.Contains("analytics event: map financial purchase_failed " + id + " 0", TestGame.Log);
-		Assert.Equal("$0", Balance());
-		Assert.Equal(5, Rows().Count);
+		Assert.False(In("zombucksScreen"));
+		Assert.Equal("$50", Balance());
 
 		IABAndroidManager.testSucceedPurchase(id);
-		Assert.Equal("$3000", Balance());
+		Assert.Equal("$3050", Balance());
 		Assert.Equal(1, new UnityUserPrefs().GetInt("purchaselog." + id, 0));
 	}
 
 	[Fact]
 	public void RateUsCreditsOnceAndLeavesTheList()
 	{
-		NewPlayerInMap();
+		NewPlayerInLab();
+		ToZombucks();
 		Buy("100 - RATE US!");
 		Assert.Equal("EARN FREE ZB!", Rows()[0].GetComponent<SpriteText>().Text);
 		Engine.RunSeconds(4);
-		Assert.Equal("$100", Balance());
+		Assert.Equal("$150", Balance());
 
 		TestGame.Restart();
-		ToMap();
-		Assert.Equal("$100", Balance());
+		ToLab();
+		ToZombucks();
 		Assert.DoesNotContain("RATE US", Labels());
+		Assert.Equal("$150", Balance());
 	}
 
 	[Fact]
 	public void OffersEarnedAndCreditsMadeOfflineKeepTheBalanceInStepAcrossARestart()
 	{
-		NewPlayerInMap();
+		NewPlayerInLab();
+		ToZombucks();
 		var plugin = (FakeTapjoyPlugin)UnityInjector.get().Get<ITapJoyPlugin>();
 		Buy("EARN FREE ZB!");
 		plugin.simulateEarnedAmount(250);
-		Assert.Equal("$250", Balance());
+		Assert.Equal("$300", Balance());
 
 		plugin.offline = true;
+		Tap("Lab", "onZombucksTapped");
 		Buy("100 - RATE US!");
 		Engine.RunSeconds(4);
-		Assert.Equal("$350", Balance());
+		Assert.Equal("$400", Balance());
 		Assert.Equal("100", new UnityUserPrefs().GetString("com.solsavan.tapjoyproxy.credits", ""));
 
 		TestGame.Restart();
-		ToMap();
+		ToLab();
+		ToZombucks();
 		Assert.NotNull(GameObject.Find(TapjoyCallbackHandler.GAME_OBJECT_NAME));
-		Assert.Equal("$350", Balance());
-		Assert.Equal(350, ((FakeTapjoyPlugin)UnityInjector.get().Get<ITapJoyPlugin>()).balance);
+		Assert.Equal("$400", Balance());
+		Assert.Equal(400, ((FakeTapjoyPlugin)UnityInjector.get().Get<ITapJoyPlugin>()).balance);
+	}
+
+	[Fact]
+	public void ShareOpensTheReferralsMenuWithTheCodeAndTellFriendsOpensMailAndTwitterOnce()
+	{
+		Serve();
+		NewPlayerInLab();
+		ToZombucks();
+		Buy("100 - SHARE!");
+		Assert.True(In("referrals"));
+		string code = Referrals().getMyReferralCode();
+		Assert.Equal(code, MapTests.Text("referralCode"));
+
+		Tap("Lab", "onTellFriends");
+		Assert.True(In("referFriends"));
+		Tap("Lab", "onReferralEmail");
+		Tap("tweet", "onClicked");
+		Tap("tweet", "onClicked");
+		var urls = TestGame.Log.Where(l => l.StartsWith("OpenURL: ")).ToArray();
+		Assert.Equal(2, urls.Length);
+		Assert.StartsWith("OpenURL: mailto:?subject=Check%20out%20The%20Clones%20of%20Corpus%21&body=", urls[0]);
+		Assert.Contains("Enter%20code%20" + code, urls[0]);
+		Assert.StartsWith("OpenURL: http://twitter.com/intent/tweet?text=", urls[1]);
+		Assert.Equal(150, ZombucksAccount.unityInstance().Balance);
+		Tap("Lab", "onZombucksTapped"); // the list, refilled while hidden, is whole
+		Assert.Equal("100 - RATE US!|100 - SHARE!|EARN FREE ZB!|3,000 - $0.99|12,000 - $2.99|24,000 - $4.99", Labels());
+	}
+
+	[Fact]
+	public void AFriendsCodeRewardsBothAtTheirNextPollAndAWrongOneFailsAndCanBeReplaced()
+	{
+		Serve();
+		NewPlayerInLab();
+		Tap("Lab", "onViewReferrals");
+		string code = MapTests.Text("referralCode"), first = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+
+		NewPlayerInLab();
+		Tap("Lab", "onViewReferrals");
+		Func<string, bool> enter = text =>
+		{
+			Tap("Lab", "onViewEnterCode");
+			Referrals().waitForPoll();
+			GameObject.Find("referralCodeField").GetComponent<UITextField>().Text = text;
+			Tap("Lab", "onCodeEntered");
+			Referrals().waitForPoll();
+			Engine.RunSeconds(1);
+			return In("enterCodeButton");
+		};
+		Assert.True(enter("NOCODE"));
+		Assert.Contains("analytics event: map referrals code_enter_fail", TestGame.Log);
+		Assert.False(enter(code));
+		Assert.Contains("analytics event: map referrals code_enter_success", TestGame.Log);
+		Assert.Equal(150, ZombucksAccount.unityInstance().Balance);
+
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", first);
+		TestGame.Restart();
+		ToLab();
+		Assert.Equal(150, ZombucksAccount.unityInstance().Balance);
 	}
 }
