@@ -19,6 +19,7 @@ public class CountupTimer : MonoBehaviour {
 		WaitForSeconds waiter = new WaitForSeconds(1f);
 
 		int count = 0;
+		Game.EventManager.scopedInstance().OnGameOver += victorious => { AchievementManager.registerNewSurvivalTime(System.TimeSpan.FromSeconds(count)); StopAllCoroutines(); };
 		
 		while (true) {
 			yield return waiter;

@@ -14,6 +14,7 @@ static partial class Scenes
 		Engine.RegisterPrefab("prefab/GoogleAnalytics", () => { var g = new GameObject("GoogleAnalytics"); g.AddComponent<Google>(); g.AddComponent<AnalyticsCollector>(); return g; });
 		Engine.RegisterPrefab("prefab/LevelMetadataManager", Metadata);
 		RegisterLevels();
+		RegisterChallenges();
 	}
 
 	internal static T Make<T>(string name, GameObject parent = null) where T : Component
