@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using Game;
 using Ninject;
 using UnityEngine;
@@ -12,16 +11,10 @@ public class BootTests : IDisposable
 	HttpListener server;
 	string url;
 
-	/// <summary>Starts the referrals server on a free port, serving configs from dir, and points the game at it.</summary>
 	void Serve(string dir)
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server = ReferralsServer.Start(port, dir);
-		url = "http://127.0.0.1:" + port;
-		Environment.SetEnvironmentVariable("REFERRALS_SERVICE_URL", url);
+		server = TestGame.Serve(dir);
+		url = Environment.GetEnvironmentVariable("REFERRALS_SERVICE_URL");
 	}
 
 	public void Dispose()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 
@@ -42,5 +44,16 @@ static class TestGame
 	{
 		Engine.LoadScene(scene);
 		Engine.RunFrames(1);
+	}
+
+	/// <summary>Starts the referrals server on a free port, serving configs from dir, and points the game at it.</summary>
+	public static HttpListener Serve(string dir)
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Environment.SetEnvironmentVariable("REFERRALS_SERVICE_URL", "http://127.0.0.1:" + port);
+		return ReferralsServer.Start(port, dir);
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using Game;
 using Ninject;
 using UnityEngine;
@@ -48,15 +47,9 @@ public class ZombucksTests : IDisposable
 	}
 	HttpListener server;
 
-	/// <summary>Starts a referrals service on a free port and points the game at it.</summary>
 	void Serve()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server = ReferralsServer.Start(port, Directory.CreateTempSubdirectory().FullName);
-		Environment.SetEnvironmentVariable("REFERRALS_SERVICE_URL", "http://127.0.0.1:" + port);
+		server = TestGame.Serve(Directory.CreateTempSubdirectory().FullName);
 	}
 
 	public void Dispose()
