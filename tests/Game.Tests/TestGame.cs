@@ -14,12 +14,15 @@ using UnityEngine;
 /// </summary>
 static class TestGame
 {
-	public static readonly List<string> Log = new List<string>();
+	static readonly List<string> log = new List<string>();
+
+	/// <summary>The lines logged since the last start; the game's background threads log too.</summary>
+	public static List<string> Log { get { lock (log) return new List<string>(log); } }
 
 	static TestGame()
 	{
 		Engine.Echo = false;
-		Engine.Logged += line => { lock (Log) Log.Add(line); };
+		Engine.Logged += line => { lock (log) log.Add(line); };
 	}
 
 	public static void NewInstall()
@@ -32,7 +35,7 @@ static class TestGame
 	public static void Restart()
 	{
 		Engine.Reset();
-		Log.Clear();
+		lock (log) log.Clear();
 		typeof(UnityInjector).GetField("kernel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(Game.UnityUserPrefs).GetField("s_rijAlg", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		UnityInjector.levelScope = new object();
