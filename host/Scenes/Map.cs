@@ -12,6 +12,7 @@ static partial class Scenes
 	static void Map()
 	{
 		var desk = Desk();
+		Zombucks();
 		Lab(desk);
 		CampaignMap();
 		desk.dossier = Dossier(desk.tinterSprite.GetComponent<CameraTintController>());

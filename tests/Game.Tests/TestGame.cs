@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 
@@ -12,12 +14,15 @@ using UnityEngine;
 /// </summary>
 static class TestGame
 {
-	public static readonly List<string> Log = new List<string>();
+	static readonly List<string> log = new List<string>();
+
+	/// <summary>The lines logged since the last start; the game's background threads log too.</summary>
+	public static List<string> Log { get { lock (log) return new List<string>(log); } }
 
 	static TestGame()
 	{
 		Engine.Echo = false;
-		Engine.Logged += line => { lock (Log) Log.Add(line); };
+		Engine.Logged += line => { lock (log) log.Add(line); };
 	}
 
 	public static void NewInstall()
@@ -30,7 +35,7 @@ static class TestGame
 	public static void Restart()
 	{
 		Engine.Reset();
-		Log.Clear();
+		lock (log) log.Clear();
 		typeof(UnityInjector).GetField("kernel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(Game.UnityUserPrefs).GetField("s_rijAlg", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		UnityInjector.levelScope = new object();
@@ -42,5 +47,16 @@ static class TestGame
 	{
 		Engine.LoadScene(scene);
 		Engine.RunFrames(1);
+	}
+
+	/// <summary>Starts the referrals server on a free port, serving configs from dir, and points the game at it.</summary>
+	public static HttpListener Serve(string dir)
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Environment.SetEnvironmentVariable("REFERRALS_SERVICE_URL", "http://127.0.0.1:" + port);
+		return ReferralsServer.Start(port, dir);
 	}
 }
