@@ -33,10 +33,14 @@ public static class ReferralsServer
 				try { context = listener.GetContext(); } catch (Exception) { return; }
 				string body;
 				lock (codes) body = Answer(context.Request, codes, used, configDir);
-				context.Response.StatusCode = body == null ? 404 : 200;
-				byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
-				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				context.Response.Close();
+				try
+				{
+					context.Response.StatusCode = body == null ? 404 : 200;
+					byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					context.Response.Close();
+				}
+				catch (Exception) { return; } // stopped while answering
 			}
 		}) { IsBackground = true }.Start();
 		return listener;
