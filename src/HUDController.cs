@@ -42,7 +42,7 @@ public class HUDController : MonoBehaviour {
 
     private Player player;
 
-    public GameOverMenuController gameOverController;
+    public GameOverGauntletController gameOverController;
 
     private Soldier soldier;
 

@@ -31,13 +31,6 @@ static partial class Scenes
 		exit.transform.position = new Vector3(0, 1, 29);
 		exit.gameObject.AddComponent<GameOverVictoryTrigger>();
 
-		var gameOver = Make<GameOverGauntletController>("GameOver");
-		gameOver.gameObject.AddComponent<AudioSource>();
-		var menu = Make<UIPanelSynchroniser>("GameOverMenu", gameOver.gameObject);
-		var panel = Panel("GameOverPanel", menu.gameObject);
-		panel.gameObject.SetActive(false);
-		menu.toBringIn = new[] { panel };
-		menu.toDismiss = new UIPanel[0];
-		gameOver.bg = SpriteObject("Result", panel.gameObject, Anim("win", 1, 1, 0), Anim("lose", 1, 1, 0));
+		GameOver();
 	}
 }

@@ -170,12 +170,24 @@ static partial class Scenes
 		roundEnd.progressBar = Make<NotchedProgressBar>("Progress", roundEnd.gameObject);
 		roundEnd.progressBar.progressBar = roundEnd.progressBar.gameObject.AddComponent<UIProgressBar>();
 
-		var gameOver = Make<GameOverMenuController>("GameOver");
-		gameOver.GetComponent<UIPanel>().deactivateAllOnDismiss = true;
-		gameOver.bg = SpriteObject("Result", gameOver.gameObject, Anim("win", 1, 1, 0), Anim("lose", 1, 1, 0));
-		Button("Exit", gameOver.gameObject, ControlInput.EXIT_GAME);
-		Button("Restart", gameOver.gameObject, ControlInput.RESTART_LEVEL);
+		var gameOver = GameOver();
+		Button("Exit", gameOver.bg.transform.parent.gameObject, ControlInput.EXIT_GAME);
+		Button("Restart", gameOver.bg.transform.parent.gameObject, ControlInput.RESTART_LEVEL);
 		hud.gameOverController = gameOver;
+	}
+
+	/// <summary>The game-over menu: its panel comes in with the win or lose look when the level ends.</summary>
+	internal static GameOverGauntletController GameOver()
+	{
+		var gameOver = Make<GameOverGauntletController>("GameOver");
+		gameOver.gameObject.AddComponent<AudioSource>();
+		var menu = Make<UIPanelSynchroniser>("GameOverMenu", gameOver.gameObject);
+		var panel = Panel("GameOverPanel", menu.gameObject);
+		panel.gameObject.SetActive(false);
+		menu.toBringIn = new[] { panel };
+		menu.toDismiss = new UIPanel[0];
+		gameOver.bg = SpriteObject("Result", panel.gameObject, Anim("win", 1, 1, 0), Anim("lose", 1, 1, 0));
+		return gameOver;
 	}
 
 	static GameObject ListItem()

@@ -98,6 +98,7 @@ static partial class Scenes
 		details.image = Sprite("itemImage", panel, Enum.GetNames(typeof(InventoryItem)));
 		details.lockedPanel = Panel("locked", panel);
 		details.itemPriceLabel = Text("itemPrice", details.lockedPanel.gameObject);
+		Button("unlock", details.lockedPanel.gameObject, ControlInput.UNLOCK_WEAPON);
 		details.descriptionPanel = Panel("description", panel);
 		details.itemDescription = Text("itemDescription", details.descriptionPanel.gameObject);
 		details.stats = Enumerable.Range(1, 3).Select(i => Stat("stat" + i, panel)).ToArray();

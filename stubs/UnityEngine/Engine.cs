@@ -103,13 +103,7 @@ namespace UnityEngine
 		{
 			var m = Method(mb.GetType(), name);
 			if (m == null) return false;
-			var ps = m.GetParameters();
-			try
-			{
-				// The host's `tap` passes its argument as text; an enum parameter gets the value of that name.
-				if (ps.Length == 1 && arg is string s && ps[0].ParameterType.IsEnum) arg = Enum.Parse(ps[0].ParameterType, s, true);
-				m.Invoke(mb, ps.Length == 0 ? null : new[] { arg });
-			}
+			try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			catch (ArgumentException e) { Debug.LogException(e); }
 			return true;

@@ -68,7 +68,7 @@ public class GauntletTests
 		Assert.Equal(before, MapTests.Text("Timer"));
 		Tap("Resume");
 
-		for (int frame = 0; !Shown("GameOver") && frame < 3000; frame++) Engine.Step();
+		for (int frame = 0; !Shown("GameOverPanel") && frame < 3000; frame++) Engine.Step();
 		string survived = MapTests.Text("Timer");
 		Assert.Matches("^00:[01][0-9]$", survived);
 		Assert.True(string.CompareOrdinal(survived, before) > 0);
@@ -76,7 +76,7 @@ public class GauntletTests
 		Engine.RunSeconds(2);
 		Assert.Equal(survived, MapTests.Text("Timer"));
 
-		Tap("GameOver/Exit");
+		Tap("GameOver/GameOverMenu/GameOverPanel/Exit");
 		Engine.RunSeconds(6);
 		MapTests.Click("map");
 		Engine.RunSeconds(2);

@@ -73,7 +73,7 @@ public class LabTests
 		Assert.Equal("SHOTGUN", MapTests.Text("itemTitle"));
 		Assert.Equal("2500", MapTests.Text("itemPrice"));
 
-		Tap("labDetails", "onEvent", ControlInput.UNLOCK_WEAPON);
+		Tap("unlock", "OnTap");
 		Assert.Equal(200, Balance());
 		Assert.False(In("locked"));
 		Assert.Equal("Shotgun 2500", Rows(Lab().selector.weaponList).Split(',')[1]);

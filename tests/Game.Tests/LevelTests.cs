@@ -64,7 +64,7 @@ public class LevelTests
 
 		// Aims the mouse at the nearest living zombie and clicks until the level ends.
 		bool roundEndShown = false;
-		for (int frame = 0; GameObject.Find("GameOver") == null && frame < 6000; frame++)
+		for (int frame = 0; !Shown("GameOverPanel") && frame < 6000; frame++)
 		{
 			Zombie target = UnityEngine.Object.FindObjectsOfType(typeof(UnityGameObjectBridge)).Cast<UnityGameObjectBridge>()
 				.Select(b => b.wrapping.getComponent<Zombie>()).Where(z => z != null && z.alive())
@@ -93,7 +93,7 @@ public class LevelTests
 		TestGame.Start("level1");
 		Soldier soldier = UnityInjector.get().Get<Player>().soldier;
 		bool tinted = false;
-		for (int frame = 0; GameObject.Find("GameOver") == null && frame < 3000; frame++)
+		for (int frame = 0; !Shown("GameOverPanel") && frame < 3000; frame++)
 		{
 			Engine.Step();
 			tinted |= GameObject.Find("DamageTint") != null;
@@ -136,7 +136,7 @@ public class LevelTests
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_quit BRONZE"));
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_lost BRONZE"));
 
-		Tap("GameOver/Exit");
+		Tap("GameOver/GameOverMenu/GameOverPanel/Exit");
 		Assert.True(new UnityUserPrefs().GetBool("com.solsavan.loading.showlevelstructure", false));
 		Engine.RunFrames(3);
 		Assert.Equal("map", Application.loadedLevelName);
