@@ -25,10 +25,9 @@ namespace UnityEngine
 		internal static double time, fixedTime, realTime, levelStart;
 		internal static float timeScale = 1f;
 		static int pendingLoad = -1;
-		internal static AsyncOperation pendingOp;
 		internal static int loadedLevel = -1;
 
-		public static float FrameStep { get; set; } = 1f / 30f;
+		const float FrameStep = 1f / 30f;
 		public static bool Echo { get; set; } = true;
 		public static event Action<string> Logged;
 
@@ -46,8 +45,7 @@ namespace UnityEngine
 			scene.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); assets.Clear();
 			coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			buildingPrefab = deferAwake = frame = 0; time = fixedTime = realTime = levelStart = 0;
-			timeScale = 1f; pendingLoad = -1; pendingOp = null; loadedLevel = -1;
-			FrameStep = 1f / 30f; Time.deltaTime = 0;
+			timeScale = 1f; pendingLoad = -1; loadedLevel = -1; Time.deltaTime = 0;
 			Input.Reset(); Physics.Reset(); Random.Reset(); PlayerPrefs.Reload(); AudioListener.volume = 1; AudioListener.pause = false;
 		}
 
@@ -150,10 +148,7 @@ namespace UnityEngine
 				if (!c.routine.MoveNext()) { c.done = true; return; }
 			}
 			catch (Exception e) { c.done = true; Debug.LogException(e); return; }
-			object y = c.routine.Current;
-			if (y is IEnumerator nested) y = StartCoroutine(c.owner, nested);
-			if (y is WaitForSeconds w) c.resumeAt = (float)time + w.seconds;
-			c.waitFor = y;
+			c.resumeAt = c.routine.Current is WaitForSeconds w ? time + w.seconds : 0;
 		}
 		static void RunCoroutines()
 		{
@@ -162,17 +157,13 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner.destroyed || c.owner.go.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
 				if (c.frame == frame) continue;
-				if (c.waitFor is WaitForSeconds && time + 1e-5 < c.resumeAt) continue;
-				if (c.waitFor is Coroutine sub && !sub.done) continue;
-				if (c.waitFor is AsyncOperation op && !op.isDone) continue;
+				if (time + 1e-5 < c.resumeAt) continue;
 				Resume(c);
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
 		internal static void StopCoroutines(MonoBehaviour owner) { foreach (var c in coroutines) if (c.owner == (object)owner) c.done = true; }
 		internal static void Invoke(MonoBehaviour mb, string method, float delay) => invokes.Add((mb, method, time + delay));
-		internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == (object)mb && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == (object)mb && i.method == method);
 		static void RunInvokes()
 		{
 			foreach (var i in invokes.Where(i => time + 1e-5 >= i.due).ToArray())
@@ -321,11 +312,10 @@ namespace UnityEngine
 			return i;
 		}
 		internal static string LevelName => loadedLevel >= 0 && loadedLevel < scenes.Count ? scenes[loadedLevel].name : "";
-		internal static AsyncOperation QueueLoad(int index)
+		internal static void QueueLoad(int index)
 		{
-			if (index < 0 || index >= scenes.Count) { Debug.LogError("Level " + index + " couldn't be loaded."); return new AsyncOperation { isDone = true, progress = 1 }; }
-			pendingLoad = index;
-			return pendingOp = new AsyncOperation();
+			if (index < 0 || index >= scenes.Count) Debug.LogError("Level " + index + " couldn't be loaded.");
+			else pendingLoad = index;
 		}
 		static void DoLoad(int index)
 		{
@@ -341,7 +331,6 @@ namespace UnityEngine
 			finally { deferAwake--; }
 			foreach (var g in scene.Where(g => g.transform.parent == null).ToArray()) AwakeTree(g);
 			foreach (var mb in Live<MonoBehaviour>()) Call(mb, "OnLevelWasLoaded", index);
-			if (pendingOp != null) { pendingOp.isDone = true; pendingOp.progress = 1; pendingOp = null; }
 		}
 
 		// ---- prefabs ----
@@ -375,13 +364,10 @@ namespace UnityEngine
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = Math.Max(0, value); } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-	}
+	/// <summary>What LoadLevelAsync returns; the game does not wait on it.</summary>
+	public class AsyncOperation { }
 
 	public static class Application
 	{
@@ -391,11 +377,7 @@ namespace UnityEngine
 		public static int loadedLevel => Engine.loadedLevel;
 		public static void LoadLevel(string name) { int i = Engine.LevelIndex(name); if (i >= 0) Engine.QueueLoad(i); }
 		public static void LoadLevel(int index) => Engine.QueueLoad(index);
-		public static AsyncOperation LoadLevelAsync(string name)
-		{
-			int i = Engine.LevelIndex(name);
-			return i >= 0 ? Engine.QueueLoad(i) : new AsyncOperation { isDone = true, progress = 1 };
-		}
+		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		public static string persistentDataPath
 		{
@@ -420,9 +402,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset(string text, byte[] bytes) { this.text = text; this.bytes = bytes; }
+		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes { get; }
 	}
 
 	public static class Resources
@@ -436,15 +417,11 @@ namespace UnityEngine
 				var p = Engine.Prefab(path);
 				if (p != null) return p;
 			}
-			if (type.IsAssignableFrom(typeof(TextAsset)))
-				foreach (var ext in new[] { ".xml", ".txt", "" })
-				{
-					var f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-					if (File.Exists(f)) { var b = File.ReadAllBytes(f); return new TextAsset(Encoding.UTF8.GetString(b).TrimStart('\uFEFF'), b) { name = Path.GetFileName(path) }; }
-				}
+			var f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".xml"); // the only text assets are the .xml configs
+			if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(f)) return new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) };
 			return null;
 		}
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 
 	public static class PlayerPrefs

@@ -8,9 +8,8 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		string objName;
 		internal bool destroyed;
-		public virtual string name { get { return objName; } set { objName = value; } }
+		public virtual string name { get; set; }
 
 		static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object a, Object b)
@@ -19,10 +18,7 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public override bool Equals(object o) => o == null ? destroyed : ReferenceEquals(this, o);
-		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public static implicit operator bool(Object o) => !IsNull(o);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
@@ -81,16 +77,13 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer => GetComponent<Renderer>();
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Animation animation => GetComponent<Animation>();
-		public Collider collider => GetComponent<Collider>();
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Engine.Added(c);
@@ -138,22 +131,18 @@ namespace UnityEngine
 		public override string name { get { return go?.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer => go.renderer;
-		public Rigidbody rigidbody => go.rigidbody;
+		public Rigidbody rigidbody => go.GetComponent<Rigidbody>();
 		public Animation animation => go.animation;
-		public Collider collider => go.collider;
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
 		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
-		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -165,18 +154,16 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal object waitFor;
-		internal float resumeAt;
+		internal double resumeAt;
 		internal int frame;
 		internal bool done;
 	}
@@ -189,7 +176,7 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value.Normalised(); } }
+		public Quaternion localRotation => localRot;
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 position
 		{
@@ -203,15 +190,8 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale => parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl);
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = FromToRotation(Vector3.up, value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = FromToRotation(Vector3.right, value); } }
-		static Quaternion FromToRotation(Vector3 from, Vector3 to)
-		{
-			Vector3 axis = Vector3.Cross(from, to);
-			float angle = Vector3.Angle(from, to);
-			if (axis.sqrMagnitude < 1e-9f) axis = Math.Abs(from.x) < 0.9f ? Vector3.Cross(from, Vector3.right) : Vector3.Cross(from, Vector3.up);
-			return Quaternion.AngleAxis(angle, axis);
-		}
+		public Vector3 up => rotation * Vector3.up;
+		public Vector3 right => rotation * Vector3.right;
 
 		public Transform parent
 		{
@@ -255,12 +235,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		public void Translate(Vector3 t) => position += TransformDirection(t);
 		public void Rotate(Vector3 axis, float angle) => localRot = (localRot * Quaternion.AngleAxis(angle, axis)).Normalised();
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void RotateAroundLocal(Vector3 axis, float angle) => Rotate(axis, angle);
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
@@ -275,9 +249,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	public sealed class ExecuteInEditMode : Attribute { }
