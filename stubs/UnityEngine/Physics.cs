@@ -5,15 +5,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, VelocityChange = 2 }
 
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
+	public enum RigidbodyConstraints { FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
 
 	public struct RaycastHit
 	{
@@ -22,20 +17,11 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public struct LayerMask
 	{
-		static readonly string[] names = new string[32];
-		static LayerMask()
-		{
-			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water";
-			names[8] = "LIVING"; names[9] = "UNDEAD"; names[10] = "Scenery"; names[11] = "PLAYER CONTAINING"; names[12] = "ShopTrigger";
-		}
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int i) => new LayerMask { value = i };
+		static readonly string[] names = { "", "", "Ignore Raycast", "", "", "", "", "", "LIVING", "UNDEAD", "Scenery", "PLAYER CONTAINING", "ShopTrigger" };
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
 	}
 
@@ -115,22 +101,14 @@ namespace UnityEngine
 		public override Bounds bounds => new Bounds(CoreClosest(Vector3.zero), Vector3.one * (2 * Radius));
 	}
 
+	/// <summary>Unity's default capsule (the only one the game's objects carry): radius 0.5, height 2, along local Y.</summary>
 	public class CapsuleCollider : Collider
 	{
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
-		public Vector3 center { get; set; }
-		Vector3 Axis => direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-		internal override float Radius
-		{
-			get { var s = transform.lossyScale; float a = Math.Abs(s.x), b = Math.Abs(s.y), c = Math.Abs(s.z);
-				return radius * (direction == 0 ? Math.Max(b, c) : direction == 2 ? Math.Max(a, b) : Math.Max(a, c)); }
-		}
+		internal override float Radius { get { var s = transform.lossyScale; return 0.5f * Math.Max(Math.Abs(s.x), Math.Abs(s.z)); } }
 		void Ends(out Vector3 a, out Vector3 b)
 		{
-			Vector3 c = transform.TransformPoint(center), ax = transform.TransformDirection(Axis);
-			float half = Math.Max(0, height * Math.Abs(transform.lossyScale[direction]) / 2 - Radius);
+			Vector3 c = transform.position, ax = transform.up;
+			float half = Math.Max(0, Math.Abs(transform.lossyScale.y) - Radius);
 			a = c - ax * half; b = c + ax * half;
 		}
 		internal override Vector3 CoreClosest(Vector3 p) { Ends(out var a, out var b); return ClosestOnSegment(a, b, p); }
@@ -141,18 +119,17 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size { get; set; } = Vector3.one;
-		public Vector3 center { get; set; }
-		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+		public Vector3 extents => size * 0.5f;
 		internal override float Radius => 0;
 		Vector3 Half { get { var s = transform.lossyScale; return new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f; } }
 		internal override Vector3 CoreClosest(Vector3 p)
 		{
-			Vector3 c = transform.TransformPoint(center), h = Half, l = transform.InverseTransformDirection(p - c);
+			Vector3 c = transform.position, h = Half, l = transform.InverseTransformDirection(p - c);
 			return c + transform.TransformDirection(new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
 		}
 		internal override bool RayCore(Ray ray, out float t, out Vector3 n)
 		{
-			Vector3 c = transform.TransformPoint(center), h = Half, o = transform.InverseTransformDirection(ray.origin - c), d = transform.InverseTransformDirection(ray.direction);
+			Vector3 c = transform.position, h = Half, o = transform.InverseTransformDirection(ray.origin - c), d = transform.InverseTransformDirection(ray.direction);
 			float tmin = float.MinValue, tmax = float.MaxValue; int axis = -1; float sign = 0;
 			for (int i = 0; i < 3; i++)
 			{
@@ -172,7 +149,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 c = transform.TransformPoint(center), h = Half, e = Vector3.zero;
+				Vector3 c = transform.position, h = Half, e = Vector3.zero;
 				foreach (var ax in new[] { Vector3.right * h.x, Vector3.up * h.y, Vector3.forward * h.z })
 				{ var w = transform.TransformDirection(ax); e += new Vector3(Math.Abs(w.x), Math.Abs(w.y), Math.Abs(w.z)); }
 				return new Bounds(c, e * 2);
@@ -182,54 +159,34 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		Vector3 accel, dv, angAccel, dw;
+		Vector3 velocity, angularVelocity, accel, angAccel, dw;
 
-		void Add(ref Vector3 a, ref Vector3 d, Vector3 f, ForceMode mode)
+		public void AddForce(Vector3 force) => accel += force / Math.Max(mass, 1e-7f);
+		public void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
-			float m = Math.Max(mass, 1e-7f);
-			switch (mode)
-			{
-				case ForceMode.Force: a += f / m; break;
-				case ForceMode.Acceleration: a += f; break;
-				case ForceMode.Impulse: d += f / m; break;
-				default: d += f; break;
-			}
+			AddForce(force);
+			AddTorque(Vector3.Cross(position - transform.position, force), ForceMode.Force);
 		}
-		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-		public void AddForce(Vector3 force, ForceMode mode) => Add(ref accel, ref dv, force, mode);
-		public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForceAtPosition(force, position, ForceMode.Force);
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
-		{
-			AddForce(force, mode);
-			AddTorque(Vector3.Cross(position - transform.position, force), mode);
-		}
-		public void AddTorque(Vector3 torque, ForceMode mode) => Add(ref angAccel, ref dw, torque, mode);
+		void AddTorque(Vector3 torque, ForceMode mode) { if (mode == ForceMode.Force) angAccel += torque / Math.Max(mass, 1e-7f); else dw += torque; }
 		public void AddTorque(float x, float y, float z, ForceMode mode) => AddTorque(new Vector3(x, y, z), mode);
 
 		internal void Integrate(float dt)
 		{
 			var cf = GetComponent<ConstantForce>();
-			if (cf != null && cf.enabled)
-			{
-				AddForce(cf.force + transform.TransformDirection(cf.relativeForce));
-			}
+			if (cf != null && cf.enabled) AddForce(transform.TransformDirection(cf.relativeForce));
 			if (!isKinematic)
 			{
-				Vector3 v = velocity + (accel + (useGravity ? Physics.gravity : Vector3.zero)) * dt + dv;
+				Vector3 v = velocity + (accel + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
 				Vector3 w = angularVelocity + angAccel * dt + dw;
 				v /= 1 + drag * dt;
 				w /= 1 + 0.05f * dt;
 				var c = constraints;
-				if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 				if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-				if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 				if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
 				if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
 				if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
@@ -237,7 +194,7 @@ namespace UnityEngine
 				transform.position += v * dt;
 				if (w.sqrMagnitude > 1e-12f) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
 			}
-			accel = dv = angAccel = dw = Vector3.zero;
+			accel = angAccel = dw = Vector3.zero;
 		}
 		internal void Rest(float depth)
 		{
@@ -249,7 +206,6 @@ namespace UnityEngine
 
 	public class ConstantForce : Behaviour
 	{
-		public Vector3 force { get; set; }
 		public Vector3 relativeForce { get; set; }
 	}
 
@@ -266,17 +222,11 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
-			var all = RaycastAll(new Ray(origin, direction), distance, layerMask);
-			hitInfo = all.Length > 0 ? all[0] : default(RaycastHit);
-			return all.Length > 0;
-		}
-		static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			var hits = new List<RaycastHit>();
-			if (ray.direction.sqrMagnitude < 1e-12f) return hits.ToArray();
+			var ray = new Ray(origin, direction);
+			hitInfo = default(RaycastHit);
 			foreach (var c in Colliders(layerMask))
-				if (c.Raycast(ray, distance, out var h)) hits.Add(h);
-			return hits.OrderBy(h => h.distance).ToArray();
+				if (c.Raycast(ray, distance, out var h) && (hitInfo.collider == null || h.distance < hitInfo.distance)) hitInfo = h;
+			return hitInfo.collider != null;
 		}
 		public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, -1);
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
@@ -304,14 +254,12 @@ namespace UnityEngine
 					// A falling body comes to rest on a still solid beneath it.
 					else if (d < 0 && (ra == null || rbb == null)) (ra ?? rbb).Rest(-d);
 				}
-			foreach (var p in now) Send(p, contacts.Contains(p) ? null : "OnTriggerEnter");
+			foreach (var p in now) if (!contacts.Contains(p)) Send(p, "OnTriggerEnter");
 			foreach (var p in now) Send(p, "OnTriggerStay");
-			foreach (var p in contacts) if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Send(p, "OnTriggerExit");
 			contacts = now;
 		}
 		static void Send((Collider a, Collider b) p, string message)
 		{
-			if (message == null) return;
 			Notify(p.a, p.b, message);
 			Notify(p.b, p.a, message);
 		}
@@ -327,7 +275,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
+	public enum ObstacleAvoidanceType { HighQualityObstacleAvoidance = 4 }
 
 	public class NavMeshPath
 	{
@@ -336,7 +284,8 @@ namespace UnityEngine
 
 	public static class NavMesh
 	{
-		public static int GetNavMeshLayerFromName(string layerName) => layerName == "Default" ? 0 : layerName == "Not Walkable" ? 1 : layerName == "Jump" ? 2 : -1;
+		/// <summary>The game asks only for "Everything", which names no layer; CalculatePath ignores the mask.</summary>
+		public static int GetNavMeshLayerFromName(string layerName) => -1;
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int passableMask, NavMeshPath path)
 		{
 			path.corners = new[] { sourcePosition, targetPosition };
@@ -349,9 +298,9 @@ namespace UnityEngine
 	{
 		Vector3 dest;
 		public float speed { get; set; } = 3.5f;
-		public float radius { get; set; } = 0.5f;
+		public float radius { get; set; }
 		public float baseOffset { get; set; }
-		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
 		bool hasPath;
 		public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasPath = false; return true; }
