@@ -351,7 +351,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Built-in components that advance each frame (agents, animations, audio).</summary>
+	/// <summary>Built-in components that advance each frame (agents, animations).</summary>
 	internal interface ITicking { void Tick(float dt); }
 
 	public static class Time

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering side: Camera and Screen (one simple projection), renderers, materials, textures, Animation, particles. They keep state and draw nothing.
+// Stand-in for UnityEngine's rendering side: Camera and Screen (one simple projection), renderers, materials, textures, Animation, particles. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,16 +18,14 @@ namespace UnityEngine
 		public static Resolution currentResolution => new Resolution { width = width, height = height };
 	}
 
-	public enum TransparencySortMode { Default, Perspective, Orthographic }
+	public enum TransparencySortMode { Orthographic = 2 }
 
 	public class Camera : Behaviour
 	{
 		float? fixedAspect;
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
+		internal const float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
+		public float orthographicSize => 5f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture { get; set; }
 		public TransparencySortMode transparencySortMode { get; set; }
@@ -77,13 +75,13 @@ namespace UnityEngine
 		{
 			Transform t = camera.transform;
 			Vector3 p = t.position, f = t.forward, u = t.up, r = t.right;
-			float n = camera.nearClipPlane, fa = camera.farClipPlane;
+			float n = Camera.nearClipPlane, fa = Camera.farClipPlane;
 			if (camera.orthographic)
 			{
 				float h = camera.orthographicSize, w = h * camera.aspect;
 				return new[] { new Plane(r, p - r * w), new Plane(-r, p + r * w), new Plane(u, p - u * h), new Plane(-u, p + u * h), new Plane(f, p + f * n), new Plane(-f, p + f * fa) };
 			}
-			float th = (float)Math.Tan(camera.fieldOfView * Mathf.Deg2Rad / 2), tw = th * camera.aspect;
+			float th = (float)Math.Tan(Camera.fieldOfView * Mathf.Deg2Rad / 2), tw = th * camera.aspect;
 			Vector3 left = f - r * tw, right = f + r * tw, bottom = f - u * th, top = f + u * th;
 			return new[] {
 				new Plane(Vector3.Cross(left, u).normalized * -1, p), new Plane(Vector3.Cross(right, u).normalized, p),
@@ -94,8 +92,8 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		public int width { get; set; }
+		public int height { get; set; }
 	}
 	public class Texture2D : Texture { }
 	public class RenderTexture : Texture
@@ -110,25 +108,21 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material[] mats;
+		Material mat;
 		public bool enabled { get; set; } = true;
-		public Material material
-		{
-			get { if (mats == null || mats.Length == 0 || mats[0] == null) mats = new[] { new Material() }; return mats[0]; }
-			set { mats = new[] { value }; }
-		}
+		public Material material => mat ?? (mat = new Material());
 		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
 	}
 	public class MeshRenderer : Renderer { }
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
-		public void SetVertexCount(int count) => Array.Resize(ref positions, Math.Max(0, count));
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	/// <summary>Any other value (0, the default) plays once.</summary>
+	public enum WrapMode { Loop = 2, ClampForever = 8 }
 
 	public class AnimationClip : Object
 	{
@@ -185,7 +179,7 @@ namespace UnityEngine
 			foreach (var s in states.Where(s => s.playing))
 			{
 				s.time += dt * s.speed;
-				if (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong || s.wrapMode == WrapMode.ClampForever) continue;
+				if (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.ClampForever) continue;
 				if (s.time >= s.length || s.time < 0) { s.playing = false; s.time = 0; }
 			}
 		}
@@ -195,16 +189,14 @@ namespace UnityEngine
 	{
 		public Vector3 worldVelocity { get; set; }
 		public Vector3 rndVelocity { get; set; }
-		public int particleCount { get; private set; }
-		public void Emit() => particleCount++;
-		public void Emit(int count) => particleCount += count;
+		public void Emit() { }
+		public void Emit(int count) { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
 		public float startRotation { get; set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public void Play() { }
+		public void Stop() { }
 	}
 }
