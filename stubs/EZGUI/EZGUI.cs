@@ -8,10 +8,9 @@ using UnityEngine;
 public abstract class SpriteRoot : MonoBehaviour
 {
 	protected bool hidden;
-	Color color = Color.white;
-	public Color Color { get { return color; } set { color = value; } }
-	public virtual void SetColor(Color c) { color = c; }
-	public virtual void Hide(bool tf) { hidden = tf; }
+	public Color Color { get; private set; } = Color.white;
+	public void SetColor(Color c) { Color = c; }
+	public void Hide(bool tf) { hidden = tf; }
 	public bool IsHidden() => hidden;
 }
 
@@ -38,14 +37,13 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	public int defaultAnim;
 	public float width = 1f, height = 1f;
 	public bool pixelPerfect;
-	public Vector3 offset;
 	UVAnimation cur;
 	int step = 1, startStep = 1, cyclesDone;
 	float elapsed;
 	bool animating;
 
 	public UVAnimation[] Animations => animations;
-	public Vector3 Offset { get { return offset; } set { offset = value; } }
+	public Vector3 Offset { get; set; }
 	public int CurAnimIndex => cur == null ? -1 : Array.IndexOf(animations, cur);
 	public UVAnimation GetCurAnim() => cur;
 	public UVAnimation GetAnim(string name) => animations.FirstOrDefault(a => a.name == name);
@@ -112,13 +110,11 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 
 public class SpriteText : SpriteRoot
 {
-	public enum Anchor_Pos { Upper_Left, Upper_Center, Upper_Right, Middle_Left, Middle_Center, Middle_Right, Lower_Left, Lower_Center, Lower_Right }
-	public string text = "";
-	public float characterSize = 1f;
-	public Anchor_Pos anchor;
+	public enum Anchor_Pos { Middle_Center = 4 }
+	string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; } }
-	public void SetAnchor(Anchor_Pos a) { anchor = a; }
-	public void SetCharacterSize(float size) { characterSize = size; }
+	public void SetAnchor(Anchor_Pos a) { }
+	public void SetCharacterSize(float size) { }
 }
 
 public class UIButton : SpriteRoot { }
@@ -131,7 +127,7 @@ public class UIProgressBar : SpriteRoot
 
 public class UITextField : SpriteRoot
 {
-	public string text = "";
+	string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; } }
 }
 
