@@ -9,24 +9,23 @@ namespace Ninject.Activation {
 
 	public interface IProvider<T> {
 		object Create(IContext context);
-		Type Type { get; }
 	}
 
 	public class Request {
 		internal Request(Target target, IContext parentContext) { Target = target; ParentContext = parentContext; }
-		public Target Target { get; private set; }
-		public IContext ParentContext { get; private set; }
+		public Target Target { get; }
+		public IContext ParentContext { get; }
 	}
 
 	public class Target {
 		internal Target(Type type) { Type = type; }
-		public Type Type { get; private set; }
+		public Type Type { get; }
 	}
 
 	internal class Context : IContext {
 		internal Context(Binding binding, Request request) { Binding = binding; Request = request; }
-		public Request Request { get; private set; }
-		internal Binding Binding { get; private set; }
+		public Request Request { get; }
+		internal Binding Binding { get; }
 		internal Context Parent { get { return (Context)Request.ParentContext; } }
 	}
 }

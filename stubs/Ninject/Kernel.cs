@@ -21,7 +21,7 @@ namespace Ninject {
 	[AttributeUsage(AttributeTargets.Parameter)]
 	public class NamedAttribute : Attribute {
 		public NamedAttribute(string name) { Name = name; }
-		public string Name { get; private set; }
+		public string Name { get; }
 	}
 
 	public class ActivationException : Exception {

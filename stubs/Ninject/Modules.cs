@@ -58,5 +58,5 @@ namespace Ninject.Planning.Bindings {
 	}
 }
 
-namespace Ninject.Parameters { internal static class Placeholder {} }
-namespace Ninject.Injection { internal static class Placeholder {} }
+namespace Ninject.Parameters {}
+namespace Ninject.Injection {}
