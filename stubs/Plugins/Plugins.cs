@@ -7,14 +7,12 @@ public static class JavaVM
 	public static int AttachCurrentThread() => 0;
 }
 
-public static class AndroidTapjoyPlugin
+/// <summary>What Tapjoy's Android and iOS bridges share; with no device SDK, there are no points to query.</summary>
+public abstract class TapjoyBridge
 {
-	public static object tapjoyConnect, tapjoyConnectInstance;
-	public static void EnableLogging(bool enable) { }
 	public static void SetCallbackHandler(string handlerName) { }
 	public static void RequestTapjoyConnect(string appId, string secretKey) { }
 	public static void InitVideoAd() { }
-	public static void SetEarnedPointsNotifier() { }
 	public static void SetUserDefinedColorWithIntValue(int color) { }
 	public static void InitVirtualGoods() { }
 	public static int QueryTapPoints() => 0;
@@ -24,22 +22,19 @@ public static class AndroidTapjoyPlugin
 	public static void AwardTapPoints(int points) { }
 }
 
-public static class TapjoyPluginIOS
+public abstract class AndroidTapjoyPlugin : TapjoyBridge
 {
-	public static void SetCallbackHandler(string handlerName) { }
-	public static void RequestTapjoyConnect(string appId, string secretKey) { }
-	public static void InitVideoAd() { }
-	public static void SetUserDefinedColorWithIntValue(int color) { }
-	public static void InitVirtualGoods() { }
+	public static object tapjoyConnect, tapjoyConnectInstance;
+	public static void EnableLogging(bool enable) { }
+	public static void SetEarnedPointsNotifier() { }
+}
+
+public abstract class TapjoyPluginIOS : TapjoyBridge
+{
 	public static void SetTransitionEffect(int effect) { }
 	public static void SetFeaturedAppDisplayCount(int count) { }
 	public static void SetVideoCacheCount(int count) { }
-	public static int QueryTapPoints() => 0;
 	public static int GetTapPointsStatus() => 0;
-	public static void ShowOffers() { }
-	public static void GetTapPoints() { }
-	public static void SpendTapPoints(int points) { }
-	public static void AwardTapPoints(int points) { }
 }
 
 /// <summary>The billing plug-in: there is no store here, so billing is unsupported and every purchase fails.</summary>

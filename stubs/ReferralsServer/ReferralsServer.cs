@@ -8,10 +8,10 @@ using System.Threading;
 
 public static class ReferralsServer
 {
-	/// <summary>Usage: ReferralsServer PORT CONFIGDIR (PORT may also come from REFERRALS_PORT).</summary>
+	/// <summary>Usage: ReferralsServer PORT CONFIGDIR.</summary>
 	public static void Main(string[] args)
 	{
-		int port = int.Parse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("REFERRALS_PORT") ?? "8080");
+		int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
 		Start(port, args.Length > 1 ? args[1] : ".");
 		Console.WriteLine("referrals server on http://127.0.0.1:" + port);
 		Thread.Sleep(Timeout.Infinite);
@@ -31,8 +31,7 @@ public static class ReferralsServer
 			{
 				HttpListenerContext context;
 				try { context = listener.GetContext(); } catch (Exception) { return; }
-				string body;
-				lock (codes) body = Answer(context.Request, codes, used, configDir);
+				string body = Answer(context.Request, codes, used, configDir);
 				try
 				{
 					context.Response.StatusCode = body == null ? 404 : 200;
