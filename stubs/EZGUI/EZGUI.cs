@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>Shared state of the EZ GUI controls: colour and visibility.</summary>
 public abstract class SpriteRoot : MonoBehaviour
 {
-	protected bool hidden;
+	bool hidden;
 	public Color Color { get; private set; } = Color.white;
 	public void SetColor(Color c) { Color = c; }
 	public void Hide(bool tf) { hidden = tf; }
@@ -23,8 +23,6 @@ public class UVAnimation
 	public int frameCount = 1;
 	/// <summary>0 plays once, -1 loops for ever, n loops n more times.</summary>
 	public int loopCycles;
-	/// <summary>Plays back to the start after reaching the end (ping-pong).</summary>
-	public bool loopReverse;
 	public int index;
 	internal int curFrame;
 	public int GetCurPosition() => curFrame;
@@ -34,11 +32,10 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 {
 	public UVAnimation[] animations = new UVAnimation[0];
 	public bool playAnimOnStart;
-	public int defaultAnim;
 	public float width = 1f, height = 1f;
 	public bool pixelPerfect;
 	UVAnimation cur;
-	int step = 1, startStep = 1, cyclesDone;
+	int step = 1, cyclesDone;
 	float elapsed;
 	bool animating;
 
@@ -51,7 +48,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 
 	public void Start()
 	{
-		if (playAnimOnStart && cur == null && defaultAnim >= 0 && defaultAnim < animations.Length) PlayAnim(defaultAnim);
+		if (playAnimOnStart && cur == null && animations.Length > 0) PlayAnim(0);
 	}
 
 	public void PlayAnim(int index)
@@ -74,7 +71,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	{
 		cur = anim;
 		anim.index = Array.IndexOf(animations, anim);
-		step = startStep = direction; cyclesDone = 0; elapsed = 0;
+		step = direction; cyclesDone = 0; elapsed = 0;
 		anim.curFrame = direction > 0 ? 0 : Math.Max(0, anim.frameCount - 1);
 		animating = anim.frameCount > 1 || anim.loopCycles != 0;
 	}
@@ -96,15 +93,8 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	{
 		int last = Math.Max(0, cur.frameCount - 1), next = cur.curFrame + step;
 		if (next >= 0 && next <= last) { cur.curFrame = next; return; }
-		if (cur.loopReverse && step == startStep) { step = -step; cur.curFrame = Math.Max(0, Math.Min(last, cur.curFrame + step)); return; }
-		if (cur.loopCycles < 0 || cyclesDone < cur.loopCycles)
-		{
-			cyclesDone++;
-			step = startStep;
-			cur.curFrame = cur.loopReverse ? Math.Max(0, Math.Min(last, cur.curFrame + step)) : step > 0 ? 0 : last;
-			return;
-		}
-		animating = false;
+		if (cur.loopCycles < 0 || cyclesDone < cur.loopCycles) { cyclesDone++; cur.curFrame = step > 0 ? 0 : last; }
+		else animating = false;
 	}
 }
 
