@@ -63,7 +63,7 @@ namespace UnityEngine
 				Physics.Simulate(dt);
 			}
 			RunPhase("Update");
-			foreach (var c in Live<Component>()) (c as ITicking)?.Tick(dt);
+			foreach (var c in Live<ITicking>()) c.Tick(dt);
 			RunInvokes();
 			RunCoroutines();
 			RunPhase("LateUpdate");
@@ -106,31 +106,31 @@ namespace UnityEngine
 			catch (ArgumentException e) { Debug.LogException(e); }
 			return true;
 		}
-		static void Start(MonoBehaviour mb)
+		static void Awake(MonoBehaviour mb)
 		{
-			if (mb.started) return;
-			mb.started = true;
-			Call(mb, "Start");
+			if (mb.awoken) return;
+			mb.awoken = true;
+			Call(mb, "Awake");
 		}
 		static void RunPhase(string phase)
 		{
 			foreach (var mb in Live<MonoBehaviour>())
 			{
 				if (!mb.enabled || mb.destroyed || !mb.go.activeInHierarchy) continue;
-				if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-				Start(mb);
+				Awake(mb);
+				if (!mb.started) { mb.started = true; Call(mb, "Start"); }
 				if (mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, phase);
 			}
 		}
 		internal static void Added(Component c)
 		{
-			if (c is MonoBehaviour mb && deferAwake == 0 && !c.go.isAsset && c.go.activeInHierarchy) { mb.awoken = true; Call(mb, "Awake"); }
+			if (c is MonoBehaviour mb && deferAwake == 0 && !c.go.isAsset && c.go.activeInHierarchy) Awake(mb);
 		}
 		internal static void AwakeTree(GameObject g)
 		{
 			if (deferAwake > 0 || g.isAsset) return;
 			foreach (var mb in g.InTree(false).OfType<MonoBehaviour>().ToArray())
-				if (!mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) { mb.awoken = true; Call(mb, "Awake"); }
+				if (!mb.destroyed && mb.go.activeInHierarchy) Awake(mb);
 		}
 
 		// ---- coroutines and Invoke ----

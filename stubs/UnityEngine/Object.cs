@@ -40,14 +40,7 @@ namespace UnityEngine
 		readonly Transform tr;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name)
-		{
-			this.name = name;
-			isAsset = Engine.buildingPrefab > 0;
-			tr = new Transform();
-			Attach(tr);
-			Engine.Register(this);
-		}
+		public GameObject(string name) : this(name, Engine.buildingPrefab > 0) { Engine.Register(this); }
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name; isAsset = asset;

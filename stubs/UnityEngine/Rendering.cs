@@ -34,14 +34,7 @@ namespace UnityEngine
 		public float aspect { get { return fixedAspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); } set { fixedAspect = value; } }
 		public void ResetAspect() => fixedAspect = null;
 
-		public static Camera main
-		{
-			get
-			{
-				var cams = Engine.Live<Camera>().Where(c => c.enabled).ToArray();
-				return cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault();
-			}
-		}
+		public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
 		float Offset(bool x) => x ? rect.x * Screen.width : rect.y * Screen.height;
 		float TanHalf => (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
