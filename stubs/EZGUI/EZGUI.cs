@@ -7,11 +7,10 @@ using UnityEngine;
 /// <summary>Shared state of the EZ GUI controls: colour and visibility.</summary>
 public abstract class SpriteRoot : MonoBehaviour
 {
-	protected bool hidden;
-	Color color = Color.white;
-	public Color Color { get { return color; } set { color = value; } }
-	public virtual void SetColor(Color c) { color = c; }
-	public virtual void Hide(bool tf) { hidden = tf; }
+	bool hidden;
+	public Color Color { get; private set; } = Color.white;
+	public void SetColor(Color c) { Color = c; }
+	public void Hide(bool tf) { hidden = tf; }
 	public bool IsHidden() => hidden;
 }
 
@@ -24,8 +23,6 @@ public class UVAnimation
 	public int frameCount = 1;
 	/// <summary>0 plays once, -1 loops for ever, n loops n more times.</summary>
 	public int loopCycles;
-	/// <summary>Plays back to the start after reaching the end (ping-pong).</summary>
-	public bool loopReverse;
 	public int index;
 	internal int curFrame;
 	public int GetCurPosition() => curFrame;
@@ -35,17 +32,15 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 {
 	public UVAnimation[] animations = new UVAnimation[0];
 	public bool playAnimOnStart;
-	public int defaultAnim;
 	public float width = 1f, height = 1f;
 	public bool pixelPerfect;
-	public Vector3 offset;
 	UVAnimation cur;
-	int step = 1, startStep = 1, cyclesDone;
+	int step = 1, cyclesDone;
 	float elapsed;
 	bool animating;
 
 	public UVAnimation[] Animations => animations;
-	public Vector3 Offset { get { return offset; } set { offset = value; } }
+	public Vector3 Offset { get; set; }
 	public int CurAnimIndex => cur == null ? -1 : Array.IndexOf(animations, cur);
 	public UVAnimation GetCurAnim() => cur;
 	public UVAnimation GetAnim(string name) => animations.FirstOrDefault(a => a.name == name);
@@ -53,7 +48,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 
 	public void Start()
 	{
-		if (playAnimOnStart && cur == null && defaultAnim >= 0 && defaultAnim < animations.Length) PlayAnim(defaultAnim);
+		if (playAnimOnStart && cur == null && animations.Length > 0) PlayAnim(0);
 	}
 
 	public void PlayAnim(int index)
@@ -76,7 +71,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	{
 		cur = anim;
 		anim.index = Array.IndexOf(animations, anim);
-		step = startStep = direction; cyclesDone = 0; elapsed = 0;
+		step = direction; cyclesDone = 0; elapsed = 0;
 		anim.curFrame = direction > 0 ? 0 : Math.Max(0, anim.frameCount - 1);
 		animating = anim.frameCount > 1 || anim.loopCycles != 0;
 	}
@@ -98,27 +93,18 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	{
 		int last = Math.Max(0, cur.frameCount - 1), next = cur.curFrame + step;
 		if (next >= 0 && next <= last) { cur.curFrame = next; return; }
-		if (cur.loopReverse && step == startStep) { step = -step; cur.curFrame = Math.Max(0, Math.Min(last, cur.curFrame + step)); return; }
-		if (cur.loopCycles < 0 || cyclesDone < cur.loopCycles)
-		{
-			cyclesDone++;
-			step = startStep;
-			cur.curFrame = cur.loopReverse ? Math.Max(0, Math.Min(last, cur.curFrame + step)) : step > 0 ? 0 : last;
-			return;
-		}
-		animating = false;
+		if (cur.loopCycles < 0 || cyclesDone < cur.loopCycles) { cyclesDone++; cur.curFrame = step > 0 ? 0 : last; }
+		else animating = false;
 	}
 }
 
 public class SpriteText : SpriteRoot
 {
-	public enum Anchor_Pos { Upper_Left, Upper_Center, Upper_Right, Middle_Left, Middle_Center, Middle_Right, Lower_Left, Lower_Center, Lower_Right }
-	public string text = "";
-	public float characterSize = 1f;
-	public Anchor_Pos anchor;
+	public enum Anchor_Pos { Middle_Center = 4 }
+	string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; } }
-	public void SetAnchor(Anchor_Pos a) { anchor = a; }
-	public void SetCharacterSize(float size) { characterSize = size; }
+	public void SetAnchor(Anchor_Pos a) { }
+	public void SetCharacterSize(float size) { }
 }
 
 public class UIButton : SpriteRoot { }
@@ -131,7 +117,7 @@ public class UIProgressBar : SpriteRoot
 
 public class UITextField : SpriteRoot
 {
-	public string text = "";
+	string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; } }
 }
 
