@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering side: Camera and Screen (one simple projection), renderers, materials, textures, Animation, particles. Nothing is drawn.
+// Stand-in for UnityEngine's rendering side: Camera and Screen (one simple projection), renderers, materials, textures, Animation, particles. They keep state and draw nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,8 +110,9 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public void SetVertexCount(int count) { }
-		public void SetPosition(int index, Vector3 position) { }
+		public Vector3[] positions = new Vector3[0];
+		public void SetVertexCount(int count) => Array.Resize(ref positions, Math.Max(0, count));
+		public void SetPosition(int index, Vector3 position) => positions[index] = position;
 	}
 
 	/// <summary>Any other value (0, the default) plays once.</summary>
@@ -182,14 +183,16 @@ namespace UnityEngine
 	{
 		public Vector3 worldVelocity { get; set; }
 		public Vector3 rndVelocity { get; set; }
-		public void Emit() { }
-		public void Emit(int count) { }
+		public int particleCount { get; private set; }
+		public void Emit() => particleCount++;
+		public void Emit(int count) => particleCount += count;
 	}
 
 	public class ParticleSystem : Component
 	{
+		public bool isPlaying { get; private set; }
 		public float startRotation { get; set; }
-		public void Play() { }
-		public void Stop() { }
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
 	}
 }
