@@ -2,13 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// Holds an animation still at a chosen point, like a paused recording: the clip is wound toward
-/// targetNormalisedFrame (0 is its start, 1 its end) at windSpeed per second.
+/// targetNormalisedFrame (0 is its start, 1 its end) at WIND_SPEED per second.
 /// </summary>
 [RequireComponent(typeof(Animation))]
 public class AnimationDVRController : MonoBehaviour
 {
 	public string clipName;
-	public float windSpeed = 1.0f;
+	const float WIND_SPEED = 1.0f;
 
 	private float normalisedFrame;
 
@@ -16,7 +16,7 @@ public class AnimationDVRController : MonoBehaviour
 
 	public void Update()
 	{
-		float step = windSpeed * Time.deltaTime;
+		float step = WIND_SPEED * Time.deltaTime;
 		if (normalisedFrame < targetNormalisedFrame)
 		{
 			normalisedFrame = Mathf.Min(targetNormalisedFrame, normalisedFrame + step);

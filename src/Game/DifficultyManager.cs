@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -15,14 +14,8 @@ namespace Game {
 			doc = mgr.loadDoc("config/levels");
 		}
 
-		/// <summary>
-		/// Throws for a level or difficulty with no entry; every child element is required.
-		/// </summary>
 		public LevelDifficulty loadLevel(string level, Difficulty difficulty) {
 			XElement node = doc.XPathSelectElement(string.Format("levels/level[@id='{0}']/difficulty[@id='{1}']", level, difficulty));
-			if (node == null) {
-				throw new ArgumentException(level + " " + difficulty);
-			}
 			return new LevelDifficulty(
 				(float)node.XPathSelectElement("minZombieSpawnDelay"),
 				(float)node.XPathSelectElement("maxZombieSpawnDelay"),
