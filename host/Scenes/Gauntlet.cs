@@ -25,10 +25,8 @@ static partial class Scenes
 			spawner.transform.position = at;
 			spawner.GetComponent<BoxCollider>().size = new Vector3(4, 1, 4);
 		}
-		var exit = Make<BoxCollider>("Exit");
+		var exit = Box("Exit", new Vector3(0, 1, 29), new Vector3(8, 3, 2));
 		exit.isTrigger = true;
-		exit.size = new Vector3(8, 3, 2);
-		exit.transform.position = new Vector3(0, 1, 29);
 		exit.gameObject.AddComponent<GameOverVictoryTrigger>();
 
 		GameOver();

@@ -51,15 +51,13 @@ static partial class Scenes
 			spawner.transform.position = corner;
 			spawner.GetComponent<BoxCollider>().size = new Vector3(6, 1, 6);
 		}
-		var shop = Make<BoxCollider>("ShopTrigger");
+		var shop = Box("ShopTrigger", new Vector3(5, 1, 1), new Vector3(3, 3, 3));
 		shop.isTrigger = true;
-		shop.size = new Vector3(3, 3, 3);
-		shop.transform.position = new Vector3(5, 1, 1);
 		shop.gameObject.layer = LayerMask.NameToLayer("ShopTrigger");
 		LevelItems();
 		Make<OrchestratorSelector>("Orchestrator");
 		HUDController hud = Hud(tinter);
-		Rounds(hud);
+		Rounds();
 		return hud;
 	}
 
@@ -79,10 +77,7 @@ static partial class Scenes
 		shaker.amplitude = 0.3f;
 		shaker.enabled = false;
 
-		var ground = Make<BoxCollider>("Ground");
-		ground.size = new Vector3(60, 1, 60);
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-		ground.gameObject.layer = LayerMask.NameToLayer("Scenery");
+		Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(60, 1, 60)).gameObject.layer = LayerMask.NameToLayer("Scenery");
 		Make<PCController>("PCController").enabled = true;
 		Make<LevelProgressionTracker>("LevelProgress").gameObject.AddComponent<StatisticsRecorder>();
 
@@ -161,7 +156,7 @@ static partial class Scenes
 	}
 
 	/// <summary>The campaign's rounds: the round-end panel and the game-over menu.</summary>
-	internal static void Rounds(HUDController hud)
+	internal static void Rounds()
 	{
 		var roundEnd = Make<RoundEndProgressController>("RoundEnd");
 		roundEnd.gameObject.AddComponent<UIPanel>().deactivateAllOnDismiss = true;
@@ -173,7 +168,6 @@ static partial class Scenes
 		var gameOver = GameOver();
 		Button("Exit", gameOver.bg.transform.parent.gameObject, ControlInput.EXIT_GAME);
 		Button("Restart", gameOver.bg.transform.parent.gameObject, ControlInput.RESTART_LEVEL);
-		hud.gameOverController = gameOver;
 	}
 
 	/// <summary>The game-over menu: its panel comes in with the win or lose look when the level ends.</summary>

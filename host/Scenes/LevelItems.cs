@@ -47,10 +47,8 @@ static partial class Scenes
 		barricade.minePoint.transform.parent = barricade.transform;
 		barricade.minePoint.transform.localPosition = new Vector3(0, 0, -3);
 
-		var ally = Make<BoxCollider>("AITrigger");
+		var ally = Box("AITrigger", new Vector3(0, 1, -7), new Vector3(3, 3, 3));
 		ally.isTrigger = true;
-		ally.size = new Vector3(3, 3, 3);
-		ally.transform.position = new Vector3(0, 1, -7);
 		ally.gameObject.layer = Living;
 		ally.gameObject.AddComponent<AIBehaviour>().weapon = Weapon.MP5;
 

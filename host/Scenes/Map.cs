@@ -57,7 +57,6 @@ static partial class Scenes
 
 		desk.ambience = Make<AudioSource>("ambience");
 		desk.ambience.clip = new AudioClip();
-		desk.ambience.loop = true;
 		desk.ambience.Play(); // plays on awake
 		var tint = Make<CameraTintController>("Tint");
 		foreach (var clip in new[] { "lighten", "darken", "startGame" }) tint.animation.AddClip(new AnimationClip(), clip);

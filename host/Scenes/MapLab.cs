@@ -14,7 +14,6 @@ static partial class Scenes
 	{
 		var lab = desk.lab = Make<LabController>("Lab");
 		var root = lab.gameObject;
-		root.AddComponent<AudioSource>();
 		lab.buttonsPanel = Panel("labButtons", root);
 		lab.backButtonAnim = Make<Animation>("labBack", lab.buttonsPanel.gameObject);
 		lab.gameCenterPanel = Panel("labGameCenter", root);
@@ -89,7 +88,6 @@ static partial class Scenes
 	static void Details(LabController lab, UIPanel selectorView)
 	{
 		var details = lab.labDetails = Make<LabDetailsController>("labDetails", lab.gameObject);
-		details.gameObject.AddComponent<AudioSource>();
 		var shown = Panel("details", details.gameObject);
 		lab.itemDetailsPanel = Sync(lab.gameObject, new[] { shown });
 		lab.selectorToDetails = Sync(lab.gameObject, new[] { shown }, selectorView);

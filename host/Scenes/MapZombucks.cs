@@ -12,7 +12,6 @@ static partial class Scenes
 	static void Zombucks()
 	{
 		var map = Make<MapController>("mapMenus");
-		map.onZombucksPurchased = new AudioClip();
 		Make<BillingManager>("Billing", map.gameObject);
 		map.zombucksPanel = Panel("zombucksScreen", map.gameObject);
 		var list = Make<ZombucksPurchaseListController>("zombucksList", map.zombucksPanel.gameObject);
