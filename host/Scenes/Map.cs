@@ -50,7 +50,6 @@ static partial class Scenes
 		var back = Box("back", new Vector3(0.45f, 0.3f, 1), new Vector3(0.1f, 0.1f, 0.01f));
 		back.transform.parent = desk.mapHUD.transform;
 		desk.backCamera.transform.parent = desk.mapHUD.transform.parent = cam.transform;
-		Sprite("backSprite", back.gameObject, "back").playAnimOnStart = true;
 		desk.backButton = back.gameObject;
 		cam.transform.position = desk.defaultCameraPoint.position;
 		cam.transform.rotation = desk.defaultCameraPoint.rotation;

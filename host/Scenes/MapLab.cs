@@ -68,9 +68,7 @@ static partial class Scenes
 		{
 			var day = Sprite("day" + i, lab.dailyRewardsDays.gameObject, "claimed", "unclaimed").gameObject;
 			Text("day" + i + "Amount", day);
-			var claim = Sprite("day" + i + "Claim", day, "claim");
-			claim.playAnimOnStart = true;
-			claim.gameObject.AddComponent<UIPanel>();
+			Make<PackedSprite>("day" + i + "Claim", day).gameObject.AddComponent<UIPanel>();
 			return day;
 		}).ToArray();
 		var dailyRewardInfo = Panel("dailyRewardInfo", root);
@@ -114,8 +112,7 @@ static partial class Scenes
 		stat.bg = Make<PackedSprite>(name + "BG", row);
 		stat.notches = Enumerable.Range(1, 5).Select(i =>
 		{
-			var notch = Sprite(name + "Notch" + i, row, "notch");
-			notch.playAnimOnStart = true;
+			var notch = Make<PackedSprite>(name + "Notch" + i, row);
 			var blink = notch.gameObject.AddComponent<Animation>();
 			blink.playAutomatically = false;
 			blink.AddClip(new AnimationClip(), "blinkRed");

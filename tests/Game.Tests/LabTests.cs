@@ -83,7 +83,7 @@ public class LabTests
 		Tap("stat1", "OnClick");
 		Assert.Equal(0, Balance());
 		Assert.Equal("+400", MapTests.Text("stat1Cost"));
-		Assert.NotNull(GameObject.Find("stat1Notch2"));
+		Assert.False(GameObject.Find("stat1Notch2").GetComponent<PackedSprite>().IsHidden());
 
 		Tap("stat2", "OnClick");
 		Tap("stat2", "OnClick");

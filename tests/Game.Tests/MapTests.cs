@@ -53,7 +53,7 @@ public class MapTests
 		Assert.Equal("tutorial:gold level1:silver endless1:endless", Markers());
 		Assert.Equal("open", Anim("line2"));
 		Assert.NotNull(GameObject.Find("path2Cube"));
-		Assert.Equal("back", Anim("backSprite"));
+		Assert.NotNull(GameObject.Find("back"));
 
 		Input.mousePosition = new Vector3(512, 384, 0);
 		Input.SetMouseButton(0, true);
