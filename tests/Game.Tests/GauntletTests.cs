@@ -4,19 +4,12 @@ using Game;
 using Ninject;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class GauntletTests
 {
 	static string Enabled() => string.Join(",", UnityEngine.Object.FindObjectsOfType(typeof(GauntletSpawner)).Cast<GauntletSpawner>()
 		.Where(s => s.enabled).Select(s => s.name).OrderBy(n => n));
-
-	static bool Shown(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
-
-	static void Tap(string name, string method = "OnTap")
-	{
-		GameObject.Find(name).SendMessage(method, null);
-		Engine.Step();
-	}
 
 	[Fact]
 	public void OnlyTheNearestSpawnersSpawnAsTheSoldierRunsToTheExitWhichWins()
@@ -40,7 +33,7 @@ public class GauntletTests
 			if (float.IsNaN(reranked) && Enabled() == "Spawner3,Spawner4") reranked = player.soldier.getLocation().z;
 		}
 		Assert.InRange(reranked, 10, 28);
-		Assert.Equal("win", GameObject.Find("Result").GetComponent<PackedSprite>().GetCurAnim().name);
+		Assert.Equal("win", Anim("Result"));
 		Assert.Equal(LevelProgress.BRONZE, LevelProgressionTracker.getProgress("gauntlet1"));
 		Assert.Equal(150, ZombucksAccount.unityInstance().Balance);
 
@@ -52,9 +45,7 @@ public class GauntletTests
 	[Fact]
 	public void TheEndlessTimerCountsWhileTimeRunsAndItsBestTimeShowsInTheDossier()
 	{
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "5");
-		TestGame.NewInstall();
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+		TestGame.NewInstall("5");
 		TestGame.Start("boot");
 		Engine.RunFrames(5);
 		new UnityUserPrefs().SetInt("com.fenmerexgames.levelprogress.level1", (int)LevelProgress.BRONZE);
@@ -62,25 +53,25 @@ public class GauntletTests
 		LoadingController.loadLevel("endless1", LevelProgress.GOLD);
 		Engine.RunSeconds(4);
 		Assert.Equal("endless1", Application.loadedLevelName);
-		string before = MapTests.Text("Timer");
+		string before = Text("Timer");
 		Tap("Pause");
 		Engine.RunSeconds(3);
-		Assert.Equal(before, MapTests.Text("Timer"));
+		Assert.Equal(before, Text("Timer"));
 		Tap("Resume");
 
 		for (int frame = 0; !Shown("GameOverPanel") && frame < 3000; frame++) Engine.Step();
-		string survived = MapTests.Text("Timer");
+		string survived = Text("Timer");
 		Assert.Matches("^00:[01][0-9]$", survived);
 		Assert.True(string.CompareOrdinal(survived, before) > 0);
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_lost BRONZE"));
 		Engine.RunSeconds(2);
-		Assert.Equal(survived, MapTests.Text("Timer"));
+		Assert.Equal(survived, Text("Timer"));
 
 		Tap("GameOver/GameOverMenu/GameOverPanel/Exit");
 		Engine.RunSeconds(6);
-		MapTests.Click("map");
+		Click("map");
 		Engine.RunSeconds(2);
-		MapTests.Click("endless1");
-		Assert.Equal(survived, MapTests.Text("minutes") + ":" + MapTests.Text("seconds"));
+		Click("endless1");
+		Assert.Equal(survived, Text("minutes") + ":" + Text("seconds"));
 	}
 }

@@ -4,6 +4,7 @@ using Game;
 using Ninject;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LabTests
 {
@@ -17,7 +18,7 @@ public class LabTests
 		TestGame.Restart();
 		TestGame.Start("boot");
 		Engine.RunFrames(30);
-		MapTests.Click("monitor");
+		Click("monitor");
 		Engine.RunSeconds(2);
 	}
 
@@ -26,17 +27,9 @@ public class LabTests
 		foreach (var item in items) ResearchLab.unityInstance().getWeaponResearch(item).AvailableToResearch = true;
 	}
 
-	static void Tap(string name, string method, object arg = null)
-	{
-		GameObject.Find(name).SendMessage(method, arg);
-		Engine.Step();
-	}
-
 	static LabController Lab() => (LabController)UnityEngine.Object.FindObjectOfType(typeof(LabController));
 
 	static int Balance() => ZombucksAccount.unityInstance().Balance;
-
-	static bool In(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
 
 	/// <summary>Each row's title and price, marked locked when shown faded.</summary>
 	static string Rows(UIScrollList list) => string.Join(",", list.GetComponentsInChildren<ListItemController>(true)
@@ -47,18 +40,18 @@ public class LabTests
 	{
 		ToLab(() => Researchable(InventoryItem.SHOTGUN, InventoryItem.DEAGLE, InventoryItem.CLAYMORE));
 		Assert.Contains("analytics page view: map lab", TestGame.Log);
-		Assert.True(In("dailyRewardInfo"));
+		Assert.True(Shown("dailyRewardInfo"));
 		Tap("Lab", "onDismissedDailyReward");
 		Tap("Lab", "onViewLab");
-		Assert.True(In("guns"));
+		Assert.True(Shown("guns"));
 		Assert.Equal("M1911 0,Desert Eagle 1000 locked,Shotgun 2500 locked", Rows(Lab().selector.weaponList));
 		Assert.Equal("Claymore 1500 locked", Rows(Lab().selector.equipmentList));
 
 		Tap("Lab", "onBackPressed");
-		Assert.True(In("mainMenu"));
+		Assert.True(Shown("mainMenu"));
 		Tap("Lab", "onBackPressed");
 		Engine.RunSeconds(2);
-		Assert.True(In("login"));
+		Assert.True(Shown("login"));
 		Assert.True((Camera.main.transform.position - new Vector3(0, 1, -1.2f)).magnitude < 0.1f);
 	}
 
@@ -70,24 +63,24 @@ public class LabTests
 		Tap("Lab", "onDismissedDailyReward");
 		Tap("Lab", "onViewLab");
 		Tap("SHOTGUN", "OnSelected");
-		Assert.Equal("SHOTGUN", MapTests.Text("itemTitle"));
-		Assert.Equal("2500", MapTests.Text("itemPrice"));
+		Assert.Equal("SHOTGUN", Text("itemTitle"));
+		Assert.Equal("2500", Text("itemPrice"));
 
 		Tap("unlock", "OnTap");
 		Assert.Equal(200, Balance());
-		Assert.False(In("locked"));
+		Assert.False(Shown("locked"));
 		Assert.Equal("Shotgun 2500", Rows(Lab().selector.weaponList).Split(',')[1]);
-		Assert.Equal("+200", MapTests.Text("stat1Cost"));
+		Assert.Equal("+200", Text("stat1Cost"));
 		Tap("stat1", "OnClick");
-		Assert.True(In("stat1Confirm"));
+		Assert.True(Shown("stat1Confirm"));
 		Tap("stat1", "OnClick");
 		Assert.Equal(0, Balance());
-		Assert.Equal("+400", MapTests.Text("stat1Cost"));
+		Assert.Equal("+400", Text("stat1Cost"));
 		Assert.False(GameObject.Find("stat1Notch2").GetComponent<PackedSprite>().IsHidden());
 
 		Tap("stat2", "OnClick");
 		Tap("stat2", "OnClick");
-		Assert.True(In("zombucksScreen"));
+		Assert.True(Shown("zombucksScreen"));
 		Assert.Equal(0, Balance());
 		Assert.Equal(1, new UnityUserPrefs().GetInt("com.solsavan.weapons.SHOTGUN.ACCURACY", 1));
 	}
@@ -126,7 +119,7 @@ public class LabTests
 			TestGame.Start("boot");
 			Engine.RunFrames(30);
 			return Balance() + ": " + string.Join(" ", Lab().dailyRewardDays.Select(d => d.GetComponentInChildren<SpriteText>().Text + "/"
-				+ (d.GetComponent<PackedSprite>().GetCurAnim()?.name ?? (In(d.name + "Claim") ? "current" : ""))));
+				+ (d.GetComponent<PackedSprite>().GetCurAnim()?.name ?? (Shown(d.name + "Claim") ? "current" : ""))));
 		};
 		Assert.Equal("50: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(0));
 		Assert.Equal("50: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(0));
@@ -142,7 +135,7 @@ public class LabTests
 		Tap("Lab", "onDismissedDailyReward");
 		Tap("Lab", "onViewAchievements");
 		Tap("Lab", "onAboutTapped");
-		Assert.True(In("about"));
+		Assert.True(Shown("about"));
 		foreach (var link in new[] { "onFenmerexClicked", "onStrongmanClicked", "onBelterenClicked", "onSolronexClicked", "onWootClicked" })
 			Tap("about", link);
 		Assert.Equal(new[] { "http://www.twitter.com/examplestudio", "http://www.partnerstudio.example/", "http://www.composer.example/",
@@ -150,7 +143,7 @@ public class LabTests
 
 		Tap("Lab", "onAgreedToReview");
 		Assert.True(UnityInjector.get().Get<UserInfo>().userHasDoneReview());
-		Assert.True(In("mainMenu"));
+		Assert.True(Shown("mainMenu"));
 		Tap("Lab", "onCancelReview");
 		Assert.Equal(new[] { "reviewAccepted", "reviewRejected" }, TestGame.Log.Where(l => l.StartsWith("analytics event: map strategy ")).Select(l => l.Split(' ').Last()));
 	}

@@ -4,6 +4,7 @@ using Game;
 using Ninject;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelItemsTests
 {
@@ -19,9 +20,7 @@ public class LevelItemsTests
 
 	static ResearchLab Boot(params InventoryItem[] researched)
 	{
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "7");
-		TestGame.NewInstall();
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+		TestGame.NewInstall("7");
 		TestGame.Start("boot");
 		foreach (var item in researched) ResearchLab.unityInstance().getWeaponResearch(item).Unlocked = true;
 		return ResearchLab.unityInstance();
@@ -60,22 +59,6 @@ public class LevelItemsTests
 		return d;
 	}
 
-	static void Press(int button)
-	{
-		Input.SetMouseButton(button, true);
-		Engine.Step();
-		Input.SetMouseButton(button, false);
-		Engine.Step();
-	}
-
-	static void Tap(string name)
-	{
-		GameObject.Find(name).SendMessage("OnTap", null);
-		Engine.Step();
-	}
-
-	static bool Shown(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
-
 	static ListItemController[] Rows(bool equipment)
 	{
 		var shop = (InventorySelector)UnityEngine.Object.FindObjectOfType(typeof(InventorySelector));
@@ -109,7 +92,7 @@ public class LevelItemsTests
 		Engine.Step();
 		Input.SetKey(KeyCode.RightArrow, false);
 		Engine.Step();
-		return GameObject.Find("ItemImage").GetComponent<PackedSprite>().GetCurAnim().name;
+		return Anim("ItemImage");
 	}
 
 	/// <summary>Aims the mouse at the target and clicks every other frame until the condition holds, for at most the given seconds.</summary>
@@ -126,9 +109,6 @@ public class LevelItemsTests
 	}
 
 	static int Stock(ConsumableType type) => Soldier.getInventory().Consumables.GetConsumable(type).GetStock();
-
-	static Zombie[] Zombies() => UnityEngine.Object.FindObjectsOfType(typeof(UnityGameObjectBridge)).Cast<UnityGameObjectBridge>()
-		.Select(b => b.wrapping.getComponent<Zombie>()).Where(z => z != null && z.alive()).ToArray();
 
 	static float Distance(Zombie zombie) => Vector3.Distance(zombie.getLocation(), Soldier.getLocation());
 
@@ -172,7 +152,7 @@ public class LevelItemsTests
 		Tap("Done");
 		Assert.False(Shown("ShopPanel"));
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal("24", GameObject.Find("Ammo").GetComponent<SpriteText>().Text);
+		Assert.Equal("24", Text("Ammo"));
 
 		Play("tutorial");
 		Walk(3, 1);
@@ -190,7 +170,7 @@ public class LevelItemsTests
 		Shop("CLAYMORE", "EXPLOSIVE_MINE", "RPG_TURRET");
 		Soldier.Invincible = true;
 
-		Assert.Equal("CLAYMORE", GameObject.Find("ItemImage").GetComponent<PackedSprite>().GetCurAnim().name);
+		Assert.Equal("CLAYMORE", Anim("ItemImage"));
 		Assert.True(Until(() => Coming() != null, 20));
 		Face(Coming().getLocation());
 		Press(0);

@@ -1,46 +1,22 @@
-using System;
 using System.Linq;
 using Game;
 using Ninject;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelTests
 {
 	/// <summary>Boots, launches level1 at BRONZE as the map's dossier does, and waits out the pod landing.</summary>
 	static Player Launch()
 	{
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "5");
-		TestGame.NewInstall();
-		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+		TestGame.NewInstall("5");
 		TestGame.Start("boot");
 		LoadingController.loadLevel("level1", LevelProgress.BRONZE);
 		Engine.RunSeconds(5);
 		Assert.Equal("level1", Application.loadedLevelName);
 		return UnityInjector.get().Get<Player>();
 	}
-
-	static void Tap(string name, string method = "OnTap")
-	{
-		GameObject.Find(name).SendMessage(method, null);
-		Engine.Step();
-	}
-
-	static void Press(int button)
-	{
-		Input.SetMouseButton(button, true);
-		Engine.Step();
-		Input.SetMouseButton(button, false);
-		Engine.Step();
-	}
-
-	static bool Shown(string panel)
-	{
-		GameObject found = GameObject.Find(panel);
-		return found != null && found.GetComponent<UIPanel>().broughtIn;
-	}
-
-	static string Result() { return GameObject.Find("Result").GetComponent<PackedSprite>().GetCurAnim().name; }
 
 	static int Stat(string name) { return new UnityUserPrefs().GetInt("com.solsavan.stats.lifetime." + name, 0); }
 
@@ -60,22 +36,20 @@ public class LevelTests
 		Tap("ListItem(Clone)", "OnSelected");
 		Tap("Done");
 		Assert.Equal(400, player.Funds);
-		Assert.Equal("96", GameObject.Find("Ammo").GetComponent<SpriteText>().Text);
+		Assert.Equal("96", Text("Ammo"));
 
 		// Aims the mouse at the nearest living zombie and clicks until the level ends.
 		bool roundEndShown = false;
 		for (int frame = 0; !Shown("GameOverPanel") && frame < 6000; frame++)
 		{
-			Zombie target = UnityEngine.Object.FindObjectsOfType(typeof(UnityGameObjectBridge)).Cast<UnityGameObjectBridge>()
-				.Select(b => b.wrapping.getComponent<Zombie>()).Where(z => z != null && z.alive())
-				.OrderBy(z => (z.getLocation() - player.soldier.getLocation()).sqrMagnitude).FirstOrDefault();
+			Zombie target = Zombies().OrderBy(z => (z.getLocation() - player.soldier.getLocation()).sqrMagnitude).FirstOrDefault();
 			if (target != null) Input.mousePosition = Camera.main.WorldToScreenPoint(target.getLocation());
 			Input.SetMouseButton(0, target != null && frame % 2 == 0);
 			Engine.Step();
 			roundEndShown |= Shown("RoundEnd");
 		}
 
-		Assert.Equal("win", Result());
+		Assert.Equal("win", Anim("Result"));
 		Assert.True(roundEndShown);
 		Assert.Equal(5 + 8 + 12, Stat("LIFETIME_KILLS"));
 		Assert.Equal(400 + 75 * 25, player.Funds);
@@ -99,7 +73,7 @@ public class LevelTests
 			tinted |= GameObject.Find("DamageTint") != null;
 		}
 
-		Assert.Equal("lose", Result());
+		Assert.Equal("lose", Anim("Result"));
 		Assert.True(tinted);
 		Assert.Equal(SoldierState.DEAD, soldier.getState());
 		Assert.True(soldier.Obj.destroyed);
@@ -131,7 +105,7 @@ public class LevelTests
 		Tap("Pause");
 		Tap("Quit");
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal("lose", Result());
+		Assert.Equal("lose", Anim("Result"));
 		Assert.Equal(1, Stat("LIFETIME_DEATHS"));
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_quit BRONZE"));
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_lost BRONZE"));

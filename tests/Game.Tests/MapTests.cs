@@ -3,6 +3,7 @@ using System.Linq;
 using Game;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MapTests
 {
@@ -20,21 +21,8 @@ public class MapTests
 		Engine.RunFrames(30);
 	}
 
-	internal static void Click(string name)
-	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
-		Engine.Step();
-	}
-
 	static string Markers() => string.Join(" ", UnityEngine.Object.FindObjectsOfType(typeof(MapLevelController)).Cast<MapLevelController>()
 		.Select(m => m.name + ":" + m.GetComponent<PackedSprite>().GetCurAnim()?.name));
-
-	internal static string Anim(string name) => GameObject.Find(name).GetComponent<PackedSprite>().GetCurAnim().name;
-
-	internal static string Text(string name) => GameObject.Find(name).GetComponent<SpriteText>().Text;
 
 	static string Labels() => string.Join(",", Enumerable.Range(1, 3).Select(i => GameObject.Find("label" + i).GetComponent<SpriteText>())
 		.Where(l => !l.IsHidden()).Select(l => l.Text));

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using Game;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -25,11 +27,14 @@ static class TestGame
 		Engine.Logged += line => { lock (log) log.Add(line); };
 	}
 
-	public static void NewInstall()
+	/// <summary>A new install; with a seed, its Random runs the same way each time.</summary>
+	public static void NewInstall(string seed = null)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", seed);
 		Restart();
+		Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
 
 	public static void Restart()
@@ -48,6 +53,38 @@ static class TestGame
 		Engine.LoadScene(scene);
 		Engine.RunFrames(1);
 	}
+
+	/// <summary>What an EZ GUI button does when touched, as the host's tap: SendMessage to the object, then a frame.</summary>
+	public static void Tap(string name, string method = "OnTap", object arg = null)
+	{
+		GameObject.Find(name).SendMessage(method, arg);
+		Engine.Step();
+	}
+
+	/// <summary>Presses a mouse button for one frame.</summary>
+	public static void Press(int button)
+	{
+		Input.SetMouseButton(button, true);
+		Engine.Step();
+		Input.SetMouseButton(button, false);
+		Engine.Step();
+	}
+
+	/// <summary>Presses mouse button 0 for one frame at the object's screen point.</summary>
+	public static void Click(string name)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
+		Press(0);
+	}
+
+	public static bool Shown(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
+
+	public static string Text(string name) => GameObject.Find(name).GetComponent<SpriteText>().Text;
+
+	public static string Anim(string name) => GameObject.Find(name).GetComponent<PackedSprite>().GetCurAnim().name;
+
+	public static Zombie[] Zombies() => UnityEngine.Object.FindObjectsOfType(typeof(UnityGameObjectBridge)).Cast<UnityGameObjectBridge>()
+		.Select(b => b.wrapping.getComponent<Zombie>()).Where(z => z != null && z.alive()).ToArray();
 
 	/// <summary>Starts the referrals server on a free port, serving configs from dir, and points the game at it.</summary>
 	public static HttpListener Serve(string dir)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -7,6 +6,7 @@ using Game;
 using Ninject;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ZombucksTests : IDisposable
 {
@@ -66,7 +66,7 @@ public class ZombucksTests : IDisposable
 		TestGame.Start("boot");
 		Referrals().waitForPoll();
 		Engine.RunFrames(30);
-		MapTests.Click("monitor");
+		Click("monitor");
 		Engine.RunSeconds(2);
 		Tap("Lab", "onDismissedDailyReward");
 	}
@@ -89,14 +89,6 @@ public class ZombucksTests : IDisposable
 		Tap("Lab", "onZombucksTapped");
 	}
 
-	static void Tap(string name, string method, object arg = null)
-	{
-		GameObject.Find(name).SendMessage(method, arg);
-		Engine.Step();
-	}
-
-	static bool In(string panel) => GameObject.Find(panel)?.GetComponent<UIPanel>().broughtIn == true;
-
 	static GameObject[] Rows() => GameObject.Find("zombucksList").GetComponentsInChildren<ProductPurchaseListItemController>().Select(r => r.gameObject).ToArray();
 
 	static string Labels() => string.Join("|", Rows().Select(r => r.GetComponent<SpriteText>().Text));
@@ -107,7 +99,7 @@ public class ZombucksTests : IDisposable
 		Engine.Step();
 	}
 
-	static string Balance() => MapTests.Text("zombucksBalance");
+	static string Balance() => Text("zombucksBalance");
 
 	[Fact]
 	public void TheListShowsTheGroupsPacksInSortOrderWithRateUsShareAndFreeOffers()
@@ -115,7 +107,7 @@ public class ZombucksTests : IDisposable
 		Serve();
 		NewPlayerInLab("G_1");
 		ToZombucks();
-		Assert.True(In("zombucksScreen"));
+		Assert.True(Shown("zombucksScreen"));
 		Assert.Equal("100 - RATE US!|100 - SHARE!|EARN FREE ZB!|6,000 - $0.99|14,000 - $1.49|25,000 - $2.49", Labels());
 		Assert.Equal("$50", Balance()); // the first day's reward
 	}
@@ -128,7 +120,7 @@ public class ZombucksTests : IDisposable
 		Buy("3,000 - $0.99");
 		string id = "com.fenmerexgames.corpus.zombucks.tranche.1";
 		Assert.Contains("analytics event: map financial purchase_failed " + id + " 0", TestGame.Log);
-		Assert.False(In("zombucksScreen"));
+		Assert.False(Shown("zombucksScreen"));
 		Assert.Equal("$50", Balance());
 
 		IABAndroidManager.testSucceedPurchase(id);
@@ -185,12 +177,12 @@ public class ZombucksTests : IDisposable
 		NewPlayerInLab();
 		ToZombucks();
 		Buy("100 - SHARE!");
-		Assert.True(In("referrals"));
+		Assert.True(Shown("referrals"));
 		string code = Referrals().getMyReferralCode();
-		Assert.Equal(code, MapTests.Text("referralCode"));
+		Assert.Equal(code, Text("referralCode"));
 
 		Tap("Lab", "onTellFriends");
-		Assert.True(In("referFriends"));
+		Assert.True(Shown("referFriends"));
 		Tap("Lab", "onReferralEmail");
 		Tap("tweet", "onClicked");
 		Tap("tweet", "onClicked");
@@ -210,7 +202,7 @@ public class ZombucksTests : IDisposable
 		Serve();
 		NewPlayerInLab();
 		Tap("Lab", "onViewReferrals");
-		string code = MapTests.Text("referralCode"), first = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+		string code = Text("referralCode"), first = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 
 		NewPlayerInLab();
 		Tap("Lab", "onViewReferrals");
@@ -222,7 +214,7 @@ public class ZombucksTests : IDisposable
 			Tap("Lab", "onCodeEntered");
 			Referrals().waitForPoll();
 			Engine.RunSeconds(1);
-			return In("enterCodeButton");
+			return Shown("enterCodeButton");
 		};
 		Assert.True(enter("NOCODE"));
 		Assert.Contains("analytics event: map referrals code_enter_fail", TestGame.Log);
