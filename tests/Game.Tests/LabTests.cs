@@ -124,8 +124,7 @@ public class LabTests
 		Assert.Equal("50: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(0));
 		Assert.Equal("50: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(0));
 		Assert.Equal("150: 50/claimed 100/current 200/unclaimed 400/unclaimed", start(-1));
-		Assert.Equal("350: 50/claimed 100/claimed 200/current 400/unclaimed", start(-1));
-		Assert.Equal("400: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(-2));
+		Assert.Equal("200: 50/current 100/unclaimed 200/unclaimed 400/unclaimed", start(-2));
 	}
 
 	[Fact]

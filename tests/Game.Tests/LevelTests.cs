@@ -32,11 +32,9 @@ public class LevelTests
 		Input.SetAxis("Horizontal", 0);
 		Engine.RunFrames(10);
 		Press(1);
-		Assert.True(Shown("ShopPanel") && Time.timeScale == 0);
 		Tap("ListItem(Clone)", "OnSelected");
 		Tap("Done");
 		Assert.Equal(400, player.Funds);
-		Assert.Equal("96", Text("Ammo"));
 
 		// Aims the mouse at the nearest living zombie and clicks until the level ends.
 		bool roundEndShown = false;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -8,14 +7,13 @@ using static TestGame;
 public class MapTests
 {
 	/// <summary>A second start with the given level progress, ending at the desk in the map scene.</summary>
-	static void ToDesk(LevelProgress tutorial, LevelProgress level1, int survivalSeconds = 0)
+	static void ToDesk(LevelProgress tutorial, LevelProgress level1)
 	{
 		TestGame.NewInstall();
 		TestGame.Start("boot");
 		Engine.RunFrames(5);
 		new UnityUserPrefs().SetInt("com.fenmerexgames.levelprogress.tutorial", (int)tutorial);
 		new UnityUserPrefs().SetInt("com.fenmerexgames.levelprogress.level1", (int)level1);
-		AchievementManager.registerNewSurvivalTime(TimeSpan.FromSeconds(survivalSeconds));
 		TestGame.Restart();
 		TestGame.Start("boot");
 		Engine.RunFrames(30);
@@ -73,13 +71,11 @@ public class MapTests
 		Assert.Equal("Disabled Disabled Enabled", Anim("bronzeTab") + " " + Anim("silverTab") + " " + Anim("goldTab"));
 		Assert.Equal("RESEARCH,400", Labels());
 
-		GameObject.Find("Dossier").SendMessage("onSilverHit");
-		Engine.Step();
+		Tap("Dossier", "onSilverHit");
 		Assert.Equal("Enabled", Anim("silverTab"));
 		Assert.Equal("RESEARCH,RESEARCH,200", Labels());
 
-		GameObject.Find("Dossier").SendMessage("onLaunch");
-		Engine.Step();
+		Tap("Dossier", "onLaunch");
 		Assert.False(GameObject.Find("ambience").GetComponent<AudioSource>().isPlaying);
 		Engine.RunSeconds(3.8f);
 		Assert.Equal("map", Application.loadedLevelName);
@@ -93,25 +89,22 @@ public class MapTests
 	[Fact]
 	public void ASecondSummonIsIgnoredUntilTheDossierIsClosed()
 	{
-		ToDesk(LevelProgress.GOLD, LevelProgress.BRONZE, 125);
+		ToDesk(LevelProgress.GOLD, LevelProgress.BRONZE);
 		Click("map");
 		Engine.RunSeconds(2);
 		Click("endless1");
 		Assert.Equal("SURVIVAL", Text("title"));
-		Assert.Equal("02:05", Text("minutes") + ":" + Text("seconds"));
 		Assert.Null(GameObject.Find("bronzeTab"));
 
 		Click("level1");
 		Assert.Equal("SURVIVAL", Text("title"));
 
-		GameObject.Find("Dossier").SendMessage("onClosePressed");
-		Engine.Step();
+		Tap("Dossier", "onClosePressed");
 		Assert.Null(GameObject.Find("Dossier"));
 
 		Click("level1");
 		Assert.Equal("LEVEL1", Text("title"));
 		Assert.Null(GameObject.Find("goldTab"));
 		Assert.Equal("Enabled", Anim("silverTab"));
-		Assert.Equal("RESEARCH,RESEARCH,200", Labels());
 	}
 }

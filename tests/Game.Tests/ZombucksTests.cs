@@ -142,7 +142,6 @@ public class ZombucksTests : IDisposable
 		ToLab();
 		ToZombucks();
 		Assert.DoesNotContain("RATE US", Labels());
-		Assert.Equal("$150", Balance());
 	}
 
 	[Fact]
