@@ -44,7 +44,7 @@ public class UnityGameObject : IGameObject, ITransform
 	}
 
 	/// <summary>
-	/// The first TestableComponent of type T, else the object's Unity component of that type.
+	/// The first TestableComponent of type T.
 	/// </summary>
 	public T getComponent<T>()
 	{
@@ -55,8 +55,7 @@ public class UnityGameObject : IGameObject, ITransform
 				return (T)(object)component;
 			}
 		}
-		object unityComponent = obj.GetComponent(typeof(T));
-		return unityComponent is T ? (T)unityComponent : default(T);
+		return default(T);
 	}
 
 	public Vector3 Position
