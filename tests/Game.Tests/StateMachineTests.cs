@@ -7,8 +7,8 @@ public class StateMachineTests : IValidator<ZombieCondition>, ICallable<ZombieSt
 	readonly HashSet<ZombieCondition> holding = new HashSet<ZombieCondition>();
 	readonly List<ZombieState> entered = new List<ZombieState>();
 
-	public bool validate(ZombieCondition condition) { return holding.Contains(condition); }
-	public void call(ZombieState state) { entered.Add(state); }
+	bool IValidator<ZombieCondition>.validate(ZombieCondition condition) { return holding.Contains(condition); }
+	void ICallable<ZombieState>.call(ZombieState state) { entered.Add(state); }
 
 	[Fact]
 	public void StateTransitionsGoInOrderAndUniversalOnesWinOnce()
