@@ -270,4 +270,21 @@ public class LevelItemsTests
 		Walk(12, -12);
 		Assert.True(Until(() => Vector3.Distance(ally.getLocation(), Soldier.getLocation()) < 4, 10));
 	}
+
+	[Fact]
+	public void AMachineGunTurretTurnsToTheZombiesThatComeAndKillsThem()
+	{
+		Launch("level1", InventoryItem.MACHINE_GUN_TURRET);
+		player.CreditFunds(750);
+		Shop("MACHINE_GUN_TURRET");
+		Soldier.Invincible = true;
+		Face(Soldier.getLocation() - Vector3.right);
+		Press(0);
+		Engine.RunFrames(20);
+		Transform turret = GameObject.Find("Turret(Clone)").transform;
+		Vector3 facing = turret.forward;
+		int funds = player.Funds;
+		Assert.True(Until(() => player.Funds >= funds + 6 * 75, 40));
+		Assert.NotEqual(facing, turret.forward);
+	}
 }
