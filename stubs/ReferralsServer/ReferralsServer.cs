@@ -30,7 +30,7 @@ public static class ReferralsServer
 			while (listener.IsListening)
 			{
 				HttpListenerContext context;
-				try { context = listener.GetContext(); } catch (Exception) { return; }
+				try { context = listener.GetContext(); } catch (Exception) { continue; }
 				string body = Answer(context.Request, codes, used, configDir);
 				try
 				{
@@ -39,7 +39,7 @@ public static class ReferralsServer
 					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 					context.Response.Close();
 				}
-				catch (Exception) { return; } // stopped while answering
+				catch (Exception) { } // the client went away
 			}
 		}) { IsBackground = true }.Start();
 		return listener;
