@@ -75,5 +75,7 @@ static class Program
 			if (!t.IsHidden() && t.Text.Length > 0) Console.WriteLine("  text " + t.name + ": " + t.Text);
 		foreach (PackedSprite s in UnityEngine.Object.FindObjectsOfType(typeof(PackedSprite)))
 			if (!s.IsHidden() && s.GetCurAnim() != null) Console.WriteLine("  sprite " + s.name + ": " + s.GetCurAnim().name);
+		foreach (Renderer r in UnityEngine.Object.FindObjectsOfType(typeof(Renderer)))
+			if (r.enabled && r.material.mainTexture != null) Console.WriteLine("  texture " + r.name + ": " + r.material.mainTexture.name);
 	}
 }

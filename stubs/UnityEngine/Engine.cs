@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal static int buildingPrefab, deferAwake, frame;
 		internal static double time, fixedTime, realTime, levelStart;
 		internal static float timeScale = 1f;
-		static int pendingLoad = -1;
+		static int pendingLoad = -1, loadFrame;
 		internal static int loadedLevel = -1;
 
 		const float FrameStep = 1f / 30f;
@@ -301,7 +301,7 @@ namespace UnityEngine
 				destroys.Remove(d);
 				DestroyNow(d.obj);
 			}
-			if (pendingLoad >= 0) { int l = pendingLoad; pendingLoad = -1; DoLoad(l); }
+			if (pendingLoad >= 0 && frame >= loadFrame) { int l = pendingLoad; pendingLoad = -1; DoLoad(l); }
 		}
 
 		// ---- scenes ----
@@ -312,10 +312,11 @@ namespace UnityEngine
 			return i;
 		}
 		internal static string LevelName => loadedLevel >= 0 && loadedLevel < scenes.Count ? scenes[loadedLevel].name : "";
-		internal static void QueueLoad(int index)
+		/// <summary>Loads the scene at the end of the frame, or of a later one when asked for frames more.</summary>
+		internal static void QueueLoad(int index, int frames = 0)
 		{
 			if (index < 0 || index >= scenes.Count) Debug.LogError("Level " + index + " couldn't be loaded.");
-			else pendingLoad = index;
+			else { pendingLoad = index; loadFrame = frame + frames; }
 		}
 		static void DoLoad(int index)
 		{
@@ -366,7 +367,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
-	/// <summary>What LoadLevelAsync returns; the game does not wait on it.</summary>
+	/// <summary>What LoadLevelAsync returns; the game does not wait on it. The load ends a frame after the one that asked for it.</summary>
 	public class AsyncOperation { }
 
 	public static class Application
@@ -377,7 +378,7 @@ namespace UnityEngine
 		public static int loadedLevel => Engine.loadedLevel;
 		public static void LoadLevel(string name) { int i = Engine.LevelIndex(name); if (i >= 0) Engine.QueueLoad(i); }
 		public static void LoadLevel(int index) => Engine.QueueLoad(index);
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
+		public static AsyncOperation LoadLevelAsync(string name) { int i = Engine.LevelIndex(name); if (i >= 0) Engine.QueueLoad(i, 1); return new AsyncOperation(); }
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		public static string persistentDataPath
 		{

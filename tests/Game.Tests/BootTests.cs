@@ -26,7 +26,7 @@ public class BootTests : IDisposable
 	static void Boot()
 	{
 		TestGame.Start("boot");
-		Engine.RunFrames(1);
+		Engine.RunFrames(2);
 		UnityInjector.get().Get<ConfigManager>().waitForSync();
 		UnityInjector.get().Get<ReferralsProxy>().waitForPoll();
 	}
@@ -46,14 +46,14 @@ public class BootTests : IDisposable
 		Assert.Equal(new[] { "analytics page view: loader", "analytics page view: map" }, TestGame.Log.FindAll(l => l.StartsWith("analytics")));
 	}
 
-	/// <summary>Lets the loader scene queued by loadLevel come in, then runs its first frame: artwork shown, its texture, sprite hidden.</summary>
+	/// <summary>Lets the loader scene queued by loadLevel come in, runs its first frame (artwork shown, its texture, sprite hidden), then the frame its load ends.</summary>
 	static (bool, string, bool) Loading()
 	{
 		if (Application.loadedLevelName != "loader") Engine.Step();
 		var loading = (LoadingController)UnityEngine.Object.FindObjectOfType(typeof(LoadingController));
 		var material = loading.image.renderer.material;
 		var sprite = loading.GetComponent<PackedSprite>();
-		Engine.Step();
+		Engine.RunFrames(2);
 		return (loading.image.active, material.mainTexture.name, sprite.IsHidden());
 	}
 
