@@ -5,10 +5,16 @@ using System.Collections;
 [AddComponentMenu("Fenmerex/Endless/CountupTimer")]
 public class CountupTimer : MonoBehaviour {
 	private SpriteText text;
+	private int survived;
 	
 	private void Start() {
 		text = GetComponent<SpriteText>();
+		Game.EventManager.scopedInstance().OnGameOver += onGameOver;
 		StartCoroutine(count());
+	}
+
+	private void onGameOver(bool victorious) {
+		AchievementManager.registerNewSurvivalTime(System.TimeSpan.FromSeconds(survived));
 	}
 	
 	/// <summary>
@@ -19,11 +25,11 @@ public class CountupTimer : MonoBehaviour {
 		WaitForSeconds waiter = new WaitForSeconds(1f);
 
 		int count = 0;
-		Game.EventManager.scopedInstance().OnGameOver += victorious => { AchievementManager.registerNewSurvivalTime(System.TimeSpan.FromSeconds(count)); StopAllCoroutines(); };
 		
 		while (true) {
 			yield return waiter;
 			count++;
+			survived = count;
 
 			int minutes = count / 60;
 			int seconds = count % 60;

@@ -44,7 +44,7 @@ static partial class Scenes
 		var friends = Panel("referFriends", root);
 		lab.referralsReferFriendsPanel = Sync(root, new[] { friends });
 		lab.launchTwitterButton = Panel("twitterButton", root);
-		Make<ProductPurchaseListItemController>("tweet", lab.launchTwitterButton.gameObject).productId = "com.fenmerexgames.corpus.zombucks." + ZombucksDenomination.TWEET_REQUEST_PRODUCT_IDENTIFIER;
+		Make<ProductPurchaseListItemController>("tweet", lab.launchTwitterButton.gameObject).productId = ZombucksDenomination.TWEET_REQUEST_PRODUCT_IDENTIFIER;
 		enterCode.Dismiss();
 		friends.Dismiss();
 		lab.launchTwitterButton.Dismiss();

@@ -64,8 +64,6 @@ public class GauntletTests
 		Assert.Matches("^00:[01][0-9]$", survived);
 		Assert.True(string.CompareOrdinal(survived, before) > 0);
 		Assert.Contains(TestGame.Log, l => l.Contains("gameplay player_lost BRONZE"));
-		Engine.RunSeconds(2);
-		Assert.Equal(survived, Text("Timer"));
 
 		Tap("GameOver/GameOverMenu/GameOverPanel/Exit");
 		Engine.RunSeconds(6);

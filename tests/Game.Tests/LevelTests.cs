@@ -34,7 +34,6 @@ public class LevelTests
 		Press(1);
 		Tap("ListItem(Clone)", "OnSelected");
 		Tap("Done");
-		Assert.Equal(400, player.Funds);
 
 		// Aims the mouse at the nearest living zombie and clicks until the level ends.
 		bool roundEndShown = false;

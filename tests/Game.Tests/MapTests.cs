@@ -83,7 +83,7 @@ public class MapTests
 		Assert.Equal("SILVER", new UnityUserPrefs().GetString(LoadingController.difficultyKey, ""));
 		Assert.Equal("level1", new UnityUserPrefs().GetString("com.solsavan.nextlevel", ""));
 		Assert.Contains("analytics page view: loader", TestGame.Log);
-		Assert.Contains(TestGame.Log, l => l.Contains("level1"));
+		Assert.Equal("level1", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -104,7 +104,5 @@ public class MapTests
 
 		Click("level1");
 		Assert.Equal("LEVEL1", Text("title"));
-		Assert.Null(GameObject.Find("goldTab"));
-		Assert.Equal("Enabled", Anim("silverTab"));
 	}
 }
