@@ -31,7 +31,6 @@ public class UVAnimation
 public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 {
 	public UVAnimation[] animations = new UVAnimation[0];
-	public bool playAnimOnStart;
 	public float width = 1f, height = 1f;
 	public bool pixelPerfect;
 	UVAnimation cur;
@@ -45,11 +44,6 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 	public UVAnimation GetCurAnim() => cur;
 	public UVAnimation GetAnim(string name) => animations.FirstOrDefault(a => a.name == name);
 	public bool IsAnimating() => animating;
-
-	public void Start()
-	{
-		if (playAnimOnStart && cur == null && animations.Length > 0) PlayAnim(0);
-	}
 
 	public void PlayAnim(int index)
 	{
@@ -100,7 +94,7 @@ public class PackedSprite : SpriteRoot, Testable.IPackedSprite
 
 public class SpriteText : SpriteRoot
 {
-	public enum Anchor_Pos { Middle_Center = 4 }
+	public enum Anchor_Pos { Middle_Center }
 	string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; } }
 	public void SetAnchor(Anchor_Pos a) { }

@@ -169,17 +169,17 @@ namespace UnityEngine
 			foreach (var i in invokes.Where(i => time + 1e-5 >= i.due).ToArray())
 			{
 				invokes.Remove(i);
-				if (!i.mb.destroyed && !Call(i.mb, i.method)) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.method + " couldn't be called.");
+				if (!i.mb.destroyed && !Call(i.mb, i.method)) Debug.LogError("Invoke: " + i.mb.GetType().Name + " has no method " + i.method);
 			}
 		}
 
 		// ---- Instantiate ----
 		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original == null) throw new ArgumentException("Instantiate: nothing to copy");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (srcGo == null) throw new ArgumentException("Cannot instantiate " + original.GetType().Name);
+			if (srcGo == null) throw new ArgumentException("Instantiate: cannot copy a " + original.GetType().Name);
 			bool asset = buildingPrefab > 0;
 			deferAwake++;
 			GameObject copy;
@@ -308,14 +308,14 @@ namespace UnityEngine
 		internal static int LevelIndex(string name)
 		{
 			int i = scenes.FindIndex(s => s.name == name);
-			if (i < 0) Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			if (i < 0) Debug.LogError("No scene named " + name);
 			return i;
 		}
 		internal static string LevelName => loadedLevel >= 0 && loadedLevel < scenes.Count ? scenes[loadedLevel].name : "";
 		/// <summary>Loads the scene at the end of the frame, or of a later one when asked for frames more.</summary>
 		internal static void QueueLoad(int index, int frames = 0)
 		{
-			if (index < 0 || index >= scenes.Count) Debug.LogError("Level " + index + " couldn't be loaded.");
+			if (index < 0 || index >= scenes.Count) Debug.LogError("No scene at index " + index);
 			else { pendingLoad = index; loadFrame = frame + frames; }
 		}
 		static void DoLoad(int index)
@@ -365,7 +365,7 @@ namespace UnityEngine
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = Math.Max(0, value); } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
 	/// <summary>What LoadLevelAsync returns; the game does not wait on it. The load ends a frame after the one that asked for it.</summary>
 	public class AsyncOperation { }
@@ -394,7 +394,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
+		public static void Log(object message) => Engine.Log(message?.ToString() ?? "null");
 		public static void LogWarning(object message) => Engine.Log("Warning: " + message);
 		public static void LogError(object message) => Engine.Log("Error: " + message);
 		public static void LogException(Exception e) => Engine.Log(e.GetType().Name + ": " + e.Message + " at " + FirstFrame(e));

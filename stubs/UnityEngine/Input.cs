@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>The keys the game reads; mouse button n is Mouse0 + n.</summary>
-	public enum KeyCode { RightArrow = 275, LeftArrow = 276, Mouse0 = 323, JoystickButton0 = 330 }
+	/// <summary>The keys the game reads; mouse button n is Mouse0 + n, so Mouse0 comes last.</summary>
+	public enum KeyCode { RightArrow, LeftArrow, JoystickButton0, Mouse0 }
 
-	public enum TouchPhase { Began, Ended = 3 }
+	public enum TouchPhase { Began, Ended }
 
 	public struct Touch
 	{
@@ -26,7 +26,7 @@ namespace UnityEngine
 		/// <summary>A desktop player: no touch screen; the mouse stands in for a finger.</summary>
 		public static bool multiTouchEnabled => false;
 		public static int touchCount => 0;
-		public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+		public static Touch GetTouch(int index) => throw new ArgumentException("No touch " + index + ": there is no touch screen");
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);

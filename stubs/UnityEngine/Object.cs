@@ -104,7 +104,7 @@ namespace UnityEngine
 			if (activeInHierarchy)
 				foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
 					if (!mb.destroyed) found |= Engine.Call(mb, methodName, value);
-			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!found) Debug.LogError("SendMessage: nothing on " + name + " answers " + methodName);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);

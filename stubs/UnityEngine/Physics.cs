@@ -5,10 +5,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, VelocityChange = 2 }
+	public enum ForceMode { Force, VelocityChange }
 
 	[Flags]
-	public enum RigidbodyConstraints { FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
+	public enum RigidbodyConstraints { FreezePositionY = 1, FreezeRotationX = 2, FreezeRotationY = 4, FreezeRotationZ = 8 }
 
 	public struct RaycastHit
 	{
@@ -21,7 +21,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] names = { "", "", "Ignore Raycast", "", "", "", "", "", "LIVING", "UNDEAD", "Scenery", "PLAYER CONTAINING", "ShopTrigger" };
+		static readonly string[] names = { "", "Ignore Raycast", "LIVING", "UNDEAD", "Scenery", "PLAYER CONTAINING", "ShopTrigger" };
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
 	}
 
@@ -211,7 +211,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		const int DefaultRaycastLayers = ~(1 << 2);
+		const int DefaultRaycastLayers = ~(1 << 1);
 		internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
@@ -275,7 +275,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ObstacleAvoidanceType { HighQualityObstacleAvoidance = 4 }
+	public enum ObstacleAvoidanceType { HighQualityObstacleAvoidance }
 
 	public class NavMeshPath
 	{

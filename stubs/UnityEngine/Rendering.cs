@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static Resolution currentResolution => new Resolution { width = width, height = height };
 	}
 
-	public enum TransparencySortMode { Orthographic = 2 }
+	public enum TransparencySortMode { Orthographic }
 
 	public class Camera : Behaviour
 	{
@@ -116,7 +116,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Any other value (0, the default) plays once.</summary>
-	public enum WrapMode { Loop = 2, ClampForever = 8 }
+	public enum WrapMode { Loop = 1, ClampForever }
 
 	public class AnimationClip : Object
 	{
@@ -158,7 +158,7 @@ namespace UnityEngine
 		{
 			autoPlayed = true;
 			var s = this[animation];
-			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+			if (s == null) { Debug.LogWarning("Animation: no clip named " + animation); return false; }
 			foreach (var o in states) if (o != s) { o.playing = false; o.time = 0; }
 			if (!s.playing || s.time >= s.length) s.time = s.speed < 0 ? s.length : 0;
 			s.playing = true;
