@@ -77,7 +77,7 @@ static partial class Scenes
 		shaker.amplitude = 0.3f;
 		shaker.enabled = false;
 
-		// Its top lies a little below the walkers' feet, so that a line of sight to where one stands does not end on it.
+		// Its top lies below the walkers' feet, so that a sight line to one clears it.
 		Box("Ground", new Vector3(0, -0.6f, 0), new Vector3(60, 1, 60)).gameObject.layer = LayerMask.NameToLayer("Scenery");
 		Make<PCController>("PCController").enabled = true;
 		Make<LevelProgressionTracker>("LevelProgress").gameObject.AddComponent<StatisticsRecorder>();

@@ -162,7 +162,6 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
-		internal static void StopCoroutines(MonoBehaviour owner) { foreach (var c in coroutines) if (c.owner == (object)owner) c.done = true; }
 		internal static void Invoke(MonoBehaviour mb, string method, float delay) => invokes.Add((mb, method, time + delay));
 		static void RunInvokes()
 		{
@@ -312,7 +311,6 @@ namespace UnityEngine
 			return i;
 		}
 		internal static string LevelName => loadedLevel >= 0 && loadedLevel < scenes.Count ? scenes[loadedLevel].name : "";
-		/// <summary>Loads the scene at the end of the frame, or of a later one when asked for frames more.</summary>
 		internal static void QueueLoad(int index, int frames = 0)
 		{
 			if (index < 0 || index >= scenes.Count) Debug.LogError("No scene at index " + index);

@@ -143,7 +143,6 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 	}
 

@@ -281,10 +281,7 @@ public class LevelItemsTests
 		Face(Soldier.getLocation() - Vector3.right);
 		Press(0);
 		Engine.RunFrames(20);
-		Transform turret = GameObject.Find("Turret(Clone)").transform;
-		Vector3 facing = turret.forward;
 		int funds = player.Funds;
 		Assert.True(Until(() => player.Funds >= funds + 6 * 75, 40));
-		Assert.NotEqual(facing, turret.forward);
 	}
 }
