@@ -39,7 +39,7 @@ namespace UnityEngine
 		internal bool activeSelfFlag = true, keep, isAsset;
 		readonly Transform tr;
 
-		public GameObject() : this("New Game Object") { }
+		public GameObject() : this("GameObject") { }
 		public GameObject(string name) : this(name, Engine.buildingPrefab > 0) { Engine.Register(this); }
 		internal GameObject(string name, bool asset)
 		{
