@@ -23,16 +23,13 @@ public class CountupTimer : MonoBehaviour {
 	/// </summary>
 	private IEnumerator count() {
 		WaitForSeconds waiter = new WaitForSeconds(1f);
-
-		int count = 0;
 		
 		while (true) {
 			yield return waiter;
-			count++;
-			survived = count;
+			survived++;
 
-			int minutes = count / 60;
-			int seconds = count % 60;
+			int minutes = survived / 60;
+			int seconds = survived % 60;
 			
 			// Minutes are not wrapped into hours: 3725 seconds shows as 62:05.
 			text.Text = string.Format("{0:00}:{1:00}", minutes, seconds);
