@@ -11,6 +11,7 @@ namespace Game {
 	
 	    public Consumable(ConsumableDetails details) {
 		    this.details = details;
+		    this.infinite = details.infinite;
 	    }
 
         /// <summary>

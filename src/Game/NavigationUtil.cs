@@ -63,7 +63,7 @@ namespace Game
       IKineticDamage[] damagers = physics.AllClosestInOverlapSphere(location, radius, mask, out numberOfColliders);
 
       // Nulls sort last via MaxValue, so the loop stops at the first empty slot.
-      IEnumerable<IKineticDamage> firstOnly = from it in damagers
+      IEnumerable<IKineticDamage> firstOnly = from it in damagers.Take(numberOfColliders)
         orderby it == null
           ? float.MaxValue 
           : Vector3.Distance(location, it.getLocation())

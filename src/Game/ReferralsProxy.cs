@@ -44,14 +44,12 @@ namespace Game {
 		/// Returns the referrals counted since the last call and resets the count to zero.
 		/// </summary>
 		public int checkAndResetReferralCount() {
-			int value = referralCount;
-			referralCount = 0;
+			int value = Interlocked.Exchange(ref referralCount, 0);
 			return value;
 		}
 
 		public int checkAndResetCodeEntryFailCount() {
-			int value = referralFailureCount;
-			referralFailureCount = 0;
+			int value = Interlocked.Exchange(ref referralFailureCount, 0);
 			return value;
 		}
 
@@ -72,14 +70,14 @@ namespace Game {
 				// so the next poll submits it again.
 				if (response == ReferralsAdapterResponse.FAIL) {
 					enteredCode = null;
-					referralFailureCount++;
+					Interlocked.Increment(ref referralFailureCount);
 				}
 			}
 
 			if (registrationCode != null) {
 				// Unity logs an exception that ends a thread; on .NET it would end the process.
 				try {
-					referralCount += adapter.pollForReferals(registrationCode);
+					Interlocked.Add(ref referralCount, adapter.pollForReferals(registrationCode));
 				} catch (System.Exception e) {
 					UnityUtil.DebugLog(e.Message);
 				}

@@ -82,8 +82,8 @@ namespace Game {
 			WeaponResearchDetails research = getWeaponResearch(weapon);
 			UnityInventoryEntry details = db.get(weapon);
 			// Cost doubles per level: base 100 gives 50 at level 0, 100 at level 1, 200 at level
-			// 2; at level 0 the int cast gives half the base.
-			return details.upgradeCostExponentBase * (int)Math.Pow(2, research.getParameter(parameter) - 1);
+			// 2.
+			return (int)(details.upgradeCostExponentBase * Math.Pow(2, research.getParameter(parameter) - 1));
 		}
 
 		public static ResearchLab unityInstance() {

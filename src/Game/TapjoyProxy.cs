@@ -56,7 +56,7 @@ namespace Game
 			deserialiseQueues ();
 
 			if (tapjoy.ready) {
-				tapjoy.getTapPoints ();
+				getTapPoints ();
 			}
 
 			serialiseQueuesAndPump ();
@@ -97,7 +97,7 @@ namespace Game
 
 		public void getTapPoints()
 		{
-			if (tapjoy.ready) {
+			if (tapjoy.ready && !responsePending) {
 				responsePending = true;
 				requestTimestamp = timer.realtimeSinceStartup;
 				tapjoy.getTapPoints ();

@@ -134,10 +134,9 @@ namespace Game {
 		}
 
 		public void instaGib() {
-			// Ten times current health always pushes below the gib threshold, e.g. 5 becomes -45.
-			// With health at zero or below the product no longer lowers it, and a zombie already
-			// at exactly -5 drops to -55.
-			kineticDamage(Vector3.zero, Vector3.one, Vector3.one, health * 10.0f);
+			// Deals one more than lies between health and the gib threshold, so health ends at
+			// gibThreshold - 1 whatever it was, e.g. 5 and -2 both become -6.
+			kineticDamage(Vector3.zero, Vector3.one, Vector3.one, health - gibThreshold + 1.0f);
 		}
 
 		public void onSwipe(int frame) {

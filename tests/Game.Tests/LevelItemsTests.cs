@@ -148,6 +148,8 @@ public class LevelItemsTests
 		Buy("CLAYMORE");
 		Assert.Equal(100, player.Funds);
 		Assert.Equal(2, Stock(ConsumableType.CLAYMORE_AMMO));
+		// A stock that the inventory marks infinite can be used though it holds nothing.
+		Assert.True(Soldier.getInventory().Consumables.GetConsumable(ConsumableType.INFINITE).TryConsume());
 
 		Tap("Done");
 		Assert.False(Shown("ShopPanel"));

@@ -23,6 +23,10 @@ public class ZombucksTests : IDisposable
 		Assert.Equal("50|20", proxy.prefs.GetString("com.solsavan.tapjoyproxy.credits", ""));
 		Assert.Equal("5", proxy.prefs.GetString("com.solsavan.tapjoyproxy.debits", ""));
 		Assert.Equal(0, plugin.balance);
+		// A balance fetched while the award awaits its reply does not send the award again.
+		plugin.broken = false;
+		proxy.getTapPoints();
+		Assert.Equal(0, plugin.balance);
 
 		TestGame.Restart();
 		plugin = (FakeTapjoyPlugin)UnityInjector.get().Get<ITapJoyPlugin>();
