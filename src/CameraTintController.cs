@@ -39,8 +39,8 @@ class CameraTintController : MonoBehaviour
 
     public void startGame()
     {
-        this.sprite.animation.Play("startGame");
-        // Activated after starting the animation so Update runs while it plays.
+        // Activated before starting the animation, which plays only on an active object.
         this.gameObject.active = true;
+        this.sprite.animation.Play("startGame");
     }
 }

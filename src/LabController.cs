@@ -576,7 +576,7 @@ public class LabController : MonoBehaviour
 
             // The referral code goes unescaped into a format string, and the result is escaped as
             // a whole.
-            string message = System.Uri.EscapeUriString(string.Format("Enter referral code {0} and get 100 free zombucks for both of us!\n{1}\n{2}", 
+            string message = System.Uri.EscapeDataString(string.Format("Enter referral code {0} and get 100 free zombucks for both of us!\n{1}\n{2}", 
                 this.referralsProxy.getMyReferralCode(), 
                 GOOGLE_PLAY_URL, 
                 APP_STORE_URL));

@@ -80,6 +80,11 @@ public class LabDetailsController : MonoBehaviour
                 this.stats[i].Initialise(this.lab, this.selectedWeapon, inventoryEntry.weaponParameters[i]);
             }
 
+            for (int i = inventoryEntry.weaponParameters.Length; i < this.statPanels.Length; i++)
+            {
+                this.statPanels[i].Dismiss();
+            }
+
             if (inventoryEntry.weaponParameters.Length > 1)
             {
                 descriptionPanel.Dismiss();

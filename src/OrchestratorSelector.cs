@@ -14,9 +14,9 @@ internal class OrchestratorSelector : MonoBehaviour
 	public void Start()
 	{
 		orchestrator = UnityInjector.get().Get<Orchestrator>();
-		// Converts the tracker's target to Difficulty by enum name, so both enums need matching
+		// Converts the target to Difficulty by enum name, so both enums need matching
 		// names or Parse throws.
-		Difficulty level = (Difficulty)(int)Enum.Parse(typeof(Difficulty), LevelProgressionTracker.getCurrentTarget().ToString());
+		Difficulty level = (Difficulty)(int)Enum.Parse(typeof(Difficulty), getCurrentTarget().ToString());
 		LevelDifficulty difficulty = UnityInjector.get().Get<DifficultyManager>().loadLevel(Application.loadedLevelName, level);
 		orchestrator.Initialise(difficulty);
 		UnityInjector.get().Get<Player>().CreditFunds(orchestrator.difficulty.startingFunds);

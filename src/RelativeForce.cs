@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// While enabled, pushes along the object's up axis at forcePoint every frame; it starts disabled
-/// until a barrel launches.
+/// While enabled, pushes along the object's up axis at forcePoint every physics step; it starts
+/// disabled until a barrel launches.
 /// </summary>
 [RequireComponent(typeof (Rigidbody))]
 class RelativeForce : MonoBehaviour
@@ -15,7 +15,7 @@ class RelativeForce : MonoBehaviour
 		enabled = false;
 	}
 
-	public void Update()
+	public void FixedUpdate()
 	{
 		GetComponent<Rigidbody>().AddForceAtPosition(transform.up * magnitude, forcePoint.position);
 	}

@@ -11,9 +11,8 @@ class RocketBehaviour : MonoBehaviour {
 	
 	public void Start() {
         manager = DecalManager.getInstance();
-		// Removes only this script after 20 seconds, not the rocket object, which stops an
-		// unexploded rocket from ever exploding later.
-		Destroy(this, 20.0f);
+		// A rocket that has met nothing in 20 seconds is removed.
+		Destroy(gameObject, 20.0f);
 	}
 	
 	public void OnTriggerEnter(Collider other) {

@@ -13,6 +13,6 @@ internal class Rotator : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		transform.RotateAroundLocal(Vector3.up + Vector3.forward, degreesPerSecond * Time.deltaTime);
+		transform.RotateAroundLocal(Vector3.up + Vector3.forward, degreesPerSecond * Mathf.Deg2Rad * Time.deltaTime);
 	}
 }

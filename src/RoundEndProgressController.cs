@@ -38,7 +38,7 @@ class RoundEndProgressController : MonoBehaviour
 
         // The medal index is the current target minus one, floored at 0. For example, target 3
         // plays animation 2.
-        medal.PlayAnim(System.Math.Min(medal.animations.Length, System.Math.Max(0, (int)LevelProgressionTracker.getCurrentTarget() - 1)));
+        medal.PlayAnim(System.Math.Min(medal.animations.Length - 1, System.Math.Max(0, (int)LevelProgressionTracker.getCurrentTarget() - 1)));
 
     }
 

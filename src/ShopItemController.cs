@@ -52,6 +52,7 @@ class ShopItemController : MonoBehaviour
     {
         this.weapon = weapon;
         this.listItem = listItem;
+        this.db = UnityInventoryDatabase.getInstance();
 
         listItem.ammoGauge.Hide(true);
         listItem.title.Text = UnityInventoryDatabase.getInstance().@get(weapon.ToString()).displayName;

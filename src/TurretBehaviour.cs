@@ -126,7 +126,7 @@ public class TurretBehaviour : MonoBehaviour, IKineticDamage
 		{
 			if (target2.getType() == EntityType.ZOMBIE)
 			{
-				if(weapon == Weapon.RPG && alternate)
+				if(weapon == Weapon.RPG_TURRET && alternate)
 				{
 					gun.Update(weaponMountPoint.position, transform.forward, false);
 				}

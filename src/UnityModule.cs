@@ -116,7 +116,7 @@ public class UnityModule : NinjectModule {
 		
 		public Type Type {
 			get {
-				return typeof(IDecalManager);
+				return typeof(IAnalytics);
 			}
 		}
 	}

@@ -6,10 +6,12 @@ internal class UnitySpriteActuator : ISpriteActuator {
 	private Transform transform;
 	
 	private float speed;
+	private float baseSpeed;
 	
 	public UnitySpriteActuator (Transform transform, float speed) {
 		this.transform = transform;
 		this.speed = speed;
+		this.baseSpeed = speed;
 	}
 	
 	/// <summary>
@@ -41,9 +43,9 @@ internal class UnitySpriteActuator : ISpriteActuator {
 	}
 	
 	public void setSpeedMultiplier (float multiplier) {
-		// Multiplies the current speed, so repeated calls compound; speed 1 with multiplier 2
-		// becomes 2000.
-		speed *= multiplier * 1000f;
+		// Scales the speed given at construction, so repeated calls do not compound; speed 1
+		// with multiplier 2 becomes 2000.
+		speed = baseSpeed * multiplier * 1000f;
 	}
 	
 	public Vector3 getDirection () {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Game;
+using Ninject;
 
 [RequireComponent(typeof(ZombieSoundBoard))]
 public class ZombieBehaviour : MonoBehaviour {
@@ -44,7 +45,7 @@ public class ZombieBehaviour : MonoBehaviour {
 							 pather, 
 							 targets, 
 							 em,
-							 GetComponent<ZombieSoundBoard>(), new UnityMath (), new UnityTimer ());
+							 UnityInjector.get().Get<ZombieSoundBoard>(), new UnityMath (), new UnityTimer ());
 		
 		// Damage reaching this object is routed to the zombie and marked as undead.
 		var damageComponent = GetComponent<UnityKineticDamageComponent>();

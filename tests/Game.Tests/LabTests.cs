@@ -88,7 +88,7 @@ public class LabTests
 	[Fact]
 	public void AFullUpgradeUnlocksTheAchievementThatTheAchievementsViewChecks()
 	{
-		ToLab(() => ZombucksAccount.unityInstance().Credit(4450));
+		ToLab(() => { Researchable(InventoryItem.CARPENTRY); ZombucksAccount.unityInstance().Credit(4450); });
 		Tap("Lab", "onDismissedDailyReward");
 		Tap("Lab", "onViewLab");
 		Tap("M1911", "OnSelected");
@@ -96,6 +96,11 @@ public class LabTests
 			for (int i = 0; i < 8; i++) Tap(stat, "OnClick");
 		Assert.Equal(0, Balance());
 		Assert.Null(GameObject.Find("stat3Button"));
+		// An item with one stat shows that stat alone.
+		Tap("selector", "onToolsButton");
+		Tap("CARPENTRY", "OnSelected");
+		Assert.True(Shown("stat1"));
+		Assert.False(Shown("stat2"));
 
 		Tap("Lab", "onBackPressed");
 		Tap("Lab", "onBackPressed");

@@ -204,6 +204,10 @@ public class LevelItemsTests
 		Assert.True(Until(() => (rocketFired |= GameObject.Find("Rocket(Clone)") != null) && player.Funds > funds, 20));
 		// Its next rocket bursts at a zombie close by, and the blast destroys it.
 		Assert.True(Until(() => GameObject.Find("Turret(Clone)") == null, 30));
+
+		// A rocket that meets nothing is gone after 20 seconds.
+		new RocketFiringGun(UnityInjector.get().Get<Testable.IResourceLoader>()).fire(new Vector3(0, 5, 0), Vector3.up);
+		Assert.True(Until(() => GameObject.Find("Rocket(Clone)") == null, 21));
 	}
 
 	[Fact]
