@@ -55,9 +55,7 @@ namespace Game
 			// overwritten by empty queues and lost; a plugin may answer getTapPoints at once.
 			deserialiseQueues ();
 
-			if (tapjoy.ready) {
-				getTapPoints ();
-			}
+			getTapPoints ();
 
 			serialiseQueuesAndPump ();
 		}
