@@ -44,13 +44,11 @@ namespace Game {
 		/// Returns the referrals counted since the last call and resets the count to zero.
 		/// </summary>
 		public int checkAndResetReferralCount() {
-			int value = Interlocked.Exchange(ref referralCount, 0);
-			return value;
+			return Interlocked.Exchange(ref referralCount, 0);
 		}
 
 		public int checkAndResetCodeEntryFailCount() {
-			int value = Interlocked.Exchange(ref referralFailureCount, 0);
-			return value;
+			return Interlocked.Exchange(ref referralFailureCount, 0);
 		}
 
 		private void doPoll() {
