@@ -67,10 +67,10 @@ namespace Game
 			IKineticDamage entity = null;
 			for (int i = 0; i < count; i++)
 			{
-				float before = MyMath.squaredDistance(inRange[i].getLocation(), location);
-				if (before < closest)
+				float distanceSquared = MyMath.squaredDistance(inRange[i].getLocation(), location);
+				if (distanceSquared < closest)
 				{
-					closest = before;
+					closest = distanceSquared;
 					entity = inRange[i];
 				}
 			}
