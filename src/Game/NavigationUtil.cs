@@ -32,7 +32,7 @@ namespace Game
       IKineticDamage[] damagers = physics.AllClosestInOverlapSphere(location, radius, mask, out numberOfColliders);
 
       // The comparer is shared and holds the origin, so this method is not reentrant.
-      this.comparer.s_Location = location;
+      this.comparer.origin = location;
       // Only the first numberOfColliders entries are sorted; the rest of the buffer is left alone.
       Array.Sort(damagers, 0, numberOfColliders, comparer);
 
@@ -122,11 +122,11 @@ namespace Game
       /// Must be set before sorting; comparisons are by squared distance, which keeps the same
       /// order as distance.
       /// </summary>
-      public Vector3 s_Location;
+      public Vector3 origin;
       public int Compare(IKineticDamage x, IKineticDamage y)
       {
         float result = 
-          MyMath.squaredDistance(x.getLocation(), s_Location) - MyMath.squaredDistance(y.getLocation(), s_Location);
+          MyMath.squaredDistance(x.getLocation(), origin) - MyMath.squaredDistance(y.getLocation(), origin);
 
         if (result < 0)
           return -1;
