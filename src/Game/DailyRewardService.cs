@@ -40,7 +40,7 @@ namespace Game {
 
             if (lastPlayTime.AddDays(1).Date == util.currentTime.Date) {
                 // rolling into a new day, but is there an old day to roll on from?
-                if (Enum.IsDefined(typeof(DailyRewardProgress),(DailyRewardProgress)(currentProgress+1))) {
+                if (Enum.IsDefined(typeof(DailyRewardProgress),currentProgress+1)) {
                     currentProgress=currentProgress+1;
                 }
             } else {
