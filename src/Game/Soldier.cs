@@ -140,25 +140,25 @@ namespace Game
 
             // Registers one dropper per placeable type, each bound to its own consumable counter;
             // the inventory ignores an item already present.
-            IDroppableItem profRecorder = new ItemDropper(DroppableItem.CLAYMORE,
+            IDroppableItem dropper = new ItemDropper(DroppableItem.CLAYMORE,
                 getInventory().Consumables.GetConsumable(ConsumableType.CLAYMORE_AMMO), droppableFactory);
-            getInventory().addDroppable(profRecorder);
+            getInventory().addDroppable(dropper);
 
-            profRecorder = new ItemDropper(DroppableItem.EXPLOSIVE_MINE,
+            dropper = new ItemDropper(DroppableItem.EXPLOSIVE_MINE,
                 getInventory().Consumables.GetConsumable(ConsumableType.EXPLOSIVE_MINE_AMMO), droppableFactory);
-            getInventory().addDroppable(profRecorder);
+            getInventory().addDroppable(dropper);
 
-            profRecorder = new ItemDropper(DroppableItem.MACHINE_GUN_TURRET,
+            dropper = new ItemDropper(DroppableItem.MACHINE_GUN_TURRET,
                 getInventory().Consumables.GetConsumable(ConsumableType.TURRET_COUNT_SMG), droppableFactory);
-            getInventory().addDroppable(profRecorder);
+            getInventory().addDroppable(dropper);
 
-            profRecorder = new ItemDropper(DroppableItem.SHOTGUN_TURRET,
+            dropper = new ItemDropper(DroppableItem.SHOTGUN_TURRET,
                 getInventory().Consumables.GetConsumable(ConsumableType.TURRET_COUNT_SHOTGUN), droppableFactory);
-            getInventory().addDroppable(profRecorder);
+            getInventory().addDroppable(dropper);
 
-            profRecorder = new ItemDropper(DroppableItem.RPG_TURRET,
+            dropper = new ItemDropper(DroppableItem.RPG_TURRET,
                 getInventory().Consumables.GetConsumable(ConsumableType.TURRET_COUNT_RPG), droppableFactory);
-            getInventory().addDroppable(profRecorder);
+            getInventory().addDroppable(dropper);
 
             int feetLevel = lab.getWeaponResearch(InventoryItem.ENHANCED_FOOT_CAPACITY).getParameter(WeaponParameter.SPEED);
             float speed = actuatorSpeedByLevel[feetLevel-1];
@@ -438,8 +438,8 @@ namespace Game
 
         public bool canCycleInventory()
         {
-            SoldierState x = machine.getState();
-            return (x == SoldierState.RUNNING || x == SoldierState.STANDING) && inventory.canCycle();
+            SoldierState state = machine.getState();
+            return (state == SoldierState.RUNNING || state == SoldierState.STANDING) && inventory.canCycle();
         }
 
         public bool canDrawWeapon() { return inventory.canDeploy(); }

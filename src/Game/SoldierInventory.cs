@@ -53,13 +53,13 @@ namespace Game
 
         public int usableCount()
         {
-            int i = 0;
-            for (int j = 0; j < items.Count; j++)
+            int count = 0;
+            for (int i = 0; i < items.Count; i++)
             {
-                if (canUseItem(j))
-                    i++;
+                if (canUseItem(i))
+                    count++;
             }
-            return i;
+            return count;
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace Game
             {
                 if (thing is IDroppableItem)
                 {
-                    IDroppableItem thing2 = thing as IDroppableItem;
-                    if (item == thing2.getItem())
+                    IDroppableItem droppable = thing as IDroppableItem;
+                    if (item == droppable.getItem())
                     {
                         return true;
                     }
@@ -184,8 +184,8 @@ namespace Game
         {
             foreach (object thing in items)
             {
-                IDeployableItem thing2 = thing as IDeployableItem;
-                if (thing2 != null && thing2.getWeapon() == weapon)
+                IDeployableItem deployable = thing as IDeployableItem;
+                if (deployable != null && deployable.getWeapon() == weapon)
                 {
                     return true;
                 }

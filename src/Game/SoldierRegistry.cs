@@ -31,7 +31,7 @@ namespace Game
 		/// </summary>
 		public Soldier getClosestSoldierToPoint(Vector3 point)
 		{
-			comparer.s_point = point;
+			comparer.point = point;
 			Array.Sort(soldiers, comparer);
 			return soldiers[0];
 		}
@@ -60,16 +60,16 @@ namespace Game
 
 		private class SoldierComparer : IComparer<Soldier>
 		{
-			public Vector3 s_point;
+			public Vector3 point;
 			public int Compare(Soldier x, Soldier y)
 			{
-				float distainceX = MyMath.squaredDistance(x.Obj.Transform.Position, s_point);
-				float distainceY = MyMath.squaredDistance(y.Obj.Transform.Position, s_point);
-				if (distainceX < distainceY)
+				float distanceX = MyMath.squaredDistance(x.Obj.Transform.Position, point);
+				float distanceY = MyMath.squaredDistance(y.Obj.Transform.Position, point);
+				if (distanceX < distanceY)
 				{
 					return -1;
 				}
-				else if (distainceX > distainceY)
+				else if (distanceX > distanceY)
 				{
 					return 1;
 				}
