@@ -54,11 +54,9 @@ namespace Game
         public void AddTransition(State from, State to, Condition condition)
         {
             int intFrom = Convert.ToInt32(from);
-            JumpTableEntry[] array = stateConditionMap[intFrom];
             // Transitions are tried in insertion order, so add order sets priority when several
             // conditions hold.
-            array[jumpTableEntryCounts[intFrom]++] = new JumpTableEntry(to, condition);
-            stateConditionMap[intFrom] = array;
+            stateConditionMap[intFrom][jumpTableEntryCounts[intFrom]++] = new JumpTableEntry(to, condition);
         }
 
         public void AddUniversalTransition(State to, Condition condition)
@@ -92,12 +90,12 @@ namespace Game
             //universal transitions - high priority.
             for (int i = 0; i < universalTransitionCount; i++)
             {
-                JumpTableEntry entry2 = universalTransitions[i];
+                JumpTableEntry entry = universalTransitions[i];
                 // Skips a universal transition into the current state so DEAD is entered, and its
                 // listener called, only once.
-                if (entry2.destinationState != state && validator.validate(entry2.condition))
+                if (entry.destinationState != state && validator.validate(entry.condition))
                 {
-                    transitionTo(entry2.destState, entry2.destinationState);
+                    transitionTo(entry.destState, entry.destinationState);
                     return;
                 }
             }
