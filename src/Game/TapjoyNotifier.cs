@@ -24,62 +24,62 @@ namespace Game
         /// The null check avoids a NullReferenceException when nobody subscribed; the same pattern
         /// repeats for each event below.
         /// </summary>
-        public void fireTapPointsLoaded(string v)
+        public void fireTapPointsLoaded(string message)
         {
             if (TapPointsLoaded != null)
             {
-                TapPointsLoaded(v);
+                TapPointsLoaded(message);
             }
         }
 
-        public void fireTapPointsLoadError(string v)
+        public void fireTapPointsLoadError(string message)
         {
             if (TapPointsLoadError != null)
             {
-                TapPointsLoadError(v);
+                TapPointsLoadError(message);
             }
         }
 
-        public void fireTapPointsSpent(string v)
+        public void fireTapPointsSpent(string message)
         {
             if (TapPointsSpent != null)
             {
-                TapPointsSpent(v);
+                TapPointsSpent(message);
             }
         }
 
-        public void fireTapPointsSpendError(string v)
+        public void fireTapPointsSpendError(string message)
         {
             if (TapPointsSpendError != null)
             {
-                TapPointsSpendError(v);
+                TapPointsSpendError(message);
             }
         }
 
-        public void fireTapPointsAwarded(string v)
+        public void fireTapPointsAwarded(string message)
         {
             if (TapPointsAwarded != null)
             {
-                TapPointsAwarded(v);
+                TapPointsAwarded(message);
             }
         }
 
-        public void fireTapPointsAwardError(string v)
+        public void fireTapPointsAwardError(string message)
         {
             if (TapPointsAwardError != null)
             {
-                TapPointsAwardError(v);
+                TapPointsAwardError(message);
             }
         }
 
         /// <summary>
         /// Fired when currency is earned; the payload string is passed on unchanged.
         /// </summary>
-        public void fireCurrencyEarned(string v)
+        public void fireCurrencyEarned(string message)
         {
             if (CurrencyEarned != null)
             {
-                CurrencyEarned(v);
+                CurrencyEarned(message);
             }
         }
     }

@@ -268,8 +268,8 @@ namespace Game
 		public static string serialiseQueue(Queue<int> queue)
 		{
 			if (queue.Count > 0) {
-				string[] allCredits = queue.Select (c => c.ToString()).ToArray ();
-				return string.Join ("|", allCredits);
+				string[] quantities = queue.Select (c => c.ToString()).ToArray ();
+				return string.Join ("|", quantities);
 			} else {
 				return string.Empty;
 			}
