@@ -78,9 +78,9 @@ namespace Game {
                 } else {
                     var bridge = obj.GetComponent<UnityGameObjectBridge>();
                     if (bridge != null) {
-                        var dest=bridge.wrapping.getComponent<IKineticDamage>();
-                        if (dest != null) {
-                            return dest;
+                        var wrapped=bridge.wrapping.getComponent<IKineticDamage>();
+                        if (wrapped != null) {
+                            return wrapped;
                         }
                     }
                 }
@@ -90,8 +90,7 @@ namespace Game {
 		
 		public bool lineOfSightBetweenPoints(Vector3 a, Vector3 b) {
 			RaycastHit hit = new RaycastHit();
-			var dirvec = a-b;
-			var distance = dirvec.magnitude;
+			var distance = (a-b).magnitude;
 	
 			var norm = (b-a).normalized;
 			

@@ -13,7 +13,7 @@ namespace Game
 		private static RijndaelManaged s_rijAlg;
 
 		private static string keyKey = "com.fenmerexgames.util.playtime";
-		private static string iKey = "com.fenmerexgames.util.playRate";
+		private static string ivKey = "com.fenmerexgames.util.playRate";
 
 		/// <summary>
 		/// Key and IV are created once per process. On the first run they are random and stored in
@@ -26,15 +26,15 @@ namespace Game
 			{
 				s_rijAlg = new RijndaelManaged();
 
-				if(selectiveHasKey (keyKey) && selectiveHasKey (iKey))
+				if(selectiveHasKey (keyKey) && selectiveHasKey (ivKey))
 				{
 					s_rijAlg.Key = Convert.FromBase64String(selectiveGetString(keyKey));
-					s_rijAlg.IV = Convert.FromBase64String(selectiveGetString(iKey));	
+					s_rijAlg.IV = Convert.FromBase64String(selectiveGetString(ivKey));	
 				}
 				else
 				{
 					selectiveSetString(keyKey, Convert.ToBase64String(s_rijAlg.Key));
-					selectiveSetString(iKey, Convert.ToBase64String(s_rijAlg.IV));
+					selectiveSetString(ivKey, Convert.ToBase64String(s_rijAlg.IV));
 				}
 			}
 			return s_rijAlg;
