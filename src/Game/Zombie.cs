@@ -16,7 +16,7 @@ namespace Game {
 		/// Exit radius is 10% larger than entry radius, so a target on the edge does not flicker
 		/// between states.
 		/// </summary>
-		const float EXPANDED_ATTACK_RADIUS = 1.7600001f;
+		const float EXPANDED_ATTACK_RADIUS = STANDARD_ATTACK_RADIUS * 1.1f;
 		const float TIME_BETWEEN_TARGET_UPDATE = 0.2f;
 		const float PATHFINDER_UPDATE_INTERVAL = 0.25f;
 
@@ -102,7 +102,7 @@ namespace Game {
 
 			// Frame callback for the swipe hit; the arguments' meaning is set by the sprite
 			// player.
-			sprite.registerCallbackForFrame(new FrameDelegate(onSwipe), 1, 16);
+			sprite.registerCallbackForFrame(onSwipe, (int)ZombieSprite.ATTACK, 16);
 
 			collider.center = new Vector3(0, collider.radius, 0);
 		}
@@ -228,8 +228,8 @@ namespace Game {
 		}
 
 		IKineticDamage checkForSwipableTarget(float searchRadius) {
-			IKineticDamage sweetheart = physics.OverlapSphere(getSensorPoint(), searchRadius, livingMask);
-			return ((sweetheart != null) && sweetheart.currentlyDamageable()) ? sweetheart : null;
+			IKineticDamage target = physics.OverlapSphere(getSensorPoint(), searchRadius, livingMask);
+			return ((target != null) && target.currentlyDamageable()) ? target : null;
 		}
 
 		bool hasTarget(float searchRadius) {
