@@ -165,8 +165,8 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 				moveInstructed = false;
 				locked = false;
 				Vector3 touchingPoint = getTouchingPoint(singleLatch.touchPoint);
-				Vector3 lhs = singleLatch.touchedMapPoint - touchingPoint;
-				position = Camera.main.transform.position + lhs;
+				Vector3 drag = singleLatch.touchedMapPoint - touchingPoint;
+				position = Camera.main.transform.position + drag;
 				velocity = position - Camera.main.transform.position;
 			}
 			else
@@ -210,15 +210,15 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		case DeskState.DEFAULT:
 			// Every 10 seconds picks a new slightly offset idle rotation; the start value of 1000
 			// makes the first frame pick at once.
-			timeSincePeterb += Time.deltaTime;
-			if (timeSincePeterb > 10f)
+			timeSincePerturb += Time.deltaTime;
+			if (timeSincePerturb > 10f)
 			{
 				idleQuat = defaultCameraPoint.transform.localRotation;
 				// Offsets of up to ±π·0.005 on raw quaternion components; Quaternion.Lerp
 				// normalises the result.
-				idleQuat.y += MyMath.randomNormalisedNeg1to1() * 3.14159274f * 0.005f;
-				idleQuat.z += MyMath.randomNormalisedNeg1to1() * 3.14159274f * 0.005f;
-				timeSincePeterb = 0f;
+				idleQuat.y += MyMath.randomNormalisedNeg1to1() * Mathf.PI * 0.005f;
+				idleQuat.z += MyMath.randomNormalisedNeg1to1() * Mathf.PI * 0.005f;
+				timeSincePerturb = 0f;
 			}
 			Camera.main.transform.rotation = Quaternion.Lerp(Camera.main.transform.rotation, idleQuat, Time.deltaTime * 0.1f);
 			break;
@@ -242,7 +242,7 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 			Touch touch = Input.GetTouch(i);
 			if (touch.fingerId <= 1)
 			{
-				DeskCameraController.TrackedLatch trackedLatch = latches[touch.fingerId];
+				TrackedLatch trackedLatch = latches[touch.fingerId];
 				trackedLatch.touchPoint = touch.position;
 				if (touch.phase == TouchPhase.Began)
 				{
@@ -259,7 +259,7 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		trackingCount = 0;
 		for (int j = 0; j < latches.Length; j++)
 		{
-			trackingCount += ((!latches[j].active) ? 0 : 1);
+			trackingCount += (latches[j].active ? 1 : 0);
 		}
 		// Without multitouch the left mouse button stands in for finger 0, and releasing it clears
 		// all tracking.
@@ -298,9 +298,9 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 	private Vector3 getTouchingPoint(Vector2 touchPosition)
 	{
 		Ray ray = Camera.main.ScreenPointToRay(touchPosition);
-		float num;
-		plane.Raycast(ray, out num);
-		return ray.origin + ray.direction * num;
+		float distance;
+		plane.Raycast(ray, out distance);
+		return ray.origin + ray.direction * distance;
 	}
 
 	public bool validate(DeskCondition condition)
@@ -346,15 +346,15 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		case DeskState.VIEWING_MONITOR:
 			hudCamera.targetTexture = null;
 			blackDrawingCamera.targetTexture = null;
-			((Component)mainCamera).gameObject.active = false;
+			mainCamera.gameObject.active = false;
 			hudCamera.ResetAspect();
-			float num = 5f / 3f;
+			float labAspect = 5f / 3f;
 			// Viewport height fraction: for 16:9, (16/9)/(5/3) ≈ 1.067.
-			float rect = 1f / screenAspect / num;
-			hudCamera.aspect = num;
-			Rect rect2 = hudCamera.rect;
-			rect2.Set(0f, (1f - rect) / 2f, 1f, rect);
-			hudCamera.rect = rect2;
+			float viewportHeight = 1f / screenAspect / labAspect;
+			hudCamera.aspect = labAspect;
+			Rect viewport = hudCamera.rect;
+			viewport.Set(0f, (1f - viewportHeight) / 2f, 1f, viewportHeight);
+			hudCamera.rect = viewport;
 			lab.onLogin();
 			logPageView("lab");
 			break;
@@ -365,7 +365,7 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 			hudCamera.targetTexture = hudCameraTarget;
 			hudCamera.ResetAspect();
 			blackDrawingCamera.targetTexture = hudCameraTarget;
-			((Component)mainCamera).gameObject.active = true;
+			mainCamera.gameObject.active = true;
 			cameraTargetPosition = defaultCameraPoint;
 			source.PlayOneShot(turnOff);
 			break;
@@ -426,10 +426,10 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		if (Input.GetMouseButtonDown(0))
 		{
 			Ray ray = backCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(ray, out raycastHit))
+			RaycastHit hit;
+			if (Physics.Raycast(ray, out hit))
 			{
-				return raycastHit.transform.gameObject == backButton;
+				return hit.transform.gameObject == backButton;
 			}
 		}
 		return false;
@@ -451,10 +451,10 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		if (Input.GetMouseButtonDown(0))
 		{
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(ray, out raycastHit))
+			RaycastHit hit;
+			if (Physics.Raycast(ray, out hit))
 			{
-				return raycastHit.transform.gameObject == gameObject;
+				return hit.transform.gameObject == gameObject;
 			}
 		}
 		return false;
@@ -501,11 +501,11 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 
 	private bool locked;
 
-	private DeskCameraController.TrackedLatch[] latches = new DeskCameraController.TrackedLatch[2];
+	private TrackedLatch[] latches = new TrackedLatch[2];
 
 	public GameObject defaultTarget;
 
-	private DeskCameraController.TrackedLatch singleLatch;
+	private TrackedLatch singleLatch;
 
 	private Transform cameraTargetPosition;
 
@@ -513,7 +513,7 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 
 	private Vector3 moveTo;
 
-	private float timeSincePeterb = 1000f;
+	private float timeSincePerturb = 1000f;
 
 	private bool loggedOff;
 
