@@ -29,7 +29,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 	public void onInit() {
 		// Survives scene loads, so this runs once and templates are loaded only here.
 		DontDestroyOnLoad(gameObject);
-		source = GetComponent<AudioSource>() as AudioSource;
+		source = GetComponent<AudioSource>();
 		gameObject.name = "DecalManager";
 
 		gibTemplates = new Object[3];
@@ -65,14 +65,14 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 		int template = 0;
 		for(int i = 0; i < 4; i++) {
 			// Modulo keeps the index valid if the template count changes.
-			GameObject descend = Instantiate(gibTemplates[template++ % gibTemplates.Length], position, Quaternion.identity) as GameObject;
-			Destroy(descend, 3 + 5f * MyMath.randomNormalised());
+			GameObject gib = Instantiate(gibTemplates[template++ % gibTemplates.Length], position, Quaternion.identity) as GameObject;
+			Destroy(gib, 3 + 5f * MyMath.randomNormalised());
 
-			Rigidbody explodeBody = descend.GetComponent<Rigidbody>() as Rigidbody;
-			Vector3 explodeAccumulator = new Vector3(100 * MyMath.randomNormalisedNeg1to1(), 0, 100 * MyMath.randomNormalisedNeg1to1());
+			Rigidbody explodeBody = gib.GetComponent<Rigidbody>();
+			Vector3 scatter = new Vector3(100 * MyMath.randomNormalisedNeg1to1(), 0, 100 * MyMath.randomNormalisedNeg1to1());
 			// Upward kick up to 1000, horizontal scatter up to 100 per axis, plus 200 along the
 			// hit direction.
-			explodeBody.AddForce(transform.up * 1000 * MyMath.randomNormalised() + explodeAccumulator + impulseDirection * 200);
+			explodeBody.AddForce(transform.up * 1000 * MyMath.randomNormalised() + scatter + impulseDirection * 200);
 
 			float randomX = 100000 * MyMath.randomNormalisedNeg1to1();
 			float randomY = 100000 * MyMath.randomNormalisedNeg1to1();
@@ -103,11 +103,11 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 		source.PlayOneShot(explosion);
 
 		// A collider carrying both a damage component and a bridge to one is damaged twice.
-		foreach(Collider i in Physics.OverlapSphere(location, maxRange)) {
-			IKineticDamage tempo = i.gameObject.GetComponent(typeof(UnityKineticDamageComponent)) as IKineticDamage;
+		foreach(Collider nearby in Physics.OverlapSphere(location, maxRange)) {
+			IKineticDamage damageable = nearby.gameObject.GetComponent(typeof(UnityKineticDamageComponent)) as IKineticDamage;
 			// Bullets are skipped so explosions do not act on projectiles in flight.
-			if(tempo != null && tempo.getType() != EntityType.BULLET) {
-				Vector3 normal = i.transform.position - location;
+			if(damageable != null && damageable.getType() != EntityType.BULLET) {
+				Vector3 normal = nearby.transform.position - location;
 				normal.Normalize();
 
 				Vector3 incident = normal;
@@ -115,14 +115,14 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 				incident.y = -incident.y;
 				incident.z = -incident.z;
 
-				tempo.kineticDamage(i.transform.position, normal, incident, damage);
+				damageable.kineticDamage(nearby.transform.position, normal, incident, damage);
 			}
 
-			UnityGameObjectBridge bridge = i.GetComponent<UnityGameObjectBridge>() as UnityGameObjectBridge;
+			UnityGameObjectBridge bridge = nearby.GetComponent<UnityGameObjectBridge>();
 			if(null != bridge) {
-				tempo = bridge.wrapping.getComponent<IKineticDamage>() as IKineticDamage;
-				if(tempo != null && tempo.getType() != EntityType.BULLET) {
-					Vector3 normal = i.transform.position - location;
+				damageable = bridge.wrapping.getComponent<IKineticDamage>();
+				if(damageable != null && damageable.getType() != EntityType.BULLET) {
+					Vector3 normal = nearby.transform.position - location;
 					normal.Normalize();
 
 					Vector3 incident = normal;
@@ -130,7 +130,7 @@ internal class DecalManager : MonoBehaviour, IDecalManager {
 					incident.y = -incident.y;
 					incident.z = -incident.z;
 
-					tempo.kineticDamage(i.transform.position, normal, incident, damage);
+					damageable.kineticDamage(nearby.transform.position, normal, incident, damage);
 				}
 			}
 		}
