@@ -7,10 +7,9 @@ class ExplosiveMine : MonoBehaviour {
 	public bool damageOverriden;
 	
 	/// <summary>
-	/// Indexed by research level minus 1, giving five entries for levels 1 to 5. Despite the name,
-	/// these values are assigned to damage, not to the radius.
+	/// Indexed by research level minus 1, giving five entries for levels 1 to 5.
 	/// </summary>
-	private float[] damageRadii = new float[] {10, 12, 15, 18, 21};
+	private float[] damageLevels = new float[] {10, 12, 15, 18, 21};
 	private float damageRadius = 5.0f;
 	private UnityTargetEnumerator targeter;
 	private IDecalManager mgr;
@@ -22,7 +21,7 @@ class ExplosiveMine : MonoBehaviour {
 		if(!damageOverriden) {
 			ResearchLab lab = ResearchLab.unityInstance();
 			int level = lab.getWeaponResearch(InventoryItem.EXPLOSIVE_MINE).getParameter(Game.WeaponParameter.DAMAGE); 
-			damage = damageRadii[level - 1];
+			damage = damageLevels[level - 1];
 		}
 	}
 	
