@@ -19,12 +19,12 @@ public class AIBehaviour : MonoBehaviour
 
 	public void OnTriggerEnter()
 	{
-		var landmark = UnityInjector.get().Get<AISoldier>();
-		var ai = landmark.soldier;
+		var aiSoldier = UnityInjector.get().Get<AISoldier>();
+		var ai = aiSoldier.soldier;
 		ai.locker.HandleInGamePurchase(weapon);
 		// Infinite ammo keeps the AI firing without resupply.
 		ai.getInventory().getItemAsDeployable().getAmmo().Infinite = true;
-		landmark.delayBetweenShots = delayBetweenShots;
+		aiSoldier.delayBetweenShots = delayBetweenShots;
 
 		ai.Obj.Transform.Position = transform.position;
 		// The agent is told it is on the navmesh after moving the transform, before its offset and

@@ -28,9 +28,9 @@ class AnalyticsCollector : MonoBehaviour, IAnalytics
 		EventManager.OnWeaponResearched += onWeaponResearched;
 		LabController.OnreviewRequest += onReviewRequest;
 
-		var o = OrchestratorSelector.getInstance();
-        if(null != o) {
-			google.logEvent (Application.loadedLevelName, EventCategory.gameplay.ToString(), o.getCurrentTarget().ToString() );
+		var selector = OrchestratorSelector.getInstance();
+        if(null != selector) {
+			google.logEvent (Application.loadedLevelName, EventCategory.gameplay.ToString(), selector.getCurrentTarget().ToString() );
         }
 
 		var prefs = new UnityUserPrefs ();

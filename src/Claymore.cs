@@ -64,8 +64,8 @@ class Claymore : MonoBehaviour, IValidator<ClaymoreCondition>, ICallable<Claymor
                 if (null != maybeZ) {
                     UnityGameObjectBridge bridge = maybeZ.GetComponent<UnityGameObjectBridge>();
                     if (bridge != null) {
-                        IKineticDamage detectedType = bridge.wrapping.getComponent<IKineticDamage>();
-                        if (detectedType.getType() == EntityType.ZOMBIE) {
+                        IKineticDamage detected = bridge.wrapping.getComponent<IKineticDamage>();
+                        if (detected.getType() == EntityType.ZOMBIE) {
                             return true;
                         }
                     }
