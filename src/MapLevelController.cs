@@ -20,8 +20,8 @@ internal class MapLevelController : MonoBehaviour
 	public void Start()
 	{
 		LevelMetadataManager levelMetadataManager = UnityUtil.findInstanceOfType<LevelMetadataManager>();
-		GameObject gameObject = new GameObject();
-		label = gameObject.AddComponent<SpriteText>();
+		GameObject labelObject = new GameObject();
+		label = labelObject.AddComponent<SpriteText>();
 		label.transform.position = base.transform.position;
 		label.SetCharacterSize(0.02f);
 		label.Text = levelMetadataManager.lookupLevel(base.gameObject.name).displayTitle;
@@ -69,14 +69,14 @@ internal class MapLevelController : MonoBehaviour
 	private void onActive()
 	{
 		// A level is shown only if it has no prerequisite or the prerequisite has any progress.
-		bool flag = this.dependentUpon == null || (this.dependentUpon != null && this.dependentUpon.getProgress() != LevelProgress.NONE);
-		if (flag)
+		bool unlocked = this.dependentUpon == null || (this.dependentUpon != null && this.dependentUpon.getProgress() != LevelProgress.NONE);
+		if (unlocked)
 		{
 			base.GetComponent<UIPanel>().BringIn();
 		}
-		base.GetComponent<Animation>().enabled = flag;
-		base.gameObject.active = flag;
-		label.Hide(!flag);
+		base.GetComponent<Animation>().enabled = unlocked;
+		base.gameObject.active = unlocked;
+		label.Hide(!unlocked);
 	}
 
 	public void Update()

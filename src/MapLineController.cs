@@ -9,14 +9,13 @@ internal class MapLineController : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		PackedSprite component = base.GetComponent<PackedSprite>();
-		component.PlayAnim(0);
-		MapLevelController[] array = this.neighbours;
-		foreach (MapLevelController mapLevelController in array)
+		PackedSprite sprite = base.GetComponent<PackedSprite>();
+		sprite.PlayAnim(0);
+		foreach (MapLevelController neighbour in this.neighbours)
 		{
-			if (mapLevelController.getProgress() != LevelProgress.NONE)
+			if (neighbour.getProgress() != LevelProgress.NONE)
 			{
-				component.PlayAnim(1);
+				sprite.PlayAnim(1);
 				break;
 			}
 		}
