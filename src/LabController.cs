@@ -142,7 +142,7 @@ public class LabController : MonoBehaviour
 
         // Set only when an equipment entry is added, so the tools tab is shown only if at least
         // one piece of equipment is listed.
-        bool hasGun = false;
+        bool hasEquipment = false;
         foreach (InventoryItem item in items)
         {
             WeaponResearchDetails rd = lab.getWeaponResearch(item.ToString());
@@ -155,7 +155,7 @@ public class LabController : MonoBehaviour
                 if (entry.isEquipment)
                 {
                     li = selector.addEquipment();
-                    hasGun = true;
+                    hasEquipment = true;
                 }
                 else
                 {
@@ -167,7 +167,7 @@ public class LabController : MonoBehaviour
             }
         }
 
-        this.toolsButtonRoot.SetActiveRecursively(hasGun);
+        this.toolsButtonRoot.SetActiveRecursively(hasEquipment);
 
         // One list row is made per Achievement value; rows stay blank until refreshAchievements
         // fills them when the achievements view opens.
@@ -229,26 +229,26 @@ public class LabController : MonoBehaviour
 
         for (int i = 0; i < this.dailyRewardDays.Length; i++)
         {
-            this.dailyRewardDays[i].GetComponentInChildren<SpriteText>().Text = ((int)(Math.Pow(2.0, (double)i) * this.rewardsService.config.dailyRewardExponentBase)).ToString();
+            this.dailyRewardDays[i].GetComponentInChildren<SpriteText>().Text = ((int)(Math.Pow(2.0, i) * this.rewardsService.config.dailyRewardExponentBase)).ToString();
         }
 
         // The current day indexes dailyRewardDays directly, so it has to be below the array
         // length, or the final lookup throws.
         int totalDays = (int)this.rewardsService.getCurrentDay();
 
-        for (int k = 0; k < totalDays; k++)
+        for (int i = 0; i < totalDays; i++)
         {
-            this.dailyRewardDays[k].GetComponent<PackedSprite>().PlayAnim("claimed");
-            this.dailyRewardDays[k].GetComponentInChildren<SpriteText>().gameObject.SetActiveRecursively(false);
+            this.dailyRewardDays[i].GetComponent<PackedSprite>().PlayAnim("claimed");
+            this.dailyRewardDays[i].GetComponentInChildren<SpriteText>().gameObject.SetActiveRecursively(false);
 
-            this.dailyRewardDays[k].GetComponentInChildren<UIPanel>().gameObject.GetComponent<PackedSprite>().Hide(true);
+            this.dailyRewardDays[i].GetComponentInChildren<UIPanel>().gameObject.GetComponent<PackedSprite>().Hide(true);
         }
 
         // Starts at totalDays + 1 because the current day is set up separately after the loop.
-        for (int l = totalDays + 1; l < this.dailyRewardDays.Length; l++)
+        for (int i = totalDays + 1; i < this.dailyRewardDays.Length; i++)
         {
-            this.dailyRewardDays[l].GetComponent<PackedSprite>().PlayAnim("unclaimed");
-            this.dailyRewardDays[l].GetComponentInChildren<UIPanel>().gameObject.GetComponent<PackedSprite>().Hide(true);
+            this.dailyRewardDays[i].GetComponent<PackedSprite>().PlayAnim("unclaimed");
+            this.dailyRewardDays[i].GetComponentInChildren<UIPanel>().gameObject.GetComponent<PackedSprite>().Hide(true);
         }
 
         this.dailyRewardDays[totalDays].GetComponentInChildren<UIPanel>().BringIn();
@@ -267,10 +267,10 @@ public class LabController : MonoBehaviour
         {
             if (referralsProxy.available)
             {
-                int referralCode = referralsProxy.checkAndResetReferralCount();
-                if (referralCode > 0)
+                int referralCount = referralsProxy.checkAndResetReferralCount();
+                if (referralCount > 0)
                 {
-                    this.account.Credit(100 * referralCode);
+                    this.account.Credit(100 * referralCount);
                 }
 
                 if (referralsProxy.checkAndResetFirstTimeCodeEntry())
@@ -280,8 +280,8 @@ public class LabController : MonoBehaviour
                     analytics.logEventFromCurrentLevel(EventCategory.referrals, "code_enter_success");
                 }
 
-                int entries = referralsProxy.checkAndResetCodeEntryFailCount();
-                for (int i = 0; i < entries; i++)
+                int failedEntries = referralsProxy.checkAndResetCodeEntryFailCount();
+                for (int i = 0; i < failedEntries; i++)
                 {
                     analytics.logEventFromCurrentLevel(EventCategory.referrals, "code_enter_fail");
                 }
