@@ -63,7 +63,7 @@ public class Joystick : MonoBehaviour {
             // Direction only: the drag length is dropped, so any drag gives full speed.
             Vector3 dragVect = latchedFingerPoint - originInPixelCoordinates;
             dragVect.Normalize();
-            Game.EventManager.FireOnJoystickMoved((Vector2)dragVect);
+            Game.EventManager.FireOnJoystickMoved(dragVect);
 			moving = true;
 
             Ray ray = renderCam.ScreenPointToRay(latchedFingerPoint);
@@ -131,7 +131,7 @@ public class Joystick : MonoBehaviour {
                 // releases the stick.
                 if (Input.GetTouch(i).fingerId == latchedId)
                 {
-                    Vector3 touchPosition = (Vector3)Input.GetTouch(i).position;
+                    Vector3 touchPosition = Input.GetTouch(i).position;
 
                     if (validatePosition(touchPosition))
                     {
@@ -168,10 +168,10 @@ public class Joystick : MonoBehaviour {
         // Without multi-touch the mouse state overrides the touch result each frame.
         if (!Input.multiTouchEnabled)
         {
-            if (Input.GetMouseButton(0) && validatePosition((Vector2)Input.mousePosition))
+            if (Input.GetMouseButton(0) && validatePosition(Input.mousePosition))
             {
                 latched = true;
-                latchedFingerPoint = (Vector2)Input.mousePosition;
+                latchedFingerPoint = Input.mousePosition;
             }
             else
             {
