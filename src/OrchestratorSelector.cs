@@ -16,7 +16,7 @@ internal class OrchestratorSelector : MonoBehaviour
 		orchestrator = UnityInjector.get().Get<Orchestrator>();
 		// Converts the target to Difficulty by enum name, so both enums need matching
 		// names or Parse throws.
-		Difficulty level = (Difficulty)(int)Enum.Parse(typeof(Difficulty), getCurrentTarget().ToString());
+		Difficulty level = (Difficulty)Enum.Parse(typeof(Difficulty), getCurrentTarget().ToString());
 		LevelDifficulty difficulty = UnityInjector.get().Get<DifficultyManager>().loadLevel(Application.loadedLevelName, level);
 		orchestrator.Initialise(difficulty);
 		UnityInjector.get().Get<Player>().CreditFunds(orchestrator.difficulty.startingFunds);
