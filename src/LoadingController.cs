@@ -10,7 +10,7 @@ public class LoadingController : MonoBehaviour
     /// Preference keys shared across scene loads; the loader scene reads what loadLevel writes.
     /// </summary>
     private static readonly string firstLoadingBoot = "com.solsavan.loadingcontroller.firstboot";
-    private static readonly string key = "com.solsavan.nextlevel";
+    private static readonly string nextLevelKey = "com.solsavan.nextlevel";
     public static readonly string difficultyKey = "com.solsavan.difficulty";
     private static readonly string showDifficultyTip = "com.solsavan.loading.showdifficulty";
     private static readonly string showLevelStructureTip = "com.solsavan.loading.showlevelstructure";
@@ -25,7 +25,7 @@ public class LoadingController : MonoBehaviour
 
     public static void loadLevel(string level)
     {
-        new UnityUserPrefs().SetString(LoadingController.key, level);
+        new UnityUserPrefs().SetString(LoadingController.nextLevelKey, level);
         // Goes through the "loader" scene, which then loads the stored level asynchronously.
         Application.LoadLevel("loader");
     }
@@ -57,7 +57,7 @@ public class LoadingController : MonoBehaviour
         Resources.UnloadUnusedAssets();
 
         // Falls back to "map" when no level has been scheduled.
-        Application.LoadLevelAsync(new UnityUserPrefs().GetString(LoadingController.key, "map"));
+        Application.LoadLevelAsync(new UnityUserPrefs().GetString(LoadingController.nextLevelKey, "map"));
     }
 
     private void pickImage()
