@@ -4,10 +4,6 @@ using UnityEngine;
 
 internal class LevelLoadListener : MonoBehaviour
 {
-    public LevelLoadListener()
-    {
-    }
-
     public void Start()
     {
         // Keeps this listener alive across scene loads so it sees every later level.
