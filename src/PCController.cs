@@ -31,12 +31,12 @@ internal class PCController : MonoBehaviour
 		{
 			return;
 		}
-		float axis = Input.GetAxis("Vertical");
-		float axis2 = Input.GetAxis("Horizontal");
-		Vector2 vector = new Vector2(axis2, axis);
+		float vertical = Input.GetAxis("Vertical");
+		float horizontal = Input.GetAxis("Horizontal");
+		Vector2 movement = new Vector2(horizontal, vertical);
 		// Normalised, so diagonal keys move no faster than one axis; with no input it stays zero.
-		vector.Normalize();
-		EventManager.FireOnJoystickMoved(vector);
+		movement.Normalize();
+		EventManager.FireOnJoystickMoved(movement);
 		if (Input.GetMouseButton(0))
 		{
 			EventManager.FireOnControlTapped(ControlInput.FIRE);
@@ -75,13 +75,11 @@ internal class PCController : MonoBehaviour
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		float enter;
 		plane.Raycast(ray, out enter);
-		Vector3 vector2 = ray.origin + ray.direction * enter;
-		Vector2 vector3 = default(Vector2);
-		vector3.x = vector2.x;
-		vector3.y = vector2.z;
-		Vector2 vector4 = new Vector2(soldier.Obj.Transform.Position.x, soldier.Obj.Transform.Position.z);
-		Vector2 vector5 = vector3 - vector4;
-		vector5.Normalize();
-		EventManager.FireOnJoystickMoved(vector5);
+		Vector3 mousePoint = ray.origin + ray.direction * enter;
+		Vector2 aimPoint = new Vector2(mousePoint.x, mousePoint.z);
+		Vector2 soldierPoint = new Vector2(soldier.Obj.Transform.Position.x, soldier.Obj.Transform.Position.z);
+		Vector2 aimDirection = aimPoint - soldierPoint;
+		aimDirection.Normalize();
+		EventManager.FireOnJoystickMoved(aimDirection);
 	}
 }
