@@ -119,12 +119,12 @@ public class TurretBehaviour : MonoBehaviour, IKineticDamage
 		laser.Update();
 	
 		RaycastHit hit = new RaycastHit();
-		IKineticDamage target2 = tracer.traceRayToDamageable(weaponMountPoint.position,
+		IKineticDamage damageable = tracer.traceRayToDamageable(weaponMountPoint.position,
 												transform.forward, out hit);
 		// Fires only if the first damageable hit along the barrel lies within detection range.
-		if (null != target2 && hit.distance < targetDetector.radius)
+		if (null != damageable && hit.distance < targetDetector.radius)
 		{
-			if (target2.getType() == EntityType.ZOMBIE)
+			if (damageable.getType() == EntityType.ZOMBIE)
 			{
 				if(weapon == Weapon.RPG_TURRET && alternate)
 				{
