@@ -34,10 +34,8 @@ class ShopDroppableItemController : MonoBehaviour
         cost = db.getConsumable(consumable).cost;
         listItem.price.Text = String.Format("${0}", cost);
         listItem.icon.PlayAnim(droppable.ToString());
-        SpriteText spriteText = listItem.title;
         String name = UnityInventoryDatabase.getInstance().@get(droppable.ToString()).displayName;
         listItem.title.Text = name;
-        spriteText.Text = name;
 
     }
 
