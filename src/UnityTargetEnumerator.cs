@@ -30,9 +30,9 @@ public class UnityTargetEnumerator : MonoBehaviour, IEnumerable<Collider>
 
     public T findFirstTargetWithComponent<T>() where T : Component
     {
-        foreach (var obj in objects)
+        foreach (var target in objects)
         {
-            var found = obj.GetComponent<T>();
+            var found = target.GetComponent<T>();
             if (null != found)
                 return found;
         }
@@ -53,14 +53,14 @@ public class UnityTargetEnumerator : MonoBehaviour, IEnumerable<Collider>
     {
         if (this.hasTarget())
         {
-            foreach (var obj in this.objects)
+            foreach (var target in this.objects)
             {
-                if (null == obj)
+                if (null == target)
                 {
                     // destroyed object
                     continue;
                 }
-                var damage = obj.gameObject.GetComponent<UnityKineticDamageComponent>();
+                var damage = target.gameObject.GetComponent<UnityKineticDamageComponent>();
                 if (damage != null &&
                     damage.currentlyDamageable())
                 {
