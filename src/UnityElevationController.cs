@@ -65,7 +65,7 @@ class UnityElevationController : MonoBehaviour
             // The fallback uses the first MeshRenderer in the children and needs one to exist.
             MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
             Vector3 corrected = gameObject.transform.position;
-            corrected.y -= ((Renderer)meshRenderer).bounds.min[1];
+            corrected.y -= meshRenderer.bounds.min[1];
 
             gameObject.transform.position = corrected;
 
