@@ -249,13 +249,12 @@ class UnitySoundSystem : MonoBehaviour, ISoundSystem
 	{
 		if (sounds.Length > 0)
 		{
-			Sound index = sounds[MyMath.randomInExclusiveRange(0, sounds.Length)];
+			Sound sound = sounds[MyMath.randomInExclusiveRange(0, sounds.Length)];
 			// Only the chosen sound is checked. If it is blocked, nothing plays and no other entry
 			// is tried.
-			bool play = authoriseSound(index);
-			if (play)
+			if (authoriseSound(sound))
 			{
-				playSound(index);
+				playSound(sound);
 			}
 		}
 	}
