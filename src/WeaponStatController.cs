@@ -65,7 +65,7 @@ public class WeaponStatController : MonoBehaviour
         this.title.Text = param.ToString();
 
         // Assumes at least five notches; fewer throws IndexOutOfRange.
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < WeaponResearchDetails.MAX_RESEARCH_LEVEL; ++i)
         {
             this.notches[i].Hide(true);
             this.notches[i].animation.Stop();
