@@ -88,8 +88,8 @@ internal class MapLevelController : MonoBehaviour
 				return;
 			}
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(ray, out raycastHit) && raycastHit.collider.gameObject == base.gameObject)
+			RaycastHit hit;
+			if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == base.gameObject)
 			{
 				FireOnlevelSummoned(this);
 			}
