@@ -34,7 +34,7 @@ class ShopDroppableItemController : MonoBehaviour
         cost = db.getConsumable(consumable).cost;
         listItem.price.Text = String.Format("${0}", cost);
         listItem.icon.PlayAnim(droppable.ToString());
-        String name = UnityInventoryDatabase.getInstance().@get(droppable.ToString()).displayName;
+        String name = UnityInventoryDatabase.getInstance().get(droppable.ToString()).displayName;
         listItem.title.Text = name;
 
     }

@@ -55,7 +55,7 @@ class ShopItemController : MonoBehaviour
         this.db = UnityInventoryDatabase.getInstance();
 
         listItem.ammoGauge.Hide(true);
-        listItem.title.Text = UnityInventoryDatabase.getInstance().@get(weapon.ToString()).displayName;
+        listItem.title.Text = UnityInventoryDatabase.getInstance().get(weapon.ToString()).displayName;
         // Refresh ignores the tapped item, so an empty string is passed.
         Refresh(String.Empty);
 
@@ -94,7 +94,7 @@ class ShopItemController : MonoBehaviour
         // weapon itself.
         if (player.soldier.getInventory().hasWeapon(weapon))
         {
-            ConsumableType consumable = GunConfigurationManager.getSoldierInstance().@get(weapon).getConsumable();
+            ConsumableType consumable = GunConfigurationManager.getSoldierInstance().get(weapon).getConsumable();
             ConsumableDetails details = db.getConsumable(consumable);
 
             listItem.ammoGauge.Hide(false);
@@ -104,7 +104,7 @@ class ShopItemController : MonoBehaviour
         }
         else
         {
-            int cost = GunConfigurationManager.getSoldierInstance().@get(weapon).getCost();
+            int cost = GunConfigurationManager.getSoldierInstance().get(weapon).getCost();
 
             listItem.price.Text = String.Format("BUY - ${0}", cost);
             // The icon is only set in the buy branch.
