@@ -72,7 +72,7 @@ internal class DeskCameraController : MonoBehaviour, IValidator<DeskCondition>, 
 		// Scales the render texture height to the screen's height/width ratio, e.g. 1080/1920 =
 		// 0.5625 gives 288 rows.
 		renderTexture.height = (int)(512f * screenAspect);
-		source = base.GetComponent<AudioSource>();
+		source = GetComponent<AudioSource>();
 		googleAnalytics = UnityUtil.findInstanceOfType<Google>();
 		mapHUD.SetActiveRecursively(false);
 		stateMachine = new StateMachine<DeskState, DeskCondition>(this, DeskState.DEFAULT);

@@ -205,7 +205,7 @@ public class LabController : MonoBehaviour
         this.gameCenterPanel.Dismiss();
         this.tryBringInGameCenterIcon();
 
-        base.StartCoroutine(this.pollForReferrals());
+        StartCoroutine(this.pollForReferrals());
 
         enterCodeCaret.BringIn();
 

@@ -10,8 +10,8 @@ public class MapController : MonoBehaviour
 		EventManager.OnControlTapped += OnMenuInputEvent;
 		EventManager.OnZombucksChanged += onZombucksChanged;
 		account = ZombucksAccount.unityInstance();
-		source = base.GetComponent<AudioSource>();
-		lab = base.GetComponentInChildren<LabController>();
+		source = GetComponent<AudioSource>();
+		lab = GetComponentInChildren<LabController>();
 	}
 
 	private void OnDestroy()

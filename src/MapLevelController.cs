@@ -22,33 +22,33 @@ internal class MapLevelController : MonoBehaviour
 		LevelMetadataManager levelMetadataManager = UnityUtil.findInstanceOfType<LevelMetadataManager>();
 		GameObject labelObject = new GameObject();
 		label = labelObject.AddComponent<SpriteText>();
-		label.transform.position = base.transform.position;
+		label.transform.position = transform.position;
 		label.SetCharacterSize(0.02f);
-		label.Text = levelMetadataManager.lookupLevel(base.gameObject.name).displayTitle;
+		label.Text = levelMetadataManager.lookupLevel(gameObject.name).displayTitle;
 		label.SetAnchor(SpriteText.Anchor_Pos.Middle_Center);
 		label.transform.Translate(new Vector3(0f, -0.035f, 0f));
-		label.transform.LookAt(base.transform.position - base.transform.up);
+		label.transform.LookAt(transform.position - transform.up);
 		label.Hide(true);
 		LevelProgress progress = getProgress();
 		if (progress != LevelProgress.NONE)
 		{
 			// Progress values after NONE map to animation indices starting at 0.
-			base.GetComponent<PackedSprite>().PlayAnim((int)(progress - 1));
+			GetComponent<PackedSprite>().PlayAnim((int)(progress - 1));
 		}
 		// These named levels override the progress animation with a fixed look.
-		if (base.gameObject.name == "endless1")
+		if (gameObject.name == "endless1")
 		{
-			base.GetComponent<PackedSprite>().PlayAnim("endless");
+			GetComponent<PackedSprite>().PlayAnim("endless");
 		}
-		else if (base.gameObject.name == "tutorial")
+		else if (gameObject.name == "tutorial")
 		{
-			base.GetComponent<PackedSprite>().PlayAnim("gold");
+			GetComponent<PackedSprite>().PlayAnim("gold");
 		}
-		else if (base.gameObject.name == "gauntlet1")
+		else if (gameObject.name == "gauntlet1")
 		{
-			base.GetComponent<PackedSprite>().PlayAnim("gauntlet");
+			GetComponent<PackedSprite>().PlayAnim("gauntlet");
 		}
-		base.GetComponent<UIPanel>().Dismiss();
+		GetComponent<UIPanel>().Dismiss();
 		DeskCameraController.OnDeskLeft += onDeskLeft;
 		DeskCameraController.OnDeskJoined += onActive;
 	}
@@ -61,8 +61,8 @@ internal class MapLevelController : MonoBehaviour
 
 	private void onDeskLeft()
 	{
-		base.GetComponent<Animation>().enabled = false;
-		base.GetComponent<UIPanel>().Dismiss();
+		GetComponent<Animation>().enabled = false;
+		GetComponent<UIPanel>().Dismiss();
 		label.Hide(true);
 	}
 
@@ -72,10 +72,10 @@ internal class MapLevelController : MonoBehaviour
 		bool unlocked = this.dependentUpon == null || (this.dependentUpon != null && this.dependentUpon.getProgress() != LevelProgress.NONE);
 		if (unlocked)
 		{
-			base.GetComponent<UIPanel>().BringIn();
+			GetComponent<UIPanel>().BringIn();
 		}
-		base.GetComponent<Animation>().enabled = unlocked;
-		base.gameObject.active = unlocked;
+		GetComponent<Animation>().enabled = unlocked;
+		gameObject.active = unlocked;
 		label.Hide(!unlocked);
 	}
 
@@ -89,7 +89,7 @@ internal class MapLevelController : MonoBehaviour
 			}
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
-			if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == base.gameObject)
+			if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == gameObject)
 			{
 				FireOnlevelSummoned(this);
 			}
@@ -98,7 +98,7 @@ internal class MapLevelController : MonoBehaviour
 
 	public LevelProgress getProgress()
 	{
-		return LevelProgressionTracker.getProgress(base.gameObject.name);
+		return LevelProgressionTracker.getProgress(gameObject.name);
 	}
 
 	public MapLevelController dependentUpon;

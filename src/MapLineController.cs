@@ -9,7 +9,7 @@ internal class MapLineController : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		PackedSprite sprite = base.GetComponent<PackedSprite>();
+		PackedSprite sprite = GetComponent<PackedSprite>();
 		sprite.PlayAnim(0);
 		foreach (MapLevelController neighbour in this.neighbours)
 		{

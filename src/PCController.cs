@@ -21,7 +21,7 @@ internal class PCController : MonoBehaviour
 		if (!UnityUtil.pcPlatform())
 		{
 			enabled = false;
-			base.gameObject.active = false;
+			gameObject.active = false;
 		}
 	}
 
